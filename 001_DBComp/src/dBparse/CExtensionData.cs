@@ -1,0 +1,475 @@
+using DBComp.DBcommon;
+using DBComp.DBcommon.dBcommon;
+using DBComp.test;
+using System;
+using System.Collections;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace DBComp.dBparse;
+
+internal class CExtensionData : CParseBase
+{
+    public class ExtDataEntry
+    {
+        public ushort ID1;
+
+        public ushort ID2;
+
+        public uint ext_data_start_address;
+
+        public uint ext_data_length;
+    }
+
+    public class DataBlock
+    {
+    }
+
+    public struct ExtensionData
+    {
+        public uint length;
+
+        public uint data_block_start_address;
+
+        public byte[] reserved_for_word_align;
+
+        public byte number_of_ext_data_entries;
+
+        public ExtDataEntry[] ext_data_entry;
+
+        public ArrayList loop_Padding_word;
+
+        public DataBlock[] data_blocks;
+    }
+
+    public struct Flags
+    {
+        public bool is_luma_key;
+
+        public bool trick_playing_flag;
+    }
+
+    public class SelectLumaKey
+    {
+    }
+
+    public class IsLumaKey1 : SelectLumaKey
+    {
+        public byte reserved_for_future_use;
+
+        public byte upper_limit_luma_key;
+    }
+
+    public class IsLumaKey0 : SelectLumaKey
+    {
+        public ushort reserved_for_future_use;
+    }
+
+    public struct PipCompositionMetadata
+    {
+        public ushort pip_horizontal_position;
+
+        public ushort pip_vertical_position;
+
+        public byte pip_scale;
+
+        public byte reserved_for_future_use;
+    }
+
+    public struct MetadataBlockData
+    {
+        public ushort number_of_pip_metadata_entries;
+
+        public PipMetadata[] pip_metadata;
+    }
+
+    public class PipMetaData : DataBlock
+    {
+        public uint length;
+
+        public ushort number_of_metadata_block_entries;
+
+        public MetadataBlockHeader[] metadata_block_header;
+
+        public ArrayList loop_Padding_word;
+
+        public MetadataBlock[] metadata_block;
+    }
+
+    public class LoopLpcmDmixCoefficient
+    {
+        public byte ref_to_stream_index;
+
+        public bool mixing_phase_for_ch1_to_left;
+
+        public bool mixing_phase_for_ch2_to_left;
+
+        public bool mixing_phase_for_ch3_to_left;
+
+        public bool mixing_phase_for_ch4_to_left;
+
+        public bool mixing_phase_for_ch5_to_left;
+
+        public bool mixing_phase_for_ch6_to_left;
+
+        public bool mixing_phase_for_ch7_to_left;
+
+        public bool mixing_phase_for_ch8_to_left;
+
+        public bool mixing_phase_for_ch1_to_right;
+
+        public bool mixing_phase_for_ch2_to_right;
+
+        public bool mixing_phase_for_ch3_to_right;
+
+        public bool mixing_phase_for_ch4_to_right;
+
+        public bool mixing_phase_for_ch5_to_right;
+
+        public bool mixing_phase_for_ch6_to_right;
+
+        public bool mixing_phase_for_ch7_to_right;
+
+        public bool mixing_phase_for_ch8_to_right;
+
+        public byte down_mix_coefficient_for_ch1_to_left;
+
+        public byte down_mix_coefficient_for_ch2_to_left;
+
+        public byte down_mix_coefficient_for_ch3_to_left;
+
+        public byte down_mix_coefficient_for_ch4_to_left;
+
+        public byte down_mix_coefficient_for_ch5_to_left;
+
+        public byte down_mix_coefficient_for_ch6_to_left;
+
+        public byte down_mix_coefficient_for_ch7_to_left;
+
+        public byte down_mix_coefficient_for_ch8_to_left;
+
+        public byte down_mix_coefficient_for_ch1_to_right;
+
+        public byte down_mix_coefficient_for_ch2_to_right;
+
+        public byte down_mix_coefficient_for_ch3_to_right;
+
+        public byte down_mix_coefficient_for_ch4_to_right;
+
+        public byte down_mix_coefficient_for_ch5_to_right;
+
+        public byte down_mix_coefficient_for_ch6_to_right;
+
+        public byte down_mix_coefficient_for_ch7_to_right;
+
+        public byte down_mix_coefficient_for_ch8_to_right;
+    }
+
+    public class lpcm_down_mix_coefficient : DataBlock
+    {
+        public uint length;
+
+        public ushort number_of_HDMV_LPCM_down_mix_coefficient_entries;
+
+        public LoopLpcmDmixCoefficient[] HDMV_LPCM_down_mix_coefficient;
+    }
+
+    public class MetadataBlock
+    {
+        public MetadataBlockData metadata_block_data;
+
+        public ArrayList loop_Padding_word;
+    }
+
+    public class MetadataBlockHeader
+    {
+        public ushort ref_to_PlayItem_id;
+
+        public byte ref_to_secondary_video_stream_id;
+
+        public byte reserved_for_future_use_1;
+
+        public byte pip_timeline_type;
+
+        public Flags flags;
+
+        public ushort reserved_for_word_align;
+
+        public SelectLumaKey Select_luma_key;
+
+        public ushort reserved_for_future_use_2;
+
+        public uint metadata_block_data_start_address;
+    }
+
+    public class PipMetadata
+    {
+        public uint pip_metadata_time_stamp;
+
+        public PipCompositionMetadata pip_composition_metadata;
+    }
+
+    private ExtensionData m_ExData;
+
+    [return: MarshalAs(UnmanagedType.U1)]
+
+    public bool Generate(CGenerateBase pGBase)
+    {
+        PipMetaData dataBlock = null;
+        lpcm_down_mix_coefficient lpcm_down_mix_coefficient = null;
+        // The length and address fields are written as stored. setOptionalVal computes them, so
+        // they are only correct after it has run on the current entries and blocks.
+        pGBase.set_integer(m_ExData.length);
+        pGBase.set_integer(m_ExData.data_block_start_address);
+        // Three reserved bytes plus the one-byte entry count fill the 4 bytes that setOptionalVal
+        // counts as 3 + 1.
+        pGBase.set_reservedForFutureUse(m_ExData.reserved_for_word_align, 3u);
+        pGBase.set_byte(m_ExData.number_of_ext_data_entries);
+        // Each table entry takes 12 bytes (2 + 2 + 4 + 4), matching the per-entry size in
+        // setOptionalVal.
+        for (int i = 0; i < m_ExData.number_of_ext_data_entries; i++)
+        {
+            pGBase.set_integer(m_ExData.ext_data_entry[i].ID1);
+            pGBase.set_integer(m_ExData.ext_data_entry[i].ID2);
+            pGBase.set_integer(m_ExData.ext_data_entry[i].ext_data_start_address);
+            pGBase.set_integer(m_ExData.ext_data_entry[i].ext_data_length);
+        }
+        pGBase.set_loopPaddingWord(m_ExData.loop_Padding_word);
+        // Blocks are written in table order, so data_blocks[i] must belong to ext_data_entry[i].
+        // Their start addresses were assigned in this same order.
+        for (int i = 0; i < m_ExData.number_of_ext_data_entries; i++)
+        {
+            if (m_ExData.data_blocks[i].GetType() == typeof(PipMetaData))
+            {
+                dataBlock = m_ExData.data_blocks[i] as PipMetaData;
+                writePipMetaData(pGBase, dataBlock);
+            }
+            else if (m_ExData.data_blocks[i].GetType() == typeof(lpcm_down_mix_coefficient))
+            {
+                lpcm_down_mix_coefficient = m_ExData.data_blocks[i] as lpcm_down_mix_coefficient;
+                writeLpcmMix(pGBase, lpcm_down_mix_coefficient);
+                // An odd entry count gives an odd block size (19 bytes per entry), so one zero
+                // byte restores even alignment. This test must stay identical to the one in
+                // setOptionalVal, or every later address will be off by one.
+                if (lpcm_down_mix_coefficient.number_of_HDMV_LPCM_down_mix_coefficient_entries % 2 == 1)
+                {
+                    pGBase.set_byte(0);
+                }
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Returns the block length excluding its own 4-byte length field: a 2-byte count plus 19 bytes
+    /// (152 bits) per entry. For example, 3 entries give 2 + 57 = 59.
+    /// </summary>
+    private uint getLpcmMixLength(lpcm_down_mix_coefficient pLml)
+    {
+        uint result = 0u;
+        result += 2u;
+        result = result + (uint)(pLml.number_of_HDMV_LPCM_down_mix_coefficient_entries * 152 >> 3);
+        return result;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    private bool writeLpcmMix(CGenerateBase pGBase, lpcm_down_mix_coefficient pLml)
+    {
+        bool flag = true;
+        pGBase.set_integer(pLml.length);
+        pGBase.set_integer(pLml.number_of_HDMV_LPCM_down_mix_coefficient_entries);
+        // Each entry is 19 bytes: a 1-byte stream index, a 2-byte phase word and 16 coefficient
+        // bytes.
+        for (int i = 0; i < pLml.number_of_HDMV_LPCM_down_mix_coefficient_entries; i++)
+        {
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].ref_to_stream_index);
+            // The phase word packs ch1..ch8 to the left into bits 15..8 and ch1..ch8 to the right
+            // into bits 7..0. Since flag is always true, "& flag" leaves each value unchanged.
+            ushort num = 0;
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch1_to_left & flag ? 1 : 0) << 15));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch2_to_left & flag ? 1 : 0) << 14));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch3_to_left & flag ? 1 : 0) << 13));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch4_to_left & flag ? 1 : 0) << 12));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch5_to_left & flag ? 1 : 0) << 11));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch6_to_left & flag ? 1 : 0) << 10));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch7_to_left & flag ? 1 : 0) << 9));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch8_to_left & flag ? 1 : 0) << 8));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch1_to_right & flag ? 1 : 0) << 7));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch2_to_right & flag ? 1 : 0) << 6));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch3_to_right & flag ? 1 : 0) << 5));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch4_to_right & flag ? 1 : 0) << 4));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch5_to_right & flag ? 1 : 0) << 3));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch6_to_right & flag ? 1 : 0) << 2));
+            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch7_to_right & flag ? 1 : 0) << 1));
+            num = (ushort)(num | (pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch8_to_right & flag ? 1 : 0));
+            pGBase.set_integer(num);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch1_to_left);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch2_to_left);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch3_to_left);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch4_to_left);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch5_to_left);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch6_to_left);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch7_to_left);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch8_to_left);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch1_to_right);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch2_to_right);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch3_to_right);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch4_to_right);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch5_to_right);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch6_to_right);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch7_to_right);
+            pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch8_to_right);
+        }
+        return true;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    private bool setOptionalVal()
+    {
+        uint num = 0u;
+        uint num2 = 0u;
+        uint num3 = 0u;
+        PipMetaData dataBlock = null;
+        lpcm_down_mix_coefficient lpcm_down_mix_coefficient = null;
+        // This 4 is the data_block_start_address field. The section's own length field is not
+        // counted here.
+        num += 4;
+        num += 3;
+        num++;
+        // Each table entry is 12 bytes and each padding word is 2 bytes.
+        num += m_ExData.number_of_ext_data_entries * 12u;
+        num += (uint)(m_ExData.loop_Padding_word.Count * 2);
+        // Adding 4 turns the size of the header into an offset measured from the start of the
+        // length field. For example, 1 entry with no padding gives 4 + 3 + 1 + 12 = 20, so the
+        // first block starts at 24.
+        m_ExData.data_block_start_address = num + 4;
+        num2 = m_ExData.data_block_start_address;
+        // This loop runs over data_blocks.Length, while Generate uses number_of_ext_data_entries.
+        // ext_data_entry needs at least as many elements as data_blocks.
+        for (int i = 0; i < m_ExData.data_blocks.Length; i++)
+        {
+            m_ExData.ext_data_entry[i].ext_data_start_address = num2;
+            if (m_ExData.data_blocks[i].GetType() == typeof(PipMetaData))
+            {
+                dataBlock = m_ExData.data_blocks[i] as PipMetaData;
+                dataBlock.length = getPipMetadetaLength((PipMetaData)dataBlock);
+                // The stored block length excludes the block's own 4-byte length field. The
+                // section total and the entry length both include it.
+                num += dataBlock.length + 4;
+                num3 = dataBlock.length + 4;
+            }
+            else if (m_ExData.data_blocks[i].GetType() == typeof(lpcm_down_mix_coefficient))
+            {
+                lpcm_down_mix_coefficient = m_ExData.data_blocks[i] as lpcm_down_mix_coefficient;
+                lpcm_down_mix_coefficient.length = getLpcmMixLength(lpcm_down_mix_coefficient);
+                num += lpcm_down_mix_coefficient.length + 4;
+                num3 = lpcm_down_mix_coefficient.length + 4;
+                // This counts the same alignment byte that Generate emits. It moves the next
+                // block's address and the section length, but it is not part of ext_data_length.
+                if (lpcm_down_mix_coefficient.number_of_HDMV_LPCM_down_mix_coefficient_entries % 2 == 1)
+                {
+                    num++;
+                }
+            }
+            // num excludes the section's length field, so adding 4 gives the next block's offset
+            // in the same frame as data_block_start_address.
+            num2 = num + 4;
+            m_ExData.ext_data_entry[i].ext_data_length = num3;
+        }
+        m_ExData.length = num;
+        return true;
+    }
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    private bool writePipMetaData(CGenerateBase pGBase, PipMetaData pMD)
+    {
+        bool result = true;
+        MetadataBlockHeader metadataBlockHeader = null;
+        pGBase.set_integer(pMD.length);
+        pGBase.set_integer(pMD.number_of_metadata_block_entries);
+        for (int i = 0; i < pMD.number_of_metadata_block_entries; i++)
+        {
+            metadataBlockHeader = pMD.metadata_block_header[i];
+            pGBase.set_integer(metadataBlockHeader.ref_to_PlayItem_id);
+            pGBase.set_byte(metadataBlockHeader.ref_to_secondary_video_stream_id);
+            // The one-byte reserved field written here keeps the header at the 14 bytes assumed by
+            // getPipMetadetaLength.
+            pGBase.set_reservedForFutureUse(metadataBlockHeader.reserved_for_future_use_1);
+            ushort num = 0;
+            // Bits 15-12 hold pip_timeline_type (4 bits), bit 11 is_luma_key, bit 10
+            // trick_playing_flag, and bits 9-0 reserved_for_word_align. Higher bits of each value
+            // are masked off.
+            num = (ushort)((uint)((metadataBlockHeader.pip_timeline_type << 12) & 0xF000u) | (uint)(((metadataBlockHeader.flags.is_luma_key ? 1u : 0u) << 11) & 0x800u) | (uint)(((metadataBlockHeader.flags.trick_playing_flag ? 1u : 0u) << 10) & 0x400u) | (metadataBlockHeader.reserved_for_word_align & 0x3FFu));
+            pGBase.set_integer(num);
+            // Both branches write 2 bytes, so the header size does not depend on the flag.
+            // Select_luma_key must be an IsLumaKey1 when is_luma_key is set and an IsLumaKey0
+            // otherwise. A mismatched type makes the "as" cast yield null and the field access
+            // throw.
+            if (metadataBlockHeader.flags.is_luma_key == result)
+            {
+                IsLumaKey1 isLumaKey = metadataBlockHeader.Select_luma_key as IsLumaKey1;
+                pGBase.set_byte(isLumaKey.reserved_for_future_use);
+                pGBase.set_byte(isLumaKey.upper_limit_luma_key);
+            }
+            else
+            {
+                IsLumaKey0 isLumaKey2 = metadataBlockHeader.Select_luma_key as IsLumaKey0;
+                pGBase.set_integer(isLumaKey2.reserved_for_future_use);
+            }
+            pGBase.set_integer(metadataBlockHeader.reserved_for_future_use_2);
+            pGBase.set_integer(metadataBlockHeader.metadata_block_data_start_address);
+        }
+        pGBase.set_loopPaddingWord(pMD.loop_Padding_word);
+        // The data blocks follow the header padding in header order. Each one must begin at the
+        // metadata_block_data_start_address computed for it.
+        for (int j = 0; j < pMD.number_of_metadata_block_entries; j++)
+        {
+            ref MetadataBlockData metadata_block_data = ref pMD.metadata_block[j].metadata_block_data;
+            pGBase.set_integer(pMD.metadata_block[j].metadata_block_data.number_of_pip_metadata_entries);
+            for (int k = 0; k < metadata_block_data.number_of_pip_metadata_entries; k++)
+            {
+                pGBase.set_integer(metadata_block_data.pip_metadata[k].pip_metadata_time_stamp);
+                uint num2 = 0u;
+                ref PipCompositionMetadata pip_composition_metadata = ref metadata_block_data.pip_metadata[k].pip_composition_metadata;
+                // Horizontal position takes bits 31-20 and vertical position bits 19-8 (12 bits
+                // each), scale takes bits 7-4 and reserved bits 3-0. For example, h = 0x064, v =
+                // 0x032, scale = 1 packs to 0x06403210.
+                num2 = (uint)((pip_composition_metadata.pip_horizontal_position << 20) & -1048576L);
+                num2 = (uint)((int)num2 | ((pip_composition_metadata.pip_vertical_position << 8) & 0xFFF00));
+                num2 = (uint)((int)num2 | ((pip_composition_metadata.pip_scale << 4) & 0xF0));
+                num2 = (uint)((int)num2 | (pip_composition_metadata.reserved_for_future_use & 0xFu));
+                pGBase.set_integer(num2);
+            }
+            pGBase.set_loopPaddingWord(pMD.metadata_block[j].loop_Padding_word);
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Returns the PiP block length excluding its own 4-byte length field. It also stores each
+    /// metadata block's start address as a side effect, so it must run before writePipMetaData.
+    /// </summary>
+    private uint getPipMetadetaLength(PipMetaData pPipMetaData)
+    {
+        uint num = 0u;
+        MetadataBlock metadataBlock = null;
+        num += 2;
+        // Each header is 14 bytes: 2 + 1 + 1 + 2 + 2 + 2 + 4.
+        num += pPipMetaData.number_of_metadata_block_entries * 14u;
+        num += (uint)(pPipMetaData.loop_Padding_word.Count * 2);
+        for (int i = 0; i < pPipMetaData.number_of_metadata_block_entries; i++)
+        {
+            // The offset counts from the start of this block's length field, hence the + 4. For
+            // example, 1 header with no padding gives 2 + 14 = 16, so the address is 20.
+            pPipMetaData.metadata_block_header[i].metadata_block_data_start_address = num + 4;
+            metadataBlock = pPipMetaData.metadata_block[i];
+            num += 2;
+            // Each PiP entry is 8 bytes: a 4-byte timestamp plus a 4-byte packed composition word.
+            // The block's count field adds 2 bytes.
+            num += metadataBlock.metadata_block_data.number_of_pip_metadata_entries * 8u;
+            num += (uint)(pPipMetaData.metadata_block[i].loop_Padding_word.Count * 2);
+        }
+        uint result = num;
+        return result;
+    }
+}

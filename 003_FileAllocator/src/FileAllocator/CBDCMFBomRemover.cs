@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Text;
+
+namespace FileAllocator
+{
+    public class CBDCMFBomRemover
+    {
+        private string m_srcPath;
+        private string m_dstPath;
+        private Encoding m_enc;
+        private byte[] m_bom;
+        private string m_errStr;
+
+        public string GetErrorStr()
+        {
+            return m_errStr;
+        }
+
+        private bool FileCopy()
+        {
+            bool bRet = true;
+            try
+            {
+                // Overwrites the source path with the temporary destination file, so the result
+                // replaces the original in place.
+                File.Copy(m_dstPath, m_srcPath, true);
+                bRet = true;
+            }
+            catch (Exception ex)
+            {
+                m_errStr = ex.Message;
+                bRet = false;
+            }
+            return bRet;
+
+        }
+
+        /// <summary>
+        /// True only when both arrays are non-null, equal in length and match byte for byte; two
+        /// empty arrays compare equal.
+        /// </summary>
+        private bool CompareBom(byte[] b1, byte[] b2)
+        {
+
+            if ((null != b1) && (null != b2) && b1.Length == b2.Length)
+            {
+                int i = 0;
+                if (i < b1.Length)
+                {
+                    for (i = 0; i < b1.Length; i++)
+                    {
+                        if (b1[i] != b2[i])
+                        {
+                            break;
+                        }
+                    }
+                }
+                if (i == b1.Length)
+                {
+                    return true;
+                }
+            }
+            return false;
+
+        }
+        /// <summary>
+        /// Best-effort cleanup: a failed delete is ignored, so the temporary file may remain.
+        /// </summary>
+        private void RemoveTempFile()
+        {
+            try
+            {
+                File.Delete(m_dstPath);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+    }
+}

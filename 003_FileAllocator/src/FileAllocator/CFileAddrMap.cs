@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+
+namespace FileAllocator {
+    /// <summary>
+    /// Creates, optionally presizes, and closes an output file. SetError must be called before Open
+    /// or Close can fail.
+    /// </summary>
+    public class CFileAddrMap {
+        private int m_nSequence;
+        private FileStream m_pFs;
+        private BinaryWriter m_pWriter;
+        private int m_nUnitNumber;
+        private uint m_fileSize;
+        private CErrorDetail m_pError;
+
+        public CFileAddrMap() {
+            m_nSequence = 0;
+            m_pFs = null;
+            m_pWriter = null;
+            m_nUnitNumber = 0;
+            m_fileSize = 0;
+            m_pError = null;
+        }
+        public bool Open(string pFileName) {
+            try {
+                m_pFs = new FileStream(pFileName, FileMode.Create);
+
+                // SetFileSize must be called before Open for preallocation to take effect.
+                if (m_fileSize > 0)
+                    m_pFs.SetLength(m_fileSize);
+
+                m_pWriter = new BinaryWriter(m_pFs);
+                m_nSequence = 1;
+                return true;
+            } catch (Exception e) {
+                m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, e.Message);
+                m_pFs = null;
+            }
+            return false;
+        }
+        public void SetFileSize(uint size) {
+            m_fileSize = size;
+        }
+        public bool Close() {
+            if (m_nSequence == 0) return true;
+
+            try {
+                m_pWriter.Close();
+                m_pFs = null;
+                m_pWriter = null;
+                m_nSequence = 0;
+            } catch (Exception e) {
+                m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, e.Message);
+                return false;
+            }
+            return true;
+        }
+        public void SetError(CErrorDetail pError) {
+            m_pError = pError;
+        }
+    }
+}
