@@ -668,6 +668,12 @@ namespace DM_Hash
 				case DM_ERROR.SYSTEM_STATFAILD:
 					ErrStr = "It failed in the new FileInfo().";
 					break;
+				case DM_ERROR.DIGEST_PARAM:
+					ErrStr = "The digest file name or the digest buffer is invalid.";
+					break;
+				case DM_ERROR.SYSTEM_ARRAY:
+					ErrStr = "It failed in copying the digest into the buffer.";
+					break;
 				default:
 					ErrStr = "UNKNOWN";
 					break;

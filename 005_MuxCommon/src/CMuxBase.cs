@@ -206,6 +206,39 @@ namespace MuxCommon
         }
 
         #endregion
+
+        #region "公開:コンポーネント操作"
+        // Components override what they control; the rest has nothing to control.
+        public virtual bool Initialize()
+        {
+            return true;
+        }
+
+        public virtual bool Termination(int millisecondsTimeout)
+        {
+            return true;
+        }
+
+        public virtual bool Cancel()
+        {
+            return true;
+        }
+
+        public virtual bool Pause()
+        {
+            return true;
+        }
+
+        public virtual bool Resume()
+        {
+            return true;
+        }
+
+        public virtual ProgressRetCode GetProgress(ref StatusInfo ExecuteStatusInfo)
+        {
+            return ProgressRetCode.PROGRESS_ERROR;
+        }
+        #endregion
         #endregion
     }
     #endregion
