@@ -94,6 +94,10 @@ namespace RemoteTS
 				//out of control
 				sockete.ToString();
 			}
+			catch(System.Runtime.Remoting.RemotingException)
+			{
+				//out of control (Mono reports an unreachable client this way)
+			}
 			catch(Exception e)
 			{
 				ErrorThrow.ThrowErr(MuxStatusCode.MUX_GENERAL_FAULT,e.Message);
@@ -110,6 +114,10 @@ namespace RemoteTS
 			{
 				//out of control
 				sockete.ToString();
+			}
+			catch(System.Runtime.Remoting.RemotingException)
+			{
+				//out of control (Mono reports an unreachable client this way)
 			}
 			catch(Exception e)
 			{
@@ -142,6 +150,12 @@ namespace RemoteTS
 				sockete.ToString();
 				// A socket error here means the client connection itself failed, so it is treated
 				// the same as the client asking to close.
+				Cancel();
+				Close();
+			}
+			catch(System.Runtime.Remoting.RemotingException)
+			{
+				// Mono reports an unreachable client this way instead of a socket error.
 				Cancel();
 				Close();
 			}

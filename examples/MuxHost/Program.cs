@@ -16,6 +16,8 @@ namespace MuxHost
             string command = args.Length > 0 ? args[0] : "";
             switch (command)
             {
+                case "remotets":
+                    return RunRemoteTS(args);
                 default:
                     Console.Error.WriteLine("usage: MuxHost.exe fscomp <FSDescriptor.xml>");
                     Console.Error.WriteLine("       MuxHost.exe dbcomp <description.xml> <IMF folder> <output folder>");
