@@ -108,6 +108,31 @@ class CXMLItem : CMuxBase
 		}
 	}
 
+	public void GetUInt32(XmlNode pNode, ref uint pVal)
+	{
+		/* Get		Text Value	*/
+		if (this.GetTextValue(pNode))
+		{
+			pVal = this.get_DecToInt();
+		}
+	}
+
+	/// <summary>
+	/// Keeps the attribute's text in m_pString (null when the node has no such attribute) and
+	/// sets pVal to its value when the text is a decimal number.
+	/// </summary>
+	public void GetAttributeValue(XmlNode pNode, string pAttrName, ref int pVal)
+	{
+		XmlAttribute pAttr = (pNode.Attributes != null) ? pNode.Attributes[pAttrName] : null;
+		int iVal;
+
+		m_pString = (pAttr != null) ? pAttr.Value : null;
+		if (m_pString != null && int.TryParse(m_pString, out iVal))
+		{
+			pVal = iVal;
+		}
+	}
+
 	/// <summary>
 	/// XmlConvert accepts "true", "false", "1" and "0". Unlike the other getters, this one does not
 	/// update m_pString.

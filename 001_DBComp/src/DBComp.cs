@@ -357,6 +357,74 @@ namespace DBComp
 			return true;
 		}
 
+		/// <summary>
+		/// Starts the worker on the description XML XmlFileName: it writes the database files
+		/// under OutputPathName. AuiPathName is the folder of the multiplexer's intermediate files
+		/// and ID the PID table. Refused while a generation runs or after one has finished, until
+		/// Clean.
+		/// </summary>
+		public bool Create(string XmlFileName, string AuiPathName, string OutputPathName, int[] ID)
+		{
+			try
+			{
+				if(m_pProcThread != null && m_pProcThread.IsAlive)
+				{
+					SetErrorInfo(MuxCommon.MuxStatusCode.MUX_THREAD_ERROR, "XML is analyzed, and generated.");
+					return false;
+				}
+				if(m_bAnalyzeXmlFlag == true)
+				{
+					SetErrorInfo(MuxCommon.MuxStatusCode.MUX_THREAD_ERROR, "XML is analyzed, and generation ends.");
+					return false;
+				}
+
+				m_XmlFileName = XmlFileName;
+				m_AuiPathName = AuiPathName;
+				m_OutputPathName = OutputPathName;
+				m_ID = ID;
+				m_pNotice = new CNotice();
+				m_bPause = false;
+
+				m_pProcThread = new Thread(new ThreadStart(ProcThreadMain));
+				m_pProcThread.Start();
+				return true;
+			}
+			catch( Exception ex )
+			{
+				SetErrorInfo( MuxCommon.MuxStatusCode.MUX_UNEXPECTED_ERROR, ex.Message );
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// RUNNING while the worker runs, COMPLETE once it has written every section, ABORTED
+		/// when it stopped on Cancel, ERROR when it failed (the error went to the ErrorDelegate)
+		/// or was never started.
+		/// </summary>
+		public override ProgressRetCode GetProgress(ref StatusInfo ExecuteStatusInfo)
+		{
+			ExecuteStatusInfo.StatusNum = MuxCommon.MuxStatusCode.STATUS_OK;
+			ExecuteStatusInfo.Percentage = 0;
+			if ( m_pProcThread == null )
+			{
+				return ProgressRetCode.PROGRESS_ERROR;
+			}
+			if ( m_pProcThread.IsAlive )
+			{
+				return ProgressRetCode.PROGRESS_RUNNING;
+			}
+			if ( m_bAnalyzeXmlFlag )
+			{
+				ExecuteStatusInfo.Percentage = 100;
+				return ProgressRetCode.PROGRESS_COMPLETE;
+			}
+			if ( m_pNotice != null && m_pNotice.IsAborted() )
+			{
+				return ProgressRetCode.PROGRESS_ABORTED;
+			}
+			return ProgressRetCode.PROGRESS_ERROR;
+		}
+
 		public bool Clean()
 		{
 			m_pProcThread   	= null;

@@ -18,6 +18,8 @@ namespace MuxHost
             {
                 case "remotets":
                     return RunRemoteTS(args);
+                case "dbcomp":
+                    return RunDBComp(args);
                 default:
                     Console.Error.WriteLine("usage: MuxHost.exe fscomp <FSDescriptor.xml>");
                     Console.Error.WriteLine("       MuxHost.exe dbcomp <description.xml> <IMF folder> <output folder>");

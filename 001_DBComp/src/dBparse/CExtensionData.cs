@@ -1,6 +1,3 @@
-using DBComp.DBcommon;
-using DBComp.DBcommon.dBcommon;
-using DBComp.test;
 using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
@@ -210,6 +207,25 @@ internal class CExtensionData : CParseBase
     }
 
     private ExtensionData m_ExData;
+
+    public CExtensionData(CParseBase pBase, MuxCommon.ErrorDelegate pED, MuxCommon.WarningDelegate pWD)
+        : base(pBase, pED, pWD)
+    {
+    }
+
+    public ExtensionData GetDBData()
+    {
+        return m_ExData;
+    }
+
+    /// <summary>
+    /// Reading extension data from the XML is not written yet, so a section that holds it is
+    /// refused rather than written without it.
+    /// </summary>
+    public override void Parse()
+    {
+        ThrowMuxErr(MuxCommon.MuxStatusCode.MUXERR_FAILED, "extension data (pExtension_data) is not supported yet");
+    }
 
     [return: MarshalAs(UnmanagedType.U1)]
 

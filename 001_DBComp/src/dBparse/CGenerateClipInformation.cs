@@ -3,7 +3,6 @@ namespace DBComp.dBparse
 	using System;
 	using System.Runtime.CompilerServices;
 	using System.Security.Permissions;
-	using DBComp.parseBDMV;
 	
 	
 	enum FileType {
@@ -20,6 +19,23 @@ namespace DBComp.dBparse
 	internal class CGenerateClipInformation : CGenerateBase {
 		
 		private CwdxParse cwdx;
+		
+		public CGenerateClipInformation (CwdxParse pCwdx, MuxCommon.ErrorDelegate pED, MuxCommon.WarningDelegate pWD) : base(pED, pWD)
+		{
+			cwdx = pCwdx;
+		}
+		
+		/// <summary>
+		/// xxxxx.clpiの生成: fills the lengths and addresses left 0 and writes the file.
+		/// </summary>
+		public bool Generate (ref CParseClipDescriptor.DBData pDBData, string pFileName)
+		{
+			CParseClipDescriptor.DBData dbData;
+			setOptionalVal(ref pDBData);
+			dbData = pDBData;
+			generateDB(pFileName, delegate { write(ref dbData); });
+			return true;
+		}
 		
 		private void setOptionalVal (ref CParseClipDescriptor.DBData pDBData)
 		{

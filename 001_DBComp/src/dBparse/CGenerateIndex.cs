@@ -19,6 +19,26 @@ namespace DBComp.dBparse
 		{
 		}
 
+		/// <summary>
+		/// index.bdmvの生成: fills the lengths and addresses left 0, checks the size and writes
+		/// the file.
+		/// </summary>
+		/// <param name="pDBData">ファイルに書き込むデータへの参照</param>
+		/// <param name="pFileName">出力ファイル名</param>
+		public bool Generate(ref CParseIndex.DBData pDBData, string pFileName)
+		{
+			CParseIndex.DBData dbData;
+
+			setOptionalVal(ref pDBData);
+			if (!checkDBSize(ref pDBData))
+			{
+				ThrowMuxErr(MuxStatusCode.MUXERR_FAILED, pFileName + " would be larger than 102400 bytes");
+			}
+			dbData = pDBData;
+			generateDB(pFileName, delegate { write(ref dbData); });
+			return true;
+		}
+
 		#region メンバ関数
 		/// <summary>
 		/// 設定値以外への初期化データのセット

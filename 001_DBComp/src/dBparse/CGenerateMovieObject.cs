@@ -19,6 +19,26 @@ namespace DBComp.dBparse
 		{
 		}
 
+		/// <summary>
+		/// MovieObject.bdmvの生成: fills the lengths and addresses left 0, checks the size and
+		/// writes the file.
+		/// </summary>
+		/// <param name="pDBData">ファイルに書き込むデータへの参照</param>
+		/// <param name="pFileName">出力ファイル名</param>
+		public bool Generate(ref CParseMovieObject.DBData pDBData, string pFileName)
+		{
+			CParseMovieObject.DBData dbData;
+
+			setOptionalVal(ref pDBData);
+			if (!checkDBSize(ref pDBData))
+			{
+				ThrowMuxErr(MuxStatusCode.MUXERR_FAILED, pFileName + " would be larger than 614400 bytes");
+			}
+			dbData = pDBData;
+			generateDB(pFileName, delegate { write(ref dbData); });
+			return true;
+		}
+
 		#region メンバ関数
 		/// <summary>
 		/// 設定値以外への初期化データのセット
@@ -52,7 +72,8 @@ namespace DBComp.dBparse
 				}
 				dbsize += dblength;
 				dbsize += get_loopPaddingWordSize(pDBData.loop_Padding_word_1);
-				extensionData_start_address = dbsize;
+				// dbsize counts bits after the 320-bit (40-byte) header; the address is in bytes.
+				extensionData_start_address = (dbsize + 320) >> 3;
 				dbsize += get_loopPaddingWordSize(pDBData.loop_Padding_word_2);
 				// Excludes the 32-bit length field, then converts bits to bytes. For example, 1
 				// object with 2 commands: dblength = 32 + 192 = 224, and (224 + 48) >> 3 = 34

@@ -7,6 +7,29 @@ namespace DBComp.dBparse
 		}
 
 		/// <summary>
+		/// xxxxx.mplsの生成: fills the lengths and addresses left 0, checks the clip counts and the
+		/// size and writes the file.
+		/// </summary>
+		public bool Generate(ref CParseMoviePlayList.DBData pDBData, string pFileName)
+		{
+			CParseMoviePlayList.DBData dbData;
+
+			setOptionalVal(ref pDBData);
+			if (getMainPathClipCount(ref pDBData) > MAXIMUM_NUMBER_OF_PLAYITEMS_IN_PLAYLIST
+			 || getSubPathClipCount(ref pDBData) > MAXIMUM_NUMBER_OF_PLAYITEMS_IN_SUBPATHS)
+			{
+				ThrowMuxErr(MuxCommon.MuxStatusCode.MUXERR_FAILED, pFileName + " has more clips than a play list or its sub paths may hold");
+			}
+			if (!checkDBSize(ref pDBData))
+			{
+				ThrowMuxErr(MuxCommon.MuxStatusCode.MUXERR_FAILED, pFileName + " would be larger than 614400 bytes");
+			}
+			dbData = pDBData;
+			generateDB(pFileName, delegate { write(ref dbData); });
+			return true;
+		}
+
+		/// <summary>
 		/// アドレスや領域を自動計算する。
 		/// </summary>
 		private void setOptionalVal(ref CParseMoviePlayList.DBData pDBData )

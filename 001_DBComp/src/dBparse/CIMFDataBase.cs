@@ -218,6 +218,13 @@ namespace DBComp.dBparse
 
 	internal class CIMF_m2ts : CIMFBase
 	{
+		/// <summary>
+		/// ReadData reads m2ts.ifo through the BinaryReader itself, so no record buffer is needed.
+		/// </summary>
+		public CIMF_m2ts( String pPath ) : base( FileType.FileType_m2tsifo, pPath, 0, 0 )
+		{
+		}
+
 		public override void Open()
 		{
 				openDB(String.Format("{0}/m2ts.ifo",m_pPath ));

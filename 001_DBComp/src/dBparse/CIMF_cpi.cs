@@ -268,4 +268,18 @@ using MuxCommon;
 	}
 
 	}//class CIMF_cpi
+
+	/// <summary>
+	/// Record types of the multiplexer's CPI records (the first byte of each record). The
+	/// multiplexer that writes them is outside this tree; these are the codes this reader assumes.
+	/// </summary>
+	enum cpi_type : byte
+	{
+		CPI_TYPE_VIDEO_NORMAL				= 0,
+		CPI_TYPE_VIDEO_NORMAL_WITH_OL		= 1,
+		CPI_TYPE_VIDEO_NORMAL_WITH_INTER	= 2,
+		CPI_TYPE_VIDEO_END					= 3,
+		CPI_TYPE_VIDEO_END_WITH_OL			= 4,
+		CPI_TYPE_VIDEO_END_WITH_INTER		= 5,
+	}
 }//namespace DBComp.dBparse

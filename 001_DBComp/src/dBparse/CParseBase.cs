@@ -180,6 +180,139 @@ internal abstract class CParseBase : CMuxBase
 		m_pMyNotify = pNotice;
 	}
 
+	/// <summary>
+	/// True once the host has cancelled the run (CDBComp.Cancel sets the notice).
+	/// </summary>
+	protected bool isAborted()
+	{
+		return (m_pMyNotify != null) && m_pMyNotify.IsAborted();
+	}
+
+	/* CXMLItemの値取得関数 */
+	protected delegate void ItemGetter<T>(XmlNode pNode, ref T pVal);
+
+	/// <summary>
+	/// Reads pValNode's text with one of the CXMLItem getters. A text the getter cannot convert,
+	/// or a value outside its type's range, is reported as an XML parse error naming the element.
+	/// </summary>
+	protected void read_Value<T>(XmlNode pValNode, ItemGetter<T> pGetter, ref T pVal)
+	{
+		try
+		{
+			pGetter(pValNode, ref pVal);
+		}
+		catch (MuxApplicationException)
+		{
+			throw;
+		}
+		catch (Exception e)
+		{
+			this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR, pValNode.LocalName + ": " + e.Message);
+		}
+	}
+
+	/// <summary>
+	/// Reads the child element pTagName of pNode. Without such a child pVal keeps its value, so a
+	/// field left out of the XML stays 0 (lengths and addresses are then computed on output).
+	/// </summary>
+	protected void get_Value<T>(XmlNode pNode, string pTagName, ItemGetter<T> pGetter, ref T pVal)
+	{
+		XmlNode pTmpNode = search_Node(pNode, pTagName);
+		if (pTmpNode != null)
+		{
+			read_Value(pTmpNode, pGetter, ref pVal);
+		}
+	}
+
+	/// <summary>
+	/// A string field is written zero-padded to its size, so a longer text is refused.
+	/// </summary>
+	protected void get_String(XmlNode pNode, string pTagName, ItemGetter<string> pGetter, int iSize, ref string pVal)
+	{
+		get_Value(pNode, pTagName, pGetter, ref pVal);
+		if (pVal != null && pVal.Length > iSize)
+		{
+			this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR, String.Format("{0}: at most {1} characters", pTagName, iSize));
+		}
+	}
+
+	/// <summary>
+	/// A byte array is written as it is, so it must have exactly the size of its field.
+	/// </summary>
+	protected void read_Bytes(XmlNode pValNode, int iSize, ref byte[] pBuff)
+	{
+		read_Value(pValNode, m_pXMLItem.GetHexBinary, ref pBuff);
+		if (pBuff.Length != iSize)
+		{
+			this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR, String.Format("{0}: {1} hex digits expected", pValNode.LocalName, iSize * 2));
+		}
+	}
+
+	protected void get_Bytes(XmlNode pNode, string pTagName, int iSize, ref byte[] pBuff)
+	{
+		XmlNode pTmpNode = search_Node(pNode, pTagName);
+		if (pTmpNode != null)
+		{
+			read_Bytes(pTmpNode, iSize, ref pBuff);
+		}
+	}
+
+	/// <summary>
+	/// Returns the direct child elements of pNode named pTagName, in document order: a list
+	/// field loop_X is held in the XML as a run of X elements.
+	/// </summary>
+	protected System.Collections.ArrayList get_Nodes(XmlNode pNode, string pTagName)
+	{
+		System.Collections.ArrayList pList = new System.Collections.ArrayList();
+		ElementReader pReader = new ElementReader(pNode.ChildNodes);
+		XmlNode pTmpNode;
+
+		while ((pTmpNode = pReader.GetNextElement()) != null)
+		{
+			if (String.Equals(pTagName, pTmpNode.LocalName))
+			{
+				pList.Add(pTmpNode);
+			}
+		}
+		return pList;
+	}
+
+	/// <summary>
+	/// Reads the padding words of a loop_Padding_word_n field (4 hex digits each).
+	/// </summary>
+	protected System.Collections.ArrayList get_PaddingWords(XmlNode pNode, string pTagName)
+	{
+		System.Collections.ArrayList pWords = new System.Collections.ArrayList();
+
+		foreach (XmlNode pTmpNode in get_Nodes(pNode, pTagName))
+		{
+			ushort usWord = 0;
+			read_Value(pTmpNode, m_pXMLItem.GetPaddingWord, ref usWord);
+			pWords.Add(usWord);
+		}
+		return pWords;
+	}
+
+	/// <summary>
+	/// Parses the pExtension_data child of pNode, or returns null when there is none.
+	/// </summary>
+	protected CExtensionData parse_ExtensionData(XmlNode pNode)
+	{
+		XmlNode pExtNode = search_Node(pNode, "pExtension_data");
+		XmlNode pCurrNode = m_pCurrNode;
+		CExtensionData pExtension = null;
+
+		if (pExtNode != null)
+		{
+			// The sub-parser takes its node from this parser when it is constructed.
+			m_pCurrNode = pExtNode;
+			pExtension = new CExtensionData(this, this.ErrDelegate, this.WngDelegate);
+			m_pCurrNode = pCurrNode;
+			pExtension.Parse();
+		}
+		return pExtension;
+	}
+
 	/* ビデオストリームの判別 */
 	protected bool isCodingTypeVideo(byte bType)
 	{
@@ -292,5 +425,29 @@ internal abstract class CParseBase : CMuxBase
 	
 	}
 
+}
+
+/// <summary>
+/// stream_coding_type values of the BD format. The names come from a draft of the format: the
+/// two MPEG-2 video variants stand for the format's other video codes (MPEG-4 AVC, VC-1), the
+/// Dolby and DTS-HD names for its primary and secondary audio codes.
+/// </summary>
+internal enum CHAR_codeType : byte
+{
+	CODE_TYPE_MPEG2VIDEO							= 0x02,
+	CODE_TYPE_MPEG2VIDEO_AUXL						= 0x1B,
+	CODE_TYPE_MPEG2VIDEO_SUB_AUXL					= 0xEA,
+	CODE_TYPE_LPCM									= 0x80,
+	CODE_TYPE_AC3									= 0x81,
+	CODE_TYPE_DTS									= 0x82,
+	CODE_TYPE_DDPLUS_DEPENDENT						= 0x83,
+	CODE_TYPE_DDPLUS_INDEPENDENT					= 0x84,
+	CODE_TYPE_DTS_HD_PRIMARY_AUDIO					= 0x85,
+	CODE_TYPE_DTS_HD_EXTENSION_SUBSTREAM			= 0x86,
+	CODE_TYPE_AC3_PLUS_INDEPENDENT_SUB_STREAM		= 0xA1,
+	CODE_TYPE_DTSHD_EXTENSION_SUBSTREAM_FOR_DD		= 0xA2,
+	CODE_TYPE_PG									= 0x90,
+	CODE_TYPE_IG									= 0x91,
+	CODE_TYPE_TEXTST								= 0x92,
 }
 }//namespace DBComp.dBparse

@@ -13,10 +13,20 @@ namespace DBComp.dBparse
     internal class CParseMoviePlayList : CParseBase
     {
         /// <summary>
-        /// Only declared in this file. Nothing shown here reads or assigns it, so its role has to
-        /// be traced through the base class or other callers before it is changed.
+        /// The parser that created this one; it hands out the play list tables held by CDBComp.
         /// </summary>
         private CwdxParse cwdx;
+
+        public CParseMoviePlayList(CwdxParse pCwdx, ErrorDelegate pED, WarningDelegate pWD)
+            : base(pCwdx, pED, pWD)
+        {
+            cwdx = pCwdx;
+        }
+
+        public DBData GetDBData()
+        {
+            return m_DBData;
+        }
 
         /// <summary>
         /// UO_mask_table

@@ -1,5 +1,8 @@
 using MuxCommon;
+using System;
 using System.Collections;
+using System.IO;
+using System.Xml;
 using System.Xml.Schema;
 
 namespace DBComp.dBparse
@@ -10,6 +13,143 @@ namespace DBComp.dBparse
 	internal class CwdxParse : CParseBase
 	{
 		private CDBComp	dbComp;
+
+		public CwdxParse(CDBComp pDBComp, ErrorDelegate pED, WarningDelegate pWD) : base(pED, pWD)
+		{
+			dbComp = pDBComp;
+		}
+
+		/* =========================================================================[+]
+ 		 * 機能		:	記述XMLを読み、各セクションのDBファイルを出力先へ生成する
+ 		 * 戻り値	:	true 正常終了 / false 中断 (Cancel)
+ 		 */
+		/* =========================================================================[-]*/
+		/// <summary>
+		/// The root element is one section ("index", "Mobj", "Mpls", "Clpi"), or holds such
+		/// sections as its child elements. Sections are handled in document order; the notice is
+		/// polled before each one. Every failure leaves as a MuxApplicationException.
+		/// </summary>
+		public bool ParseXML(string pXmlFileName, string pOutPath, int[] pPID, CNotice pNotice)
+		{
+			XmlReader pReader = null;
+			XmlDocument pDoc = null;
+			ArrayList pSections = new ArrayList();
+			XmlReaderSettings pSettings = null;
+
+			try
+			{
+				m_pOutPath = pOutPath;
+				m_iPID = pPID;
+				m_iCurrPID = 0;
+				set_Notice(pNotice);
+
+				// Validation uses the schemas the document names (xsi:schemaLocation). Warnings
+				// are not reported, so a document without a schema is read as it is.
+				pSettings = new XmlReaderSettings();
+				pSettings.ValidationType = ValidationType.Schema;
+				pSettings.ValidationFlags |= XmlSchemaValidationFlags.ProcessSchemaLocation;
+				pSettings.ValidationEventHandler += new ValidationEventHandler(ValidationCallBack);
+				pReader = XmlReader.Create(pXmlFileName, pSettings);
+				pDoc = new XmlDocument();
+				pDoc.Load(pReader);
+
+				m_pTopNode = pDoc.DocumentElement;
+				if (getXmlFileKind(m_pTopNode) != XmlFileKind.XMLFILE_UnDefined)
+				{
+					pSections.Add(m_pTopNode);
+				}
+				else
+				{
+					ElementReader pElements = new ElementReader(m_pTopNode.ChildNodes);
+					XmlNode pNode;
+					while ((pNode = pElements.GetNextElement()) != null)
+					{
+						pSections.Add(pNode);
+					}
+				}
+
+				foreach (XmlNode pSection in pSections)
+				{
+					if (isAborted())
+					{
+						return false;
+					}
+					m_pCurrNode = pSection;
+					parseSection(pSection);
+				}
+				return true;
+			}
+			catch (MuxApplicationException)
+			{
+				throw;
+			}
+			catch (Exception e)
+			{
+				MuxStatusCode err = MuxStatusCode.MUXERR_FAILED;
+				if (e is XmlException || e is XmlSchemaException)
+				{
+					err = MuxStatusCode.MUXERR_XMLPARSE_ERROR;
+				}
+				else if (e is IOException || e is UnauthorizedAccessException)
+				{
+					err = MuxStatusCode.MUXERR_FILE_ERROR;
+				}
+				this.ThrowMuxErr(err, e.Message);
+				return false;
+			}
+			finally
+			{
+				if (pReader != null)
+				{
+					pReader.Close();
+				}
+			}
+		}
+
+		private XmlFileKind getXmlFileKind(XmlNode pNode)
+		{
+			switch (pNode.LocalName)
+			{
+				case "index":	return XmlFileKind.XMLFILE_INDX;
+				case "Mobj":	return XmlFileKind.XMLFILE_MOBJ;
+				case "Mpls":	return XmlFileKind.XMLFILE_MPLS;
+				case "Clpi":	return XmlFileKind.XMLFILE_CLPI;
+				default:		return XmlFileKind.XMLFILE_UnDefined;
+			}
+		}
+
+		/// <summary>
+		/// Hands one section to its parser and the parsed data to its generator. The sub-parser
+		/// copies this parser's fields (output path, PID table, current node) when it is made.
+		/// </summary>
+		private void parseSection(XmlNode pSection)
+		{
+			m_XMLFileKind = getXmlFileKind(pSection);
+			switch (m_XMLFileKind)
+			{
+				case XmlFileKind.XMLFILE_INDX:
+					CParseIndex pIndex = new CParseIndex(this, this.ErrDelegate, this.WngDelegate);
+					pIndex.Parse();
+					CParseIndex.DBData indexData = pIndex.GetDBData();
+					new CGenerateIndex(this.ErrDelegate, this.WngDelegate).Generate(ref indexData, Path.Combine(m_pOutPath, "index.bdmv"));
+					break;
+				case XmlFileKind.XMLFILE_MOBJ:
+					CParseMovieObject pMobj = new CParseMovieObject(this, this.ErrDelegate, this.WngDelegate);
+					pMobj.Parse();
+					CParseMovieObject.DBData mobjData = pMobj.GetDBData();
+					new CGenerateMovieObject(this.ErrDelegate, this.WngDelegate).Generate(ref mobjData, Path.Combine(m_pOutPath, "MovieObject.bdmv"));
+					break;
+				case XmlFileKind.XMLFILE_MPLS:
+				case XmlFileKind.XMLFILE_CLPI:
+					// Reading play lists and clip information is not written yet.
+					this.ThrowMuxErr(MuxStatusCode.MUXERR_FAILED, pSection.LocalName + " sections are not supported yet");
+					break;
+				default:
+					this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR,
+						"unknown section <" + pSection.LocalName + ">: expected index, Mobj, Mpls or Clpi");
+					break;
+			}
+		}
 
 		public ArrayList GetArraySTime0ClipName()
 		{

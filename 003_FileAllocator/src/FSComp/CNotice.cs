@@ -11,6 +11,9 @@ namespace FSComp {
 		private bool m_end;												// 終了済み
 		private int m_progNo;											// 進捗番号
 
+		// end codes passed to EndNotice
+		public enum EndNo { NORMAL = 0, ABORTED = 1, TERMINATE = 2 }
+
 		////////////////////////////////////////////////////////////////
 		// 通知
 

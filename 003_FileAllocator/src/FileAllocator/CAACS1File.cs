@@ -6,14 +6,14 @@ namespace FileAllocator {
 	/// <summary>
 	/// CAACS1File の概要の説明です。
 	/// </summary>
-	public partial class CAACS1File : MuxBase.CMuxBase {
+	public partial class CAACS1File : MuxCommon.CMuxBase {
 
 		////////////////////////////////////////////////////////////////
 		// 定義
 
 		private CErrorDetail m_pError;
-		private MuxBase.ErrorDelegate m_pED;
-		private MuxBase.WarningDelegate m_pWD;
+		private MuxCommon.ErrorDelegate m_pED;
+		private MuxCommon.WarningDelegate m_pWD;
 
 		private string m_path;
 		private CXmlBase m_xmlBase;
@@ -26,7 +26,7 @@ namespace FileAllocator {
 		// 構築
 
 		public CAACS1File(
-				MuxBase.ErrorDelegate pED, MuxBase.WarningDelegate pWD) : base(pED, pWD) {
+				MuxCommon.ErrorDelegate pED, MuxCommon.WarningDelegate pWD) : base(pED, pWD) {
 			m_pED = pED;
 			m_pWD = pWD;
 
@@ -129,7 +129,7 @@ namespace FileAllocator {
 				CBaseFile bfile = m_files[i] as CBaseFile;
 
 				// アロケーションファイルならば
-				if (bfile.FileType == (byte)CBaseFile.Enum_FileType.FILETYPE_NORMAL) {
+				if (bfile.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_FILE) {
 					CAllocationFile file = bfile as CAllocationFile;
 
 					// ファイル名が同じ ＆＆ 親がAACSディレクトリでバックアップ種別が一致ならば、

@@ -59,7 +59,7 @@ namespace FileAllocator {
 					CBaseFile basefile = m_files[i] as CBaseFile;
 
 					// アロケーションファイルならば
-					if (basefile.FileType == CBaseFile.FILETYPE_NORMAL) {
+					if (basefile.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_FILE) {
 						CAllocationFile file = basefile as CAllocationFile;
 
 						// 全 extent を

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections;
 using Microsoft.VisualC;
-using MuxBase;
 using MuxCommon;
 
 namespace FileAllocator
@@ -26,7 +25,7 @@ namespace FileAllocator
 		private MuxDriveType m_driveType;
 
 		//CLIPのラップ級クラス
-		private MuxBase.CLPI[] m_clips;
+		private MuxCommon.CLPI[] m_clips;
 
 
 
@@ -126,7 +125,7 @@ namespace FileAllocator
 		}
 
 		// CLIP配列のセット
-		public void SetClips(MuxBase.CLPI[] clips)
+		public void SetClips(MuxCommon.CLPI[] clips)
 		{
 			m_clips = clips;
 		}
@@ -473,13 +472,13 @@ namespace FileAllocator
 						}
 					}
 
-					int[] pGroupIDs = new int[ pSeqRows.Length ];
+					uint[] pGroupIDs = new uint[ pSeqRows.Length ];
 					pGroupIDs.Initialize();
 					for ( int p = 0; p < pSeqRows.Length; p++ )
 					{
 						// The IDs are passed in the sorted Seq_ID order when Seq_IDs are given,
 						// and in XML order otherwise.
-						pGroupIDs[p] = (int)pSeqRows[p].Sequence_File_ID_text;
+						pGroupIDs[p] = pSeqRows[p].Sequence_File_ID_text;
 					}
 					// Seamless再生用通常ファイルグループ扱い
 					Byte typeNo = 1;
@@ -514,11 +513,11 @@ namespace FileAllocator
 						}
 					}
 
-					int[] pGroupIDs = new Int32[ pInvRows.Length ];
+					uint[] pGroupIDs = new UInt32[ pInvRows.Length ];
 					pGroupIDs.Initialize();
 					for ( int p = 0; p < pInvRows.Length; p++ )
 					{
-						pGroupIDs[p] = (int)pInvRows[p].Interleaved_File_ID_text;
+						pGroupIDs[p] = pInvRows[p].Interleaved_File_ID_text;
 					}
 					// Seamless再生用グループタイプ
 					Byte typeNo = 4;

@@ -1,6 +1,6 @@
 namespace FileAllocator
 {
-  using MuxBase;
+  using MuxCommon;
   using System;
   using System.Collections;
   using System.Diagnostics;
@@ -144,7 +144,7 @@ namespace FileAllocator
       // Without a break the volume has one layer and any earlier break object is left as it was.
       if (!bLayerBreak)
       {
-        this.m_pVolume.NumOfLayers = 1U;
+        this.m_pVolume.NumOfLayers = 1;
         return true;
       }
       CAllocationFile file = this.m_pVolume.SearchFile(nLayerBreak_FileId);
@@ -169,7 +169,7 @@ namespace FileAllocator
       this.m_pLayerBreak.MirrorSpec = this.m_bMirrorSpec;
       this.m_pLayerBreak.LayerOver = bLayerOver;
       // Two layers are set only once the break file has been checked.
-      this.m_pVolume.NumOfLayers = 2U;
+      this.m_pVolume.NumOfLayers = 2;
       return true;
     }
 
@@ -339,7 +339,7 @@ namespace FileAllocator
     {
       // The base of 2 covers the file-count header; the helper adds the size of each entry.
       uint num = 2U;
-      Module.lt(ref num, this.m_pVolume, this.m_pVolume.GetLogicalRootDirectory());
+      FileAllocatorUtility.AddMapSize(ref num, this.m_pVolume, this.m_pVolume.GetLogicalRootDirectory());
       return num;
     }
 

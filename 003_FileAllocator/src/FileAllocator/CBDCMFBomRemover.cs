@@ -12,6 +12,23 @@ namespace FileAllocator
         private byte[] m_bom;
         private string m_errStr;
 
+        // the BOM of the encoding (UTF-8 when none is given) is removed from the file at path,
+        // through a temporary file beside it
+        public CBDCMFBomRemover(string path, Encoding enc)
+        {
+            m_srcPath = path;
+            m_enc = enc;
+            m_bom = (enc ?? Encoding.UTF8).GetPreamble();
+            m_dstPath = path + ".tmp";
+            m_errStr = "";
+        }
+
+        public bool Remove()
+        {
+            m_errStr = FileAllocatorUtility.NotImplementedText("CBDCMFBomRemover", "Remove");
+            return false;
+        }
+
         public string GetErrorStr()
         {
             return m_errStr;

@@ -1,7 +1,7 @@
 #region Using引用
 
 using System.Xml.XPath;
-using MuxBase;
+using MuxCommon;
 using FileAllocator;
 
 #endregion

@@ -6,7 +6,7 @@ using System.Xml;
 
 namespace FileAllocator
 {
-	public partial class CBDCMFFAIFile : MuxBase.CMuxBase
+	public partial class CBDCMFFAIFile : MuxCommon.CMuxBase
 	{
 		public void SetError(CErrorDetail pError)
 		{
@@ -147,8 +147,8 @@ namespace FileAllocator
 		}
 
 		protected CErrorDetail		m_pError;
-		protected MuxBase.ErrorDelegate	m_pED;
-		protected MuxBase.WarningDelegate	m_pWD;
+		protected MuxCommon.ErrorDelegate	m_pED;
+		protected MuxCommon.WarningDelegate	m_pWD;
 
 		protected CVolumeManager	m_volMan;
 		protected string			m_path;

@@ -4,7 +4,7 @@ using System;
 using System.Collections;
 using System.Xml;
 using System.Xml.XPath;
-using MuxBase;
+using MuxCommon;
 using FileAllocator;
 
 #endregion
@@ -103,7 +103,7 @@ namespace FileAllocator
 
         public void SetLayerFAU(UInt32 nFAU){ m_layerFAU = nFAU; }
 
-        public void SetDriveType(MuxBase.MuxDriveType type){ m_driveType = type; }
+        public void SetDriveType(MuxCommon.MuxDriveType type){ m_driveType = type; }
 
         public void SetAllocator(CAllocator aloc)
         { 
@@ -174,7 +174,7 @@ namespace FileAllocator
             for (int i = 0; i < count; i++)
             {
                 CBaseFile pFile = m_files[i] as CBaseFile;
-                if (pFile.FileType == CBaseFile.AllocationFileType.FILE) {
+                if (pFile.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_FILE) {
                     if (string.Compare(pFile.FileName, name) == 0) {
                         CAllocationFile cf = pFile as CAllocationFile;
 
@@ -267,7 +267,7 @@ namespace FileAllocator
         protected UInt32 GetDataZoneSize()
         {
             int size;
-            if (m_driveType == MuxBase.MuxDriveType.EFM) {
+            if (m_driveType == MuxCommon.MuxDriveType.EFM) {
                 size = 196608;
             } else {
                 size = 1048576;

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using DM_Hash;
-using MuxBase;
 using MuxCommon;
 
 namespace FileAllocator

@@ -210,6 +210,7 @@ namespace FileAllocator
         /// </summary>
         public string CMFVersion
         {
+            get { return m_cmfVersion; }
             set { m_cmfVersion = value; }
         }
 

@@ -4,7 +4,7 @@ using System.Collections;
 using System.IO;
 using System.Resources;
 using System.Runtime.InteropServices;
-using MuxBase;
+using MuxCommon;
 
 namespace FileAllocator
 {
@@ -356,7 +356,7 @@ namespace FileAllocator
                     CBaseFile pBaseFile = (CBaseFile)this.m_files[i];
 
                     // ファイル種別判定
-                    if (pBaseFile.FileType != MuxFileType.MUX_DIRECTORY_FILE)
+                    if (pBaseFile.FileType != (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_DIRECTORY)
                     {
                         // レイヤ境界にまたがっているファイルの場合
                         if (this.m_layerBreakFileID == pBaseFile.FileId)
@@ -390,7 +390,7 @@ namespace FileAllocator
                     CBaseFile pBaseFile = (CBaseFile)this.m_files[i];
 
                     // ファイル種別判定
-                    if (pBaseFile.FileType != MuxFileType.MUX_DIRECTORY_FILE)
+                    if (pBaseFile.FileType != (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_DIRECTORY)
                     {
                         //  レイヤ境界にまたがっているファイルの場合
                         if (this.m_layerBreakFileID == pBaseFile.FileId)
@@ -526,7 +526,7 @@ namespace FileAllocator
                 CCPExtentItem ex = (CCPExtentItem)this.m_exts[i];
 
                 // ファイル種類判定
-                if (ex.file.FileType != MuxFileType.MUX_DIRECTORY_FILE)
+                if (ex.file.FileType != (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_DIRECTORY)
                 {
                     // StreamFileの判定
                     if (ex.file.IsStreamFile)
@@ -682,7 +682,7 @@ namespace FileAllocator
             {
                 CBaseFile pBaseFile = (CBaseFile)m_files[i];
 
-                if (pBaseFile.FileType == MuxFileType.MUX_NORMAL_FILE)
+                if (pBaseFile.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_FILE)
                 {
                     // string.Compare with no options is case-sensitive and culture-sensitive. A
                     // name that differs only in case is not found.
@@ -826,7 +826,7 @@ namespace FileAllocator
 
             // The hex unique ID is converted into 16 bytes, which are copied to offsets 0x09
             // through 0x18 just before the region code at 0x19.
-            Module.HexStringToBytes(this.m_uniqueID, buf, this.m_uniqueID.Length);
+            FileAllocatorUtility.HexStringToBytes(this.m_uniqueID, buf, this.m_uniqueID.Length);
 
             for (int i = 0; i < buf.Length; ++i)
             {
@@ -1067,7 +1067,7 @@ namespace FileAllocator
             else
             {   // 非ストリームファイルの場合
                 // 使用量ファイル作成フラグ設定
-                encInf.Usage_File_Flag = Module.IsUsageFile(ex.file);
+                encInf.Usage_File_Flag = FileAllocatorUtility.IsUsageFile(ex.file);
 
                 // 使用量ファイルを作成した場合は、CPS Unit番号を クリアする
                 if (encInf.Usage_File_Flag)

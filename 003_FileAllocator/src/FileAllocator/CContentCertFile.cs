@@ -127,8 +127,8 @@ namespace FileAllocator
 
         /// <summary>
         /// Pads the file with zeros, or truncates it, to its final size before Update fills it in.
-        /// The size is 8 bytes per unit counted by Module.lu, plus 20 bytes per CCI file, plus 108
-        /// bytes.
+        /// The size is 8 bytes per unit counted by FileAllocatorUtility.CountStreamFiles, plus 20
+        /// bytes per CCI file, plus 108 bytes.
         /// </summary>
         public bool ResizeFile(UInt32 layerBreakFileID)
         {
@@ -161,7 +161,7 @@ namespace FileAllocator
             if (ret == false) { return false; }
             ArrayList cciFiles = MakeCciFileList();
             // For example, 5 counted units and 2 CCI files give 5*8 + 2*20 + 108 = 188 bytes.
-            addSize  = (UInt32)(Module.lu(m_files, layerBreakFileID, m_layerNo) * 8);
+            addSize  = (UInt32)(FileAllocatorUtility.CountStreamFiles(m_files, layerBreakFileID, m_layerNo) * 8);
             addSize += (UInt32)cciFiles.Count * 20 + 108;
             fileSize = (int)addSize;
             existSize = (int)fi.Length;
@@ -309,7 +309,7 @@ namespace FileAllocator
             for (int i = 0; i < count; i++)
             {
                 CBaseFile pFile = m_files[i] as CBaseFile;
-                if (pFile.FileType == CBaseFile.AllocationFileType.FILE) {
+                if (pFile.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_FILE) {
                     if (string.Compare(pFile.FileName, name) == 0) {
                         CAllocationFile cf = pFile as CAllocationFile;
                         CAllocationDirectory cd = cf.ParentDir as CAllocationDirectory;
@@ -328,7 +328,7 @@ namespace FileAllocator
             for (int i = 0; i < count; i++)
             {
                 CBaseFile pFile = m_files[i] as CBaseFile;
-                if (pFile.FileType == CBaseFile.AllocationFileType.FILE) {
+                if (pFile.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_FILE) {
                     if (string.Compare(pFile.FileName, name) == 0) {
                         CAllocationFile cf = pFile as CAllocationFile;
                         CAllocationDirectory cd = cf.ParentDir as CAllocationDirectory;

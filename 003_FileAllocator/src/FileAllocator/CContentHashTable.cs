@@ -1,6 +1,5 @@
 namespace FileAllocator
 {
-    using MuxBase;
     using MuxCommon;
     using System;
     using System.Collections;    // ArrayList

@@ -59,5 +59,21 @@ namespace FileAllocator {
         public void SetError(CErrorDetail pError) {
             m_pError = pError;
         }
+        // file count: 2 bytes
+        public bool WriteNumOfFile(int nNumOfFile) {
+            return NotImplemented("WriteNumOfFile");
+        }
+        // file header: len + 4 bytes (path length, path, extent count)
+        public bool WriteFileHeader(int len, string pPath, int nNumOfExtents) {
+            return NotImplemented("WriteFileHeader");
+        }
+        // extent: 10 bytes holding the LSN range
+        public bool WriteUnit(uint nStartLSN, uint nEndLSN) {
+            return NotImplemented("WriteUnit");
+        }
+        private bool NotImplemented(string member) {
+            m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_MAP_FILE_CREATE_FAIL, this, FileAllocatorUtility.NotImplementedText("CFileAddrMap", member));
+            return false;
+        }
     }
 }

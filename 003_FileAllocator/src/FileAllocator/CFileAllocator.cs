@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using MuxCommon;
-using MuxBase;
 using FSComp;
 
 namespace FileAllocator

@@ -89,6 +89,68 @@ namespace FileAllocator
 
         /// ===========================================================
         /// <summary>
+        /// Opens the alignment.ifo file of the IMF folder.
+        /// </summary>
+        /// <returns>True or False</returns>
+
+        public bool Open(string imfFolder)
+        {
+            m_path = imfFolder;
+            SetErrorMsg(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, MuxCommon.MuxStatusCode.STS_E_ALC_READ_ALIGNMENT_IFO,
+                        FileAllocatorUtility.NotImplementedText("CImfAlignment", "Open"));
+            return (false);
+        }
+
+        /// ===========================================================
+        /// <summary>
+        /// Closes the alignment.ifo file.
+        /// </summary>
+        /// <returns>none</returns>
+
+        public void Close()
+        {
+            if (m_file != null)
+            {
+                m_file.Close();
+                m_file = null;
+            }
+        }
+
+        /// ===========================================================
+        /// <summary>
+        /// Gets the AU number whose clock range holds the ATS.
+        /// </summary>
+        /// <returns>AU number or -1</returns>
+
+        public long GetAlignNoByATS(ulong nATS)
+        {
+            throw FileAllocatorUtility.NotImplemented("CImfAlignment", "GetAlignNoByATS");
+        }
+
+        /// ===========================================================
+        /// <summary>
+        /// Gets the start clock of the AU.
+        /// </summary>
+        /// <returns>The start clock</returns>
+
+        public ulong GetStartATSByAU(long nAU)
+        {
+            throw FileAllocatorUtility.NotImplemented("CImfAlignment", "GetStartATSByAU");
+        }
+
+        /// ===========================================================
+        /// <summary>
+        /// Gets the end clock of the AU.
+        /// </summary>
+        /// <returns>The end clock</returns>
+
+        public ulong GetEndATSByAU(long nAU)
+        {
+            throw FileAllocatorUtility.NotImplemented("CImfAlignment", "GetEndATSByAU");
+        }
+
+        /// ===========================================================
+        /// <summary>
         /// Sts the last S pn.
         /// </summary>
         /// <returns>True or False</returns>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using MuxCommon;
-using MuxBase;
 
 namespace FileAllocator {
     /// <summary>

@@ -12,7 +12,7 @@ namespace FileAllocator
      *   @li Performs calculation of an extent size according to seamless connecton strategy.
      *   @li Interleaves an extent.
      */
-    partial class CMultiStoryManager : MuxBase.CMuxBase
+    partial class CMultiStoryManager : MuxCommon.CMuxBase
     {
         public uint                     m_nLBN;
         public byte                     m_nLayer;
@@ -20,7 +20,7 @@ namespace FileAllocator
         public CAllocator               m_pAlloc;      ///< Instance of CAllocator
         public CVolumeManager           m_pVolume;     ///< Instance of CVolumeManager
         public CSeamlessConUnit         m_pScUnit;     ///< Instance of CSeamlessConUnit
-        public MuxBase.MuxDriveType     m_driveType;   ///< BD25/BD50 or BD9
+        public MuxCommon.MuxDriveType     m_driveType;   ///< BD25/BD50 or BD9
         public bool                     m_fileSizeMode;
 	    private	CErrorDetail            m_pError;      ///< Instance of CErrorDetail
 
@@ -33,8 +33,8 @@ namespace FileAllocator
         public CMultiStoryManager( 
                                   uint nLBN,
                                   byte nLayer,
-                                  MuxBase.ErrorDelegate  pED,
-                                  MuxBase.WarningDelegate pWD ) 
+                                  MuxCommon.ErrorDelegate  pED,
+                                  MuxCommon.WarningDelegate pWD ) 
             : base( pED, pWD )
         {
             m_pAlloc = null;
@@ -43,7 +43,7 @@ namespace FileAllocator
             m_nLBN = nLBN;
             m_nLayer = nLayer;
             m_pFileList = new ArrayList();
-            m_driveType = MuxBase.MuxDriveType.MUX_DRIVE_BD25_50;
+            m_driveType = MuxCommon.MuxDriveType.MUX_DRIVE_BD25_50;
             m_fileSizeMode = false;
         }
 
@@ -54,8 +54,8 @@ namespace FileAllocator
         /// <returns>none</returns>
 
         public CMultiStoryManager( 
-                                  MuxBase.ErrorDelegate  pED,
-                                  MuxBase.WarningDelegate pWD ) 
+                                  MuxCommon.ErrorDelegate  pED,
+                                  MuxCommon.WarningDelegate pWD ) 
             : base( pED, pWD )
         {
             m_nLBN = 0;
@@ -64,7 +64,7 @@ namespace FileAllocator
             m_pVolume = null;
             m_pScUnit = null;
             m_pFileList = new ArrayList();
-            m_driveType = MuxBase.MuxDriveType.MUX_DRIVE_BD25_50;
+            m_driveType = MuxCommon.MuxDriveType.MUX_DRIVE_BD25_50;
             m_fileSizeMode = false;
         }    
         /// ===========================================================
@@ -128,7 +128,7 @@ namespace FileAllocator
         /// </summary>
         /// <returns>none</returns>
 
-        public void SetDriveType(MuxBase.MuxDriveType type)
+        public void SetDriveType(MuxCommon.MuxDriveType type)
         {
             m_driveType = type;
         }
@@ -380,7 +380,7 @@ namespace FileAllocator
 
             // Largest gap allowed between consecutive extents of one file, in sectors; BD9 uses a
             // smaller limit.
-            if ( m_driveType != MuxBase.MuxDriveType.MUX_DRIVE_BD9 ) {
+            if ( m_driveType != MuxCommon.MuxDriveType.MUX_DRIVE_BD9 ) {
                 jump = 640000;
             }
             else {
@@ -429,7 +429,7 @@ namespace FileAllocator
             int  jump;
 
             // acquires a file list which is treated as a preODS with an extent.
-            ArrayList ids = m_pScUnit.GetFromIDs( (int)pInfo.m_pFile.FileId );
+            ArrayList ids = m_pScUnit.GetFromIDs( pInfo.m_pFile.FileId );
             // No seamless predecessors means nothing to check.
             if ( ids == null) return( true );
             int maxNum = ids.Count;
@@ -452,7 +452,7 @@ namespace FileAllocator
                     // A layer change allows a much shorter jump than a same-layer connection.
                     if ( lSkip )
                     {
-                        if ( m_driveType != MuxBase.MuxDriveType.MUX_DRIVE_BD9 ) {
+                        if ( m_driveType != MuxCommon.MuxDriveType.MUX_DRIVE_BD9 ) {
                             jump = 40000;
                         }
                         else {
@@ -467,7 +467,7 @@ namespace FileAllocator
                     }
                     else
                     {
-                        if ( m_driveType != MuxBase.MuxDriveType.MUX_DRIVE_BD9 ) {
+                        if ( m_driveType != MuxCommon.MuxDriveType.MUX_DRIVE_BD9 ) {
                             jump = 640000;
                         }
                         else {
@@ -506,7 +506,7 @@ namespace FileAllocator
             int  jump;
 
             // acquires a file list which is treated as a preODS with an extent.
-            ArrayList ids = m_pScUnit.GetToIDs( (int)pInfo.m_pFile.FileId );
+            ArrayList ids = m_pScUnit.GetToIDs( pInfo.m_pFile.FileId );
             // No seamless successors means nothing to check.
             if ( ids == null) return( true );
             int maxNum = ids.Count;
@@ -528,7 +528,7 @@ namespace FileAllocator
                     lSkip = m_pScUnit.IsLayerOver( pInfo.m_pFile.FileId, Convert.ToUInt32( ids[i] ) ); 
                     if ( lSkip )
                     {
-                        if ( m_driveType != MuxBase.MuxDriveType.MUX_DRIVE_BD9 ) {
+                        if ( m_driveType != MuxCommon.MuxDriveType.MUX_DRIVE_BD9 ) {
                             jump = 40000;
                         }
                         else {
@@ -543,7 +543,7 @@ namespace FileAllocator
                     }
                     else
                     {
-                        if ( m_driveType != MuxBase.MuxDriveType.MUX_DRIVE_BD9 ) {
+                        if ( m_driveType != MuxCommon.MuxDriveType.MUX_DRIVE_BD9 ) {
                             jump = 640000;
                         }
                         else {

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Net;
-using MuxBase;
+using MuxCommon;
 
 namespace FileAllocator {
     /// <summary>

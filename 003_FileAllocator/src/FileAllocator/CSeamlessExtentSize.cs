@@ -11,12 +11,28 @@ namespace FileAllocator
         public CAllocationFile          m_file;
         public uint                     m_nWidth;
         public bool                     m_bLayer;
-        public MuxBase.MuxDriveType     m_driveType;
+        public MuxCommon.MuxDriveType     m_driveType;
         public CImfAlignment            m_imfAln;
         public string                   m_errorStr;
 
         protected long                  m_firstAU;
         protected long                  m_lastAU;
+
+        /// ===========================================================
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CSeamlessExtentSize"/> class.
+        /// </summary>
+        /// <returns>none</returns>
+
+        public CSeamlessExtentSize(CAllocationFile file, uint nWidth, bool bLayer, MuxCommon.MuxDriveType driveType)
+        {
+            m_file = file;
+            m_nWidth = nWidth;
+            m_bLayer = bLayer;
+            m_driveType = driveType;
+            m_imfAln = null;
+            m_errorStr = "";
+        }
 
         /// ===========================================================
         /// <summary>
@@ -67,7 +83,7 @@ namespace FileAllocator
             // GetAccessTime sets no error, so this catches an error already left in m_errorStr.
             if ( m_errorStr.Length > 0 ) return (-1);
 
-	        if ( m_driveType == MuxBase.MuxDriveType.MUX_DRIVE_BD9 )
+	        if ( m_driveType == MuxCommon.MuxDriveType.MUX_DRIVE_BD9 )
 	        {
 		        if ( tsRate > 28000000 )
 		        {
@@ -118,7 +134,7 @@ namespace FileAllocator
                 result = result + 1;
             }
 
-	        if ( m_driveType == MuxBase.MuxDriveType.MUX_DRIVE_BD9 )
+	        if ( m_driveType == MuxCommon.MuxDriveType.MUX_DRIVE_BD9 )
 	        {
 		        // Rounds up to whole groups: 16 sectors on BD9, 32 otherwise.
 		        result = ((result + 15) / 16) * 16;
@@ -158,7 +174,7 @@ namespace FileAllocator
             long maxTSRate = 54000000;
             if ( m_errorStr.Length > 0 ) return (-1);
 
-	        if ( m_driveType == MuxBase.MuxDriveType.MUX_DRIVE_BD9 )
+	        if ( m_driveType == MuxCommon.MuxDriveType.MUX_DRIVE_BD9 )
 	        {
 		        if ( tsRate > 28000000 )
 		        {
@@ -234,7 +250,7 @@ namespace FileAllocator
         {
             uint result;
 
-            if ( m_driveType == MuxBase.MuxDriveType.MUX_DRIVE_BD9 )
+            if ( m_driveType == MuxCommon.MuxDriveType.MUX_DRIVE_BD9 )
                 result = GetAccessTimeBD9();
             else
                 result = GetAccessTimeBD25_50();

@@ -7,6 +7,11 @@ namespace FileAllocator
     {
         private UInt16 m_numOfSKB = 0;
 
+        public CSegmentKeyFile(MuxCommon.ErrorDelegate pED, MuxCommon.WarningDelegate pWD)
+            : base(pED, pWD)
+        {
+        }
+
         /// <summary>
         /// Only the leading 16-bit count of segment key blocks is read.
         /// </summary>

@@ -36,6 +36,43 @@ namespace FileAllocator
             return ret;
         }
 
+        // BD CMF file path ("" when none is given)
+        public static string GetBDCmfPath(NewDataSet root)
+        {
+            NewDataSet.BDCMF_FilenameRow[] rows = root.FS_OutputFilename[0].GetBDCMF_FilenameRows();
+            return (rows.Length > 0) ? rows[0].BDCMF : "";
+        }
+
+        // FAI file path of the BD CMF ("" when none is given)
+        public static string GetBDCmfFaiPath(NewDataSet root)
+        {
+            NewDataSet.BDCMF_FilenameRow[] rows = root.FS_OutputFilename[0].GetBDCMF_FilenameRows();
+            return (rows.Length > 0) ? rows[0].FAI : "";
+        }
+
+        // UCD file path ("" when none is given): layer 0 or 1 the SonyCMF file of that layer,
+        // -1 the single file, taken from BDCMF_Filename when that row exists (as in
+        // GetBusEncryptionEnabled, the BDCMF row takes precedence)
+        public static string GetUCDPath(NewDataSet root, int layer)
+        {
+            NewDataSet.FS_OutputFilenameRow output = root.FS_OutputFilename[0];
+            NewDataSet.BDCMF_FilenameRow[] bdRows = output.GetBDCMF_FilenameRows();
+            if (layer < 0 && bdRows.Length > 0) {
+                return bdRows[0].UCD;
+            }
+            NewDataSet.SonyCMF_FilenameRow[] rows = output.GetSonyCMF_FilenameRows();
+            if (rows.Length <= 0) {
+                return "";
+            }
+            if (layer == 0) {
+                return rows[0].UCD_0;
+            }
+            if (layer == 1) {
+                return rows[0].UCD_1;
+            }
+            return rows[0].UCD;
+        }
+
         // 自身のパスを返す
         public static string GetMyPath()
         {

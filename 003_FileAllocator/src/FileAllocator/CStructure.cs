@@ -1,5 +1,4 @@
 using MuxCommon;
-using MuxBase;
 
 namespace FileAllocator
 {
@@ -11,6 +10,11 @@ public enum FileType {
     FileType_cpilist,
     FileType_cpi,
     FileType_alignment
+}
+
+// logical block size of the volume in bytes
+public enum LogicalBlockSizeType {
+    Size2048 = 2048
 }
 
 /// <summary>

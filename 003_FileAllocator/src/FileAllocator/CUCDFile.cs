@@ -14,6 +14,14 @@ namespace FileAllocator
 		private const ushort CMF_TYPE_DVD_HDDVD_BDLQ = 2;
 		private const uint CUCD_SYSTEM_AREA_SECTOR_NUM = 288;
 
+		public CUCDFile(MuxCommon.ErrorDelegate pED, MuxCommon.WarningDelegate pWD)
+			: base(pED, pWD)
+		{
+			m_exts = new ArrayList();
+			// no digest file: the digest is kept in m_byDigest only
+			SetHashPath("");
+		}
+
 		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual bool CreateFile()
 		{
@@ -95,7 +103,7 @@ namespace FileAllocator
 			set { m_pAllocThread = value; }
 		}
 
-		public MuxBase.MuxDriveType DriveType
+		public MuxCommon.MuxDriveType DriveType
 		{
 			set { m_driveType = value; }
 		}
@@ -174,7 +182,7 @@ namespace FileAllocator
 			byte[] vspare;
 			// The block size is 6 bytes only for this CMF type on Blu-ray; otherwise it is 18.
 			if (m_cmfType == CMF_TYPE_DVD_HDDVD_BDLQ
-			 && m_driveType == MuxBase.MuxDriveType.BLU_RAY)
+			 && m_driveType == MuxCommon.MuxDriveType.BLU_RAY)
 			{
 				siInfo = new byte[6];			//バス暗号化ユニット中間状態
 				vspare = new byte[6];
@@ -299,7 +307,7 @@ namespace FileAllocator
 		}
 
 		CAllocateThread		m_pAllocThread;
-		MuxBase.MuxDriveType	m_driveType;
+		MuxCommon.MuxDriveType	m_driveType;
 		ushort		m_cmfType;
 
 		// サイズ計算用

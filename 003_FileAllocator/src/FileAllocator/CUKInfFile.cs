@@ -1,6 +1,5 @@
 using System;
 using DM_Hash;
-using MuxBase;
 using MuxCommon;
 
 namespace FileAllocator

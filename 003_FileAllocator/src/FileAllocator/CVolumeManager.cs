@@ -26,7 +26,7 @@ namespace FileAllocator
         private byte m_nMirrorLayerNo;
         private CAllocationDirectory m_pLogicalRoot;
         private DateTime m_dRecordingDate;
-        private MuxBase.MuxDriveType m_driveType;
+        private MuxCommon.MuxDriveType m_driveType;
 
 		/// <summary>
 		/// 初期化
@@ -51,7 +51,7 @@ namespace FileAllocator
             this.m_pFileSetId = null;
             this.m_bRecordingDateValid = false;
             this.m_nMirrorLayerNo = 0;
-            this.m_driveType = MuxBase.MuxDriveType.Format;
+            this.m_driveType = MuxCommon.MuxDriveType.Format;
 
             // The root always exists with FileId 0, and path and search code depend on that ID to
             // stop at the root.
@@ -221,7 +221,7 @@ namespace FileAllocator
         /// ドライブもタイプ
         /// </summary>
         /// <param name="type"></param>
-        public void SetDriveType(MuxBase.MuxDriveType type)
+        public void SetDriveType(MuxCommon.MuxDriveType type)
         {
             this.m_driveType = type;
         }
@@ -273,6 +273,30 @@ namespace FileAllocator
         }
 
 		/// <summary>
+		/// ファイルを追加
+		/// </summary>
+		/// <param name="nDirId"></param>
+		/// <param name="nFileId"></param>
+		/// <param name="pFilename"></param>
+		/// <param name="pFilePath"></param>
+		/// <param name="pImfFolder"></param>
+		/// <returns></returns>
+        public CAllocationFile AddFile(
+            uint nDirId, uint nFileId, string pFilename, string pFilePath, string pImfFolder)
+        {
+            // As AddDirectory: null when the directory ID is unknown; ID 0 is the root.
+            CAllocationDirectory pItem = SearchDirectory(nDirId);
+            if (pItem == null)
+            {
+                return null;
+            }
+            CAllocationFile p = new CAllocationFile(nFileId, pFilename, pFilePath, pItem, pImfFolder);
+            p.SetError(this.m_pError);
+            pItem.AddFile(p);
+            return p;
+        }
+
+		/// <summary>
 		/// エクステントを追加
 		/// </summary>
 		/// <param name="nFileId"></param>
@@ -316,7 +340,7 @@ namespace FileAllocator
             for (int i = 0; i < pParent.NumOfFilesAndDirectories; i++)
             {
                 CBaseFile pFileOrDir = pParent.GetDirectoryOrFile(i);
-                if (pFileOrDir.FileType == (uint)FileType.File)
+                if (pFileOrDir.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_FILE)
                 {
                     nTotalFIDLength += GetFIDLength(pFileOrDir.FileName);
                     nSectors++;	// IND AED
@@ -366,7 +390,7 @@ namespace FileAllocator
             for (int i = 0; i < pParent.NumOfFilesAndDirectories; i++)
             {
                 CBaseFile pFileOrDir = pParent.GetDirectoryOrFile(i);
-                if (pFileOrDir.FileType == (uint)FileType.Directory)
+                if (pFileOrDir.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_DIRECTORY)
                 {
                     nTotalFIDLength += GetFIDLength(pFileOrDir.FileName);
                     if (!CalcMetaDataSectors(ref nSectors, (CAllocationDirectory)pFileOrDir))
@@ -410,7 +434,7 @@ namespace FileAllocator
             for (int i = 0; i < pParent.NumOfFilesAndDirectories; i++)
             {
                 CBaseFile pFileOrDir = pParent.GetDirectoryOrFile(i);
-                if (pFileOrDir.FileType == (uint)FileType.File)
+                if (pFileOrDir.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_FILE)
                 {
                     uint secCount = 0;
                     nTotalFIDLength += GetFIDLength(pFileOrDir.FileName);
@@ -441,7 +465,7 @@ namespace FileAllocator
             for (int i = 0; i < pParent.NumOfFilesAndDirectories; i++)
             {
                 CBaseFile pFileOrDir = pParent.GetDirectoryOrFile(i);
-                if (pFileOrDir.FileType == (uint)FileType.Directory)
+                if (pFileOrDir.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_DIRECTORY)
                 {
                     nTotalFIDLength += GetFIDLength(pFileOrDir.FileName);
                     if (!CalcMetaDataSectorsAED(ref nSectors, (CAllocationDirectory)pFileOrDir))
@@ -540,6 +564,27 @@ namespace FileAllocator
         }
 
 		/// <summary>
+		/// メタデータファイルとメタデータミラーファイルのセクタ数を計算
+		/// </summary>
+		/// <returns></returns>
+        public uint CalcMetaDataSectors()
+        {
+            // The mirror is a copy of the metadata file and has the same size.
+            m_nMetadataMirrorFile = CalcMetaDataFileSector();
+            return m_nMetadataFile;
+        }
+
+		/// <summary>
+		/// メタデータファイルとメタデータミラーファイルのセクタ数を計算(AED)
+		/// </summary>
+		/// <returns></returns>
+        public uint CalcMetaDataSectorsAED()
+        {
+            m_nMetadataMirrorFile = CalcMetaDataFileSectorAED();
+            return m_nMetadataFile;
+        }
+
+		/// <summary>
 		/// 指定レイヤーのファイルセクタ数を計算
 		/// </summary>
 		/// <param name="byLayer"></param>
@@ -591,7 +636,7 @@ namespace FileAllocator
                     }
                     pPath = pPath.Insert(0, pParent.FileName);
                     pPath = pPath.Insert(0, "\\");
-                    if (pParent.FileType == (uint)FileType.Directory)
+                    if (pParent.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_DIRECTORY)
                     {
                         pParent = ((CAllocationDirectory)pParent).ParentDir;
                     }
@@ -665,7 +710,7 @@ namespace FileAllocator
                 pItem = pParent.GetDirectoryOrFile(i);
                 if (pItem != null)
                 {
-                    if (pItem.FileType == (uint)FileType.File)
+                    if (pItem.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_FILE)
                     {
                         // IDs are appended as decimal strings in depth-first order, and the return
                         // value counts any entries that were already in the list.
@@ -784,7 +829,7 @@ namespace FileAllocator
             }
             else
             {
-				if (this.m_driveType == MuxBase.MuxDriveType.BD_RE_RECORDER_PC)
+				if (this.m_driveType == MuxCommon.MuxDriveType.BD_RE_RECORDER_PC)
                 {
                     // For BD_RE_RECORDER_PC the layer 1 start is the bitwise complement of layer
                     // 0's last address, masked to 24 bits. Other drive types offset it by
@@ -796,7 +841,7 @@ namespace FileAllocator
                     nFAU = ~(GetLayerLAU(0) - (uint)0x1FFFFFF);
                 }
             }
-            if (this.m_driveType == MuxBase.MuxDriveType.BD_RE_RECORDER_PC)
+            if (this.m_driveType == MuxCommon.MuxDriveType.BD_RE_RECORDER_PC)
             {
                 nFAU &= 0xFFFFFF;
             }
@@ -813,7 +858,7 @@ namespace FileAllocator
             uint nLAU;
             if (byLayer == 0)
             {
-				if (this.m_driveType == MuxBase.MuxDriveType.BD_RE_RECORDER_PC)
+				if (this.m_driveType == MuxCommon.MuxDriveType.BD_RE_RECORDER_PC)
                 {	//ＢＤ－ＲＥＣＯＲＤＥＲＰＣのみ１レイヤーに１セクタ多く交替先が必要
                     // Layer 0 ends one sector later on BD_RE_RECORDER_PC (-1 against -2) to leave
                     // a spare sector per layer.
@@ -830,7 +875,7 @@ namespace FileAllocator
                 // length. Change that order with care to avoid a recursion loop.
                 nLAU = GetLayerLength(1) + GetLayerFAU(1) - 1;
             }
-            if (this.m_driveType == MuxBase.MuxDriveType.BD_RE_RECORDER_PC)
+            if (this.m_driveType == MuxCommon.MuxDriveType.BD_RE_RECORDER_PC)
             {
                 nLAU &= 0xFFFFFF;
             }
@@ -844,7 +889,7 @@ namespace FileAllocator
         public uint GetDataZoneSize()
         {
             int dataZoneSize;
-            if (this.m_driveType != MuxBase.MuxDriveType.BD_RE_RECORDER_PC)
+            if (this.m_driveType != MuxCommon.MuxDriveType.BD_RE_RECORDER_PC)
             {
                 dataZoneSize = 0x100000;	//Format BD-ROM
             }
@@ -870,7 +915,7 @@ namespace FileAllocator
             // case rounds up to 32, so 33 becomes 64.
             if (driveTypeOn)
             {
-				if (this.m_driveType == MuxBase.MuxDriveType.BD_RE_RECORDER_PC)
+				if (this.m_driveType == MuxCommon.MuxDriveType.BD_RE_RECORDER_PC)
                 {
                     nLSN = ((nLBN + 15) / 16) * 16;
                 }
@@ -963,7 +1008,7 @@ namespace FileAllocator
 				{
 					ret = item.FileId;
 				}
-				if (item.FileType == (uint)FileType.Directory)
+				if (item.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_DIRECTORY)
 				{
 					uint g = this.GetMaxFileID((CAllocationDirectory)item);
 					if(ret < g)
@@ -996,7 +1041,7 @@ namespace FileAllocator
 			for (int i = 0; i < parent.NumOfFilesAndDirectories; i++)
 			{
 				item = parent.GetDirectoryOrFile(i);
-				if (item.FileType == (uint)FileType.Directory)
+				if (item.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_DIRECTORY)
 				{
 					CAllocationDirectory dir = item as CAllocationDirectory;
 					// The first AACS directory in depth-first order whose backup flag equals bBack

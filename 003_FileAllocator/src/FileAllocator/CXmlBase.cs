@@ -6,14 +6,14 @@ namespace FileAllocator {
 	/// <summary>
 	/// ユーティリティクラス
 	/// </summary>
-	public partial class CXmlBase : MuxBase.CMuxBase {
+	public partial class CXmlBase : MuxCommon.CMuxBase {
 
 		////////////////////////////////////////////////////////////////
 		// 定義
 
 		private string m_errStr;										// エラー文字列
-		private MuxBase.ErrorDelegate m_pED;				// エラーハンドラ
-		private MuxBase.WarningDelegate m_pWD;				// ワーニングハンドラ
+		private MuxCommon.ErrorDelegate m_pED;				// エラーハンドラ
+		private MuxCommon.WarningDelegate m_pWD;				// ワーニングハンドラ
 
 		private string m_path;											// XMLファイルのパス
 		private System.Xml.XmlValidatingReader m_xmlReader;						// XMLファイルリーダ
@@ -26,7 +26,7 @@ namespace FileAllocator {
 		// 機能
 
 		// 構築
-		public CXmlBase(MuxBase.ErrorDelegate pED, MuxBase.WarningDelegate pWD) : base(pED, pWD) {
+		public CXmlBase(MuxCommon.ErrorDelegate pED, MuxCommon.WarningDelegate pWD) : base(pED, pWD) {
 
 			m_errStr = null;
 			m_path = null;

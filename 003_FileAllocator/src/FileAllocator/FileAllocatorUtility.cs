@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using MuxCommon;
 
 namespace FileAllocator
 {
@@ -83,6 +84,32 @@ namespace FileAllocator
 			for (int i = 0; i < len / 2; i++) {
 				dst[i] = (byte)Convert.ToUInt16(src.Substring(i * 2, 2), 16);
 			}
+		}
+
+		// true when the file is a usage file of the CP table entry
+		public static bool IsUsageFile(CAllocationFile file) {
+			throw NotImplemented("FileAllocatorUtility", "IsUsageFile");
+		}
+
+		// text of the error of a member whose body is left for a later issue
+		public static string NotImplementedText(string className, string member) {
+			return className + "." + member + " is not implemented yet";
+		}
+
+		// error of a member whose body is left for a later issue (MX_STS_ERR: "{1}.{2}: {5}")
+		public static MuxApplicationException NotImplemented(string className, string member) {
+			string[] info = new string[10];
+			info[0] = "FileAllocator";
+			info[1] = className;
+			info[2] = member;
+			info[5] = "not implemented yet";
+			return new MuxApplicationException(MuxStatusCode.MX_STS_ERR, info, 0, "");
+		}
+
+		// reports that error through the component's error delegate; always false
+		public static bool ReportNotImplemented(this CMuxBase obj, string className, string member) {
+			obj.SetErrorInfo(NotImplemented(className, member));
+			return false;
 		}
 
 	}

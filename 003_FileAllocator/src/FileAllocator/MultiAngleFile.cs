@@ -1,7 +1,7 @@
 using System;
 using Microsoft.VisualC;
 using System.Collections;
-using MuxBase;
+using MuxCommon;
 
 namespace FileAllocator
 {

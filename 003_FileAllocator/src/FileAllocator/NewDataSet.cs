@@ -32,10 +32,18 @@ namespace FileAllocator {
 			}
 			
 			/// <summary>
-			/// This property has only a setter. Read the value through the row indexer, and check
-			/// IsCommon_date_timeNull first, because the column allows DBNull.
+			/// Check IsCommon_date_timeNull first: the column allows DBNull, and reading DBNull
+			/// throws a StrongTypingException.
 			/// </summary>
 			public System.DateTime Common_date_time {
+				get {
+					try {
+						return ((global::System.DateTime)(this[this.tableFSDescriptor.Common_date_timeColumn]));
+					}
+					catch (global::System.InvalidCastException e) {
+						throw new global::System.Data.StrongTypingException("The value for column \'Common_date_time\' in table \'FSDescriptor\' is DBNull.", e);
+					}
+				}
 				set {
 					this[this.tableFSDescriptor.Common_date_timeColumn] = value;
 				}
@@ -398,7 +406,6 @@ namespace FileAllocator {
 				this.Rows.Remove(row);
 			}
 			
-			[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 			[global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
 			public event FSDescriptorRowChangeEventHandler FSDescriptorRowChanged {
 				// Synchronized locks the table instance, so concurrent add and remove calls cannot
@@ -413,7 +420,6 @@ namespace FileAllocator {
 				}
 			}
 			
-			[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 			[global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
 			public event FSDescriptorRowChangeEventHandler FSDescriptorRowChanging {
 				[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -426,7 +432,6 @@ namespace FileAllocator {
 				}
 			}
 			
-			[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 			[global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
 			public event FSDescriptorRowChangeEventHandler FSDescriptorRowDeleted {
 				[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -439,7 +444,6 @@ namespace FileAllocator {
 				}
 			}
 			
-			[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 			[global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
 			public event FSDescriptorRowChangeEventHandler FSDescriptorRowDeleting {
 				[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -656,7 +660,6 @@ namespace FileAllocator {
 				this.Rows.Remove(row);
 			}
 			
-			[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 			[global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
 			public event ForBDCMFCreatorRowChangeEventHandler ForBDCMFCreatorRowChanged {
 				[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -669,7 +672,6 @@ namespace FileAllocator {
 				}
 			}
 			
-			[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 			[global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
 			public event ForBDCMFCreatorRowChangeEventHandler ForBDCMFCreatorRowChanging {
 				[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -682,7 +684,6 @@ namespace FileAllocator {
 				}
 			}
 			
-			[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 			[global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
 			public event ForBDCMFCreatorRowChangeEventHandler ForBDCMFCreatorRowDeleted {
 				[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
@@ -695,7 +696,6 @@ namespace FileAllocator {
 				}
 			}
 			
-			[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
 			[global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
 			public event ForBDCMFCreatorRowChangeEventHandler ForBDCMFCreatorRowDeleting {
 				[global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
