@@ -16,8 +16,23 @@ namespace FileAllocator {
 		// extent のサイズをチェック
 		private bool CheckExtentSize() {
 
-			m_errMsg = FileAllocatorUtility.NotImplementedText("CAddressChecker", "CheckExtentSize");
-			return (false);
+			for (int i=0; i<m_extents.Count; ++i) {
+
+				CExtent extent = m_extents[i] as CExtent;
+
+				// 1 extent は UDF の上限 0x3FFFF800 バイトまで
+				if (extent.ExtentLength > 0x3FFFF800) {
+					m_errMsg = String.Format("Extent too long: LBN {0}, {1} bytes.", extent.LBN, extent.ExtentLength);
+					return (false);
+				}
+				// セクタ数はバイト長を 2048 バイト単位に切り上げた数
+				if (extent.ExtentSector != ((extent.ExtentLength + 2047) >> 11)) {
+					m_errMsg = String.Format("Extent sectors do not match its length: LBN {0}, {1} bytes, {2} sectors.",
+						extent.LBN, extent.ExtentLength, extent.ExtentSector);
+					return (false);
+				}
+			}
+			return (true);
 		}
 
 		// アドレス衝突のメッセージ

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.IO;
 using MuxCommon;
 
 namespace FileAllocator
@@ -10,67 +11,259 @@ namespace FileAllocator
 		// FS設定XMLを読み込み、チェックする
 		private bool CheckFsXml()
 		{
-			return this.ReportNotImplemented( "CAllocateThread", "CheckFsXml" );
+			m_pFsDescriptor = new NewDataSet();
+			try
+			{
+				m_pFsDescriptor.ReadXml( m_pFSDescriptorXml );
+			}
+			catch ( Exception err )
+			{
+				m_pError.SetErrorList( CErrorDetail.FileAllocatorErrorCode.STS_INVALID_FS_DESCRIPTOR_XML, this, err.Message );
+				SetErrorInfo( MuxStatusCode.ERR_IM_XML_ANALYZE, m_pError.GetErrorList() );
+				return false;
+			}
+			// 最初の1行だけを読む表は、1行以上なければならない
+			string pMissing = null;
+			if ( m_pFsDescriptor.FSDescriptor.Rows.Count == 0 )
+				pMissing = "FSDescriptor";
+			else if ( m_pFsDescriptor.Volume.Rows.Count == 0 )
+				pMissing = "Volume";
+			else if ( m_pFsDescriptor.Logical_dir_struct.Rows.Count == 0 )
+				pMissing = "Logical_dir_struct";
+			else if ( m_pFsDescriptor.Physical_dir_struct.Rows.Count == 0 )
+				pMissing = "Physical_dir_struct";
+			else if ( m_pFsDescriptor.FS_OutputFilename.Rows.Count == 0 )
+				pMissing = "FS_OutputFilename";
+			if ( pMissing != null )
+			{
+				m_pError.SetErrorList( CErrorDetail.FileAllocatorErrorCode.STS_INVALID_FS_DESCRIPTOR_XML, this, String.Format( "Not found <{0}>.", pMissing ) );
+				SetErrorInfo( MuxStatusCode.ERR_IM_XML_ANALYZE, m_pError.GetErrorList() );
+				return false;
+			}
+			return true;
 		}
 
 		// FS設定XMLから割り当て情報を取得する
 		private bool GetInfoFromFsXml()
 		{
-			return this.ReportNotImplemented( "CAllocateThread", "GetInfoFromFsXml" );
+			try
+			{
+				if ( !SetVolumeInfo() )
+					return false;
+				SetCommonDataTime();
+				if ( !SetLogicalDirStruct() )
+					return false;
+				// CP_Info に BDCMF_CP_Info があれば BD CMF、なければ SonyCMF
+				if ( m_pFsDescriptor.CP_Info.Count != 0 && m_pFsDescriptor.CP_Info[0].GetBDCMF_CP_InfoRows().Length != 0 )
+					m_pAllocator.CMFType = 2;
+				if ( !SetCPInfo() )
+					return false;
+				if ( !SetPhysicalDirStruct() )
+					return false;
+				// ミラー位置はレイヤーブレイクより先に決める（SetLayerBreak が IsMirrorSpec を写す）
+				if ( !SetMetadataMirrorPos() )
+					return false;
+				if ( !SetLayerBreak() )
+					return false;
+				if ( !SetSeamlessConUnit() )
+					return false;
+				return SetCPSFileInfo();
+			}
+			catch ( MuxApplicationException err )
+			{
+				SetErrorInfo( err );
+				return false;
+			}
+			catch ( Exception err )
+			{
+				// 型付きの値が欠けている、数値でないなど
+				m_pError.SetErrorList( CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, err.Message );
+				SetErrorInfo( MuxStatusCode.ERR_IM_XML_ANALYZE, m_pError.GetErrorList() );
+				return false;
+			}
+		}
+
+		// 論理ファイル構成（ディレクトリとファイル）をアロケータに登録する
+		private bool SetLogicalDirStruct()
+		{
+			NewDataSet.directoryRow[] pDirRows = m_pFsDescriptor.Logical_dir_struct[ 0 ].GetdirectoryRows();
+			for ( int i = 0; i < pDirRows.Length; ++i )
+			{
+				// 親ディレクトリは先に書かれていなければならない（0 はルート）
+				CAllocationDirectory pDir = m_pAllocator.AddLogicalDirectory( pDirRows[ i ].Parent_Dir_ID, pDirRows[ i ].Dir_ID, pDirRows[ i ].Name );
+				if ( pDir == null )
+					return XmlError( String.Format( "Undefined Parent_Dir_ID({0}) in <Logical_dir_struct>.", pDirRows[ i ].Parent_Dir_ID ) );
+
+				// ディレクトリの属性はファイルを追加する前に付ける
+				string pPath = pDir.PathInImage.ToUpper();
+				pDir.IsStreamDirectory = ( pPath == "\\BDMV\\STREAM" );
+				pDir.IsAACSDirectory = ( pPath == "\\AACS" || pPath == "\\AACS\\DUPLICATE" );
+				pDir.IsCertDirectory = ( pPath == "\\CERTIFICATE" );
+				pDir.IsBackUpDirectory = ( pPath == "\\AACS\\DUPLICATE" || pPath == "\\BDMV\\BACKUP" || pPath == "\\CERTIFICATE\\BACKUP" );
+
+				NewDataSet.File_entryRow[] pEntryRows = pDirRows[ i ].GetFile_entryRows();
+				for ( int j = 0; j < pEntryRows.Length; ++j )
+				{
+					if ( !File.Exists( pEntryRows[ j ].Sourcepath ) )
+						return XmlError( String.Format( "Source file not found. FileID={0} Sourcepath={1}", pEntryRows[ j ].File_ID, pEntryRows[ j ].Sourcepath ) );
+					m_pAllocator.AddLogicalFile( pDirRows[ i ].Dir_ID, pEntryRows[ j ].File_ID, pEntryRows[ j ].Name, pEntryRows[ j ].Sourcepath, pEntryRows[ j ].IMF_folder );
+				}
+			}
+			return true;
+		}
+
+		// FS設定XMLの内容の誤りを通知する（常に false）
+		private bool XmlError( string pMessage )
+		{
+			m_pError.SetErrorList( CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMessage );
+			SetErrorInfo( MuxStatusCode.ERR_IM_XML_ANALYZE, m_pError.GetErrorList() );
+			return false;
 		}
 
 		// 物理ファイル構成のファイルIDが論理ファイル構成と一致するかチェックする
 		private bool CheckPhisicalFileID()
 		{
-			return this.ReportNotImplemented( "CAllocateThread", "CheckPhisicalFileID" );
+			// 論理ファイル構成のID（10進文字列）と物理ファイル構成のIDを昇順に並べる
+			CFileIDCompare pCompare = new CFileIDCompare();
+			ArrayList pLogicalIDs = new ArrayList();
+			m_pAllocator.VolumeManager.GetLogicalFileIDs( pLogicalIDs );
+			pLogicalIDs.Sort( pCompare );
+
+			ArrayList pPhysicalIDs = new ArrayList();
+			NewDataSet.Physical_dir_structRow pPhysical = m_pFsDescriptor.Physical_dir_struct[ 0 ];
+			foreach ( NewDataSet.Sequence_unitRow pSeqUnit in pPhysical.GetSequence_unitRows() )
+				foreach ( NewDataSet.Sequence_File_IDRow pRow in pSeqUnit.GetSequence_File_IDRows() )
+					pPhysicalIDs.Add( pRow.Sequence_File_ID_text );
+			foreach ( NewDataSet.Interleaved_unitRow pInvUnit in pPhysical.GetInterleaved_unitRows() )
+				foreach ( NewDataSet.Interleaved_File_IDRow pRow in pInvUnit.GetInterleaved_File_IDRows() )
+					pPhysicalIDs.Add( pRow.Interleaved_File_ID_text );
+			pPhysicalIDs.Sort( pCompare );
+
+			// 物理側のIDは重複せず、すべて論理側にある
+			for ( int i = 0; i < pPhysicalIDs.Count; ++i )
+			{
+				uint nID = (uint)pPhysicalIDs[ i ];
+				if ( i > 0 && nID == (uint)pPhysicalIDs[ i - 1 ] )
+					return XmlError( String.Format( "FileID({0}) is given twice in <Physical_dir_struct>.", nID ) );
+				if ( pLogicalIDs.BinarySearch( nID, pCompare ) < 0 )
+					return XmlError( String.Format( "Undefined FileID({0}) in <Logical_dir_struct>.", nID ) );
+			}
+			// 論理側のファイルはすべて物理側にある
+			for ( int i = 0; i < pLogicalIDs.Count; ++i )
+			{
+				if ( pPhysicalIDs.BinarySearch( pLogicalIDs[ i ], pCompare ) < 0 )
+					return XmlError( String.Format( "FileID({0}) is not in <Physical_dir_struct>.", pLogicalIDs[ i ] ) );
+			}
+			return true;
 		}
 
 		// ファイルグループを Group_ID 順に並べた CGroupSortItem のリスト（エラー時 null）
 		private ArrayList SortGroupID()
 		{
-			this.ReportNotImplemented( "CAllocateThread", "SortGroupID" );
-			return null;
+			ArrayList pList = new ArrayList();
+			NewDataSet.Physical_dir_structRow pPhysical = m_pFsDescriptor.Physical_dir_struct[ 0 ];
+			// Group_ID は全ユニットにあるか、どれにもない（CheckGroupSeqID で確認済み）
+			bool bGroupID = false;
+			foreach ( NewDataSet.Sequence_unitRow pSeqUnit in pPhysical.GetSequence_unitRows() )
+			{
+				bGroupID = !pSeqUnit.IsGroup_IDNull();
+				pList.Add( new CGroupSortItem( 0, pSeqUnit, bGroupID ? pSeqUnit.Group_ID : 0 ) );
+			}
+			foreach ( NewDataSet.Interleaved_unitRow pInvUnit in pPhysical.GetInterleaved_unitRows() )
+			{
+				bGroupID = !pInvUnit.IsGroup_IDNull();
+				pList.Add( new CGroupSortItem( 1, pInvUnit, bGroupID ? pInvUnit.Group_ID : 0 ) );
+			}
+			// Group_ID がなければ Sequence_unit、Interleaved_unit の順のまま
+			if ( !bGroupID )
+				return pList;
+
+			pList.Sort( new CGroupIDCompareClass() );
+			for ( int i = 1; i < pList.Count; ++i )
+			{
+				int nGroup = ( pList[ i ] as CGroupSortItem ).m_nGroup;
+				if ( nGroup == ( pList[ i - 1 ] as CGroupSortItem ).m_nGroup )
+				{
+					XmlError( String.Format( "Group_ID overlaps. ID={0}", nGroup ) );
+					return null;
+				}
+			}
+			return pList;
 		}
 
 		// CP情報を取得する（SonyCMF用）
 		private bool SetCPInfoSonyCMF()
 		{
+			m_pAllocator.CpInfo = new CCPInfoSonyCMF();
+			// CP_Info/SonyCMF_CP_Info がなければCP情報は無効のまま
+			if ( m_pFsDescriptor.CP_Info.Count == 0 || m_pFsDescriptor.CP_Info[0].GetSonyCMF_CP_InfoRows().Length == 0 )
+				return true;
 			return this.ReportNotImplemented( "CAllocateThread", "SetCPInfoSonyCMF" );
 		}
 
 		// CP情報を取得する（BD CMF用）
 		private bool SetCPInfoBDCMF()
 		{
+			m_pAllocator.CpInfo = new CCPInfoBDCMF();
+			// CP_Info/BDCMF_CP_Info がなければCP情報は無効のまま
+			if ( m_pFsDescriptor.CP_Info.Count == 0 || m_pFsDescriptor.CP_Info[0].GetBDCMF_CP_InfoRows().Length == 0 )
+				return true;
 			return this.ReportNotImplemented( "CAllocateThread", "SetCPInfoBDCMF" );
 		}
 
 		// CPS_Unit_Noの重複チェック（SonyCMF用）
 		private bool CheckCPSUnitNoSonyCMF()
 		{
+			// CP情報が無効ならCPSファイルはない
+			if ( !m_pAllocator.CpInfo.IsValid )
+				return true;
 			return this.ReportNotImplemented( "CAllocateThread", "CheckCPSUnitNoSonyCMF" );
 		}
 
 		// CPS_Unit_Noの重複チェック（BD CMF用）
 		private bool CheckCPSUnitNoBDCMF()
 		{
+			if ( !m_pAllocator.CpInfo.IsValid )
+				return true;
 			return this.ReportNotImplemented( "CAllocateThread", "CheckCPSUnitNoBDCMF" );
 		}
 
 		// ストリームファイルのクリップ情報を設定する
 		private bool SetClipFileInfo()
 		{
-			return this.ReportNotImplemented( "CAllocateThread", "SetClipFileInfo" );
+			ArrayList pFiles = m_pAllocator.GetPhysicalFileList();
+			for ( int i = 0; i < pFiles.Count; ++i )
+			{
+				CAllocationFile pFile = pFiles[ i ] as CAllocationFile;
+				if ( !pFile.IsStreamFile )
+					continue;
+				// Sequential（通常、BS）のクリップはIMFフォルダなしでよい。Interleave のクリップは
+				// IMFフォルダのアライメントとCPIを読むので、IMFフォルダが要る
+				if ( pFile.ImfFolder == null && ( pFile.GroupType == 1 || pFile.GroupType == 5 ) )
+					continue;
+				// IMFフォルダを確かめ、m2ts.ifo からレコードレートを読む（失敗すると Init がフォルダを消す）
+				string pImfFolder = pFile.ImfFolder;
+				if ( !pFile.Init() || pFile.RecRate == 0 )
+					return XmlError( String.Format( "The IMF folder of the clip cannot be read. File={0} IMF_folder={1}", pFile.PathInImage, pImfFolder ) );
+			}
+			return true;
 		}
 
 		// コンテンツハッシュテーブルファイルを作成する
 		private bool CreateContentHashFile()
 		{
+			// CP情報が無効ならコンテンツハッシュテーブルはない
+			if ( !m_pAllocator.CpInfo.IsValid )
+				return true;
 			return this.ReportNotImplemented( "CAllocateThread", "CreateContentHashFile" );
 		}
 
 		// BDP用IMFをコピーする
 		private bool CopyBdpImf()
 		{
+			// BD CMF でなければ BDP はない
+			if ( m_pAllocator.CMFType != 2 )
+				return true;
 			return this.ReportNotImplemented( "CAllocateThread", "CopyBdpImf" );
 		}
 	}

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Text;
 
 namespace FileAllocator {
     /// <summary>
@@ -61,19 +63,43 @@ namespace FileAllocator {
         }
         // file count: 2 bytes
         public bool WriteNumOfFile(int nNumOfFile) {
-            return NotImplemented("WriteNumOfFile");
+            if (m_nSequence != 1) return false;
+            try {
+                m_pWriter.Write(IPAddress.HostToNetworkOrder((short)nNumOfFile));
+                m_nSequence = 2;
+            } catch (Exception e) {
+                m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, e.Message);
+                return false;
+            }
+            return true;
         }
-        // file header: len + 4 bytes (path length, path, extent count)
+        // file header: len + 4 bytes (path length, path, extent count); the units of the file follow
         public bool WriteFileHeader(int len, string pPath, int nNumOfExtents) {
-            return NotImplemented("WriteFileHeader");
+            if (m_nSequence != 2) return false;
+            try {
+                m_pWriter.Write(IPAddress.HostToNetworkOrder((short)len));
+                m_pWriter.Write(Encoding.ASCII.GetBytes(pPath), 0, len);
+                m_pWriter.Write(IPAddress.HostToNetworkOrder((short)nNumOfExtents));
+                m_nUnitNumber = 0;
+            } catch (Exception e) {
+                m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, e.Message);
+                return false;
+            }
+            return true;
         }
-        // extent: 10 bytes holding the LSN range
+        // extent: 10 bytes, the unit number within the file and the inclusive LSN range
         public bool WriteUnit(uint nStartLSN, uint nEndLSN) {
-            return NotImplemented("WriteUnit");
-        }
-        private bool NotImplemented(string member) {
-            m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_MAP_FILE_CREATE_FAIL, this, FileAllocatorUtility.NotImplementedText("CFileAddrMap", member));
-            return false;
+            if (m_nSequence != 2) return false;
+            try {
+                m_pWriter.Write(IPAddress.HostToNetworkOrder((short)m_nUnitNumber));
+                m_pWriter.Write(IPAddress.HostToNetworkOrder((int)nStartLSN));
+                m_pWriter.Write(IPAddress.HostToNetworkOrder((int)nEndLSN));
+                m_nUnitNumber++;
+            } catch (Exception e) {
+                m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, e.Message);
+                return false;
+            }
+            return true;
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Net;
 
 namespace FileAllocator
 {
@@ -10,7 +12,33 @@ namespace FileAllocator
 		/// </summary>
 		protected Boolean openDB(String pFileName)
 		{
-			throw FileAllocatorUtility.NotImplemented("CIMFBase", "openDB");
+			m_uiCurrBuffP		= 0;
+			m_uiBuffDataSize	= 0;
+			m_pStream			= null;
+			try
+			{
+				if (m_fileType != FileType.FileType_cpilist)	// バイナリ：10バイトのヘッダの後から読む
+				{
+					m_pStream = new FileStream(pFileName, FileMode.Open, FileAccess.Read);
+					m_pBinReader = new BinaryReader(m_pStream);
+					m_pStream.Seek(10, SeekOrigin.Begin);
+				}
+				else
+				{
+					m_pTxtReader = new StreamReader(pFileName);
+				}
+			}
+			catch (Exception e)
+			{
+				if (m_pStream != null)
+				{
+					m_pStream.Close();
+				}
+				m_pBinReader = null;
+				m_pTxtReader = null;
+				return false;
+			}
+			return true;
 		}
 	}
 	#endregion
@@ -29,7 +57,32 @@ namespace FileAllocator
 		/// </summary>
 		public Boolean ReadData(ref IMFData_MSTSInfo pData)
 		{
-			throw FileAllocatorUtility.NotImplemented("CIMF_m2ts", "ReadData");
+			// 一度読んだ内容は保持し、以後はファイルを読まない
+			if (!m_bIsRead)
+			{
+				if (!Open())
+				{
+					return false;
+				}
+				try
+				{
+					// ビッグエンディアン：レコードレート u32、STC-sequence数 u8、パケット数 u32
+					m_data.uiTSRecRate			= (UInt32)IPAddress.NetworkToHostOrder(m_pBinReader.ReadInt32());
+					m_data.byNumSSQ				= m_pBinReader.ReadByte();
+					m_data.uiNumSourcePackets	= (UInt32)IPAddress.NetworkToHostOrder(m_pBinReader.ReadInt32());
+					m_bIsRead = true;
+				}
+				catch (Exception e)
+				{
+				}
+				closeDB();
+				if (!m_bIsRead)
+				{
+					return false;
+				}
+			}
+			pData = m_data;
+			return true;
 		}
 	}
 	#endregion

@@ -5,6 +5,12 @@ namespace FileAllocator {
         // The tables are those whose rows udf_image.Designer.cs holds and those that CAllocator fills. The
         // other row types are named only by the row events and belong to no table.
         
+        private outputDataTable tableoutput;
+        
+        private volumeDataTable tablevolume;
+        
+        private layer_break_pointDataTable tablelayer_break_point;
+        
         private Common_dataDataTable tableCommon_data;
         
         private physical_dir_structDataTable tablephysical_dir_struct;
@@ -39,6 +45,36 @@ namespace FileAllocator {
             this.EndInit();
         }
         
+        public outputDataTable output {
+            get {
+                return this.tableoutput;
+            }
+        }
+        
+        public volumeDataTable volume {
+            get {
+                return this.tablevolume;
+            }
+        }
+        
+        public layer_break_pointDataTable layer_break_point {
+            get {
+                return this.tablelayer_break_point;
+            }
+        }
+        
+        public Common_dataDataTable Common_data {
+            get {
+                return this.tableCommon_data;
+            }
+        }
+        
+        public physical_dir_structDataTable physical_dir_struct {
+            get {
+                return this.tablephysical_dir_struct;
+            }
+        }
+        
         public fileDataTable file {
             get {
                 return this.tablefile;
@@ -66,6 +102,12 @@ namespace FileAllocator {
         private void InitClass() {
             this.DataSetName = "udf_image";
             this.EnforceConstraints = true;
+            this.tableoutput = new outputDataTable();
+            base.Tables.Add(this.tableoutput);
+            this.tablevolume = new volumeDataTable();
+            base.Tables.Add(this.tablevolume);
+            this.tablelayer_break_point = new layer_break_pointDataTable();
+            base.Tables.Add(this.tablelayer_break_point);
             this.tableCommon_data = new Common_dataDataTable();
             base.Tables.Add(this.tableCommon_data);
             this.tablephysical_dir_struct = new physical_dir_structDataTable();
@@ -108,6 +150,223 @@ namespace FileAllocator {
             base.Relations.Add(this.relationfile_file_extent);
         }
         
+        // The image files to write: IMAGE for one layer, IMAGE_0 and IMAGE_1 for two; the MDC_ names
+        // are passed on as given.
+        [global::System.Diagnostics.DebuggerStepThrough()]
+        public class outputDataTable : global::System.Data.DataTable {
+            
+            private global::System.Data.DataColumn columnIMAGE;
+            
+            private global::System.Data.DataColumn columnMDC_IMAGE;
+            
+            private global::System.Data.DataColumn columnIMAGE_0;
+            
+            private global::System.Data.DataColumn columnMDC_IMAGE_0;
+            
+            private global::System.Data.DataColumn columnIMAGE_1;
+            
+            private global::System.Data.DataColumn columnMDC_IMAGE_1;
+            
+            internal outputDataTable() : 
+                    base("output") {
+                this.InitClass();
+            }
+            
+            public int Count {
+                get {
+                    return this.Rows.Count;
+                }
+            }
+            
+            public outputRow this[int index] {
+                get {
+                    return ((outputRow)(this.Rows[index]));
+                }
+            }
+            
+            internal global::System.Data.DataColumn IMAGEColumn {
+                get {
+                    return this.columnIMAGE;
+                }
+            }
+            
+            internal global::System.Data.DataColumn MDC_IMAGEColumn {
+                get {
+                    return this.columnMDC_IMAGE;
+                }
+            }
+            
+            internal global::System.Data.DataColumn IMAGE_0Column {
+                get {
+                    return this.columnIMAGE_0;
+                }
+            }
+            
+            internal global::System.Data.DataColumn MDC_IMAGE_0Column {
+                get {
+                    return this.columnMDC_IMAGE_0;
+                }
+            }
+            
+            internal global::System.Data.DataColumn IMAGE_1Column {
+                get {
+                    return this.columnIMAGE_1;
+                }
+            }
+            
+            internal global::System.Data.DataColumn MDC_IMAGE_1Column {
+                get {
+                    return this.columnMDC_IMAGE_1;
+                }
+            }
+            
+            public outputRow AddoutputRow(string IMAGE, string MDC_IMAGE, string IMAGE_0, string MDC_IMAGE_0, string IMAGE_1, string MDC_IMAGE_1) {
+                outputRow rowoutputRow = ((outputRow)(this.NewRow()));
+                rowoutputRow.ItemArray = new object[] {
+                            IMAGE,
+                            MDC_IMAGE,
+                            IMAGE_0,
+                            MDC_IMAGE_0,
+                            IMAGE_1,
+                            MDC_IMAGE_1};
+                this.Rows.Add(rowoutputRow);
+                return rowoutputRow;
+            }
+            
+            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+                return new outputRow(builder);
+            }
+            
+            protected override global::System.Type GetRowType() {
+                return typeof(outputRow);
+            }
+            
+            private void InitClass() {
+                this.columnIMAGE = new global::System.Data.DataColumn("IMAGE", typeof(string), null, global::System.Data.MappingType.Attribute);
+                base.Columns.Add(this.columnIMAGE);
+                this.columnMDC_IMAGE = new global::System.Data.DataColumn("MDC_IMAGE", typeof(string), null, global::System.Data.MappingType.Attribute);
+                base.Columns.Add(this.columnMDC_IMAGE);
+                this.columnIMAGE_0 = new global::System.Data.DataColumn("IMAGE_0", typeof(string), null, global::System.Data.MappingType.Attribute);
+                base.Columns.Add(this.columnIMAGE_0);
+                this.columnMDC_IMAGE_0 = new global::System.Data.DataColumn("MDC_IMAGE_0", typeof(string), null, global::System.Data.MappingType.Attribute);
+                base.Columns.Add(this.columnMDC_IMAGE_0);
+                this.columnIMAGE_1 = new global::System.Data.DataColumn("IMAGE_1", typeof(string), null, global::System.Data.MappingType.Attribute);
+                base.Columns.Add(this.columnIMAGE_1);
+                this.columnMDC_IMAGE_1 = new global::System.Data.DataColumn("MDC_IMAGE_1", typeof(string), null, global::System.Data.MappingType.Attribute);
+                base.Columns.Add(this.columnMDC_IMAGE_1);
+                this.columnIMAGE.AllowDBNull = false;
+                this.columnMDC_IMAGE.AllowDBNull = false;
+                this.columnIMAGE_0.AllowDBNull = false;
+                this.columnMDC_IMAGE_0.AllowDBNull = false;
+                this.columnIMAGE_1.AllowDBNull = false;
+                this.columnMDC_IMAGE_1.AllowDBNull = false;
+            }
+        }
+        
+        // The length of the whole volume in sectors of 2048 bytes, from LSN 0.
+        [global::System.Diagnostics.DebuggerStepThrough()]
+        public class volumeDataTable : global::System.Data.DataTable {
+            
+            private global::System.Data.DataColumn columnvolume_length;
+            
+            internal volumeDataTable() : 
+                    base("volume") {
+                this.InitClass();
+            }
+            
+            public int Count {
+                get {
+                    return this.Rows.Count;
+                }
+            }
+            
+            public volumeRow this[int index] {
+                get {
+                    return ((volumeRow)(this.Rows[index]));
+                }
+            }
+            
+            internal global::System.Data.DataColumn volume_lengthColumn {
+                get {
+                    return this.columnvolume_length;
+                }
+            }
+            
+            public volumeRow AddvolumeRow(uint volume_length) {
+                volumeRow rowvolumeRow = ((volumeRow)(this.NewRow()));
+                rowvolumeRow.ItemArray = new object[] {
+                            volume_length};
+                this.Rows.Add(rowvolumeRow);
+                return rowvolumeRow;
+            }
+            
+            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+                return new volumeRow(builder);
+            }
+            
+            protected override global::System.Type GetRowType() {
+                return typeof(volumeRow);
+            }
+            
+            private void InitClass() {
+                this.columnvolume_length = new global::System.Data.DataColumn("volume_length", typeof(uint), null, global::System.Data.MappingType.Attribute);
+                base.Columns.Add(this.columnvolume_length);
+                this.columnvolume_length.AllowDBNull = false;
+            }
+        }
+        
+        // The LBN where layer 1 starts; no row on a single-layer volume.
+        [global::System.Diagnostics.DebuggerStepThrough()]
+        public class layer_break_pointDataTable : global::System.Data.DataTable {
+            
+            private global::System.Data.DataColumn columnLBN;
+            
+            internal layer_break_pointDataTable() : 
+                    base("layer_break_point") {
+                this.InitClass();
+            }
+            
+            public int Count {
+                get {
+                    return this.Rows.Count;
+                }
+            }
+            
+            public layer_break_pointRow this[int index] {
+                get {
+                    return ((layer_break_pointRow)(this.Rows[index]));
+                }
+            }
+            
+            internal global::System.Data.DataColumn LBNColumn {
+                get {
+                    return this.columnLBN;
+                }
+            }
+            
+            public layer_break_pointRow Addlayer_break_pointRow(uint LBN) {
+                layer_break_pointRow rowlayer_break_pointRow = ((layer_break_pointRow)(this.NewRow()));
+                rowlayer_break_pointRow.ItemArray = new object[] {
+                            LBN};
+                this.Rows.Add(rowlayer_break_pointRow);
+                return rowlayer_break_pointRow;
+            }
+            
+            protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
+                return new layer_break_pointRow(builder);
+            }
+            
+            protected override global::System.Type GetRowType() {
+                return typeof(layer_break_pointRow);
+            }
+            
+            private void InitClass() {
+                this.columnLBN = new global::System.Data.DataColumn("LBN", typeof(uint), null, global::System.Data.MappingType.Attribute);
+                base.Columns.Add(this.columnLBN);
+                this.columnLBN.AllowDBNull = false;
+            }
+        }
+        
         [global::System.Diagnostics.DebuggerStepThrough()]
         public class Common_dataDataTable : global::System.Data.DataTable {
             
@@ -122,6 +381,14 @@ namespace FileAllocator {
                 get {
                     return this.columnCommon_date_time;
                 }
+            }
+            
+            public Common_dataRow AddCommon_dataRow(global::System.DateTime Common_date_time) {
+                Common_dataRow rowCommon_dataRow = ((Common_dataRow)(this.NewRow()));
+                rowCommon_dataRow.ItemArray = new object[] {
+                            Common_date_time};
+                this.Rows.Add(rowCommon_dataRow);
+                return rowCommon_dataRow;
             }
             
             protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
@@ -152,6 +419,14 @@ namespace FileAllocator {
                 get {
                     return this.columnphysical_dir_struct_Id;
                 }
+            }
+            
+            public physical_dir_structRow Addphysical_dir_structRow() {
+                physical_dir_structRow rowphysical_dir_structRow = ((physical_dir_structRow)(this.NewRow()));
+                rowphysical_dir_structRow.ItemArray = new object[] {
+                            null};
+                this.Rows.Add(rowphysical_dir_structRow);
+                return rowphysical_dir_structRow;
             }
             
             protected override global::System.Data.DataRow NewRowFromBuilder(global::System.Data.DataRowBuilder builder) {
@@ -646,8 +921,47 @@ namespace FileAllocator {
         
         [global::System.Diagnostics.DebuggerStepThrough()]
         public class outputRow : global::System.Data.DataRow {
+            private outputDataTable tableoutput;
+            
             internal outputRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
+                this.tableoutput = ((outputDataTable)(this.Table));
+            }
+            
+            public string IMAGE {
+                get {
+                    return ((string)(this[this.tableoutput.IMAGEColumn]));
+                }
+            }
+            
+            public string MDC_IMAGE {
+                get {
+                    return ((string)(this[this.tableoutput.MDC_IMAGEColumn]));
+                }
+            }
+            
+            public string IMAGE_0 {
+                get {
+                    return ((string)(this[this.tableoutput.IMAGE_0Column]));
+                }
+            }
+            
+            public string MDC_IMAGE_0 {
+                get {
+                    return ((string)(this[this.tableoutput.MDC_IMAGE_0Column]));
+                }
+            }
+            
+            public string IMAGE_1 {
+                get {
+                    return ((string)(this[this.tableoutput.IMAGE_1Column]));
+                }
+            }
+            
+            public string MDC_IMAGE_1 {
+                get {
+                    return ((string)(this[this.tableoutput.MDC_IMAGE_1Column]));
+                }
             }
         }
         
@@ -681,8 +995,17 @@ namespace FileAllocator {
         
         [global::System.Diagnostics.DebuggerStepThrough()]
         public class layer_break_pointRow : global::System.Data.DataRow {
+            private layer_break_pointDataTable tablelayer_break_point;
+            
             internal layer_break_pointRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
+                this.tablelayer_break_point = ((layer_break_pointDataTable)(this.Table));
+            }
+            
+            public uint LBN {
+                get {
+                    return ((uint)(this[this.tablelayer_break_point.LBNColumn]));
+                }
             }
         }
         
@@ -744,8 +1067,17 @@ namespace FileAllocator {
         
         [global::System.Diagnostics.DebuggerStepThrough()]
         public class volumeRow : global::System.Data.DataRow {
+            private volumeDataTable tablevolume;
+            
             internal volumeRow(global::System.Data.DataRowBuilder rb) : 
                     base(rb) {
+                this.tablevolume = ((volumeDataTable)(this.Table));
+            }
+            
+            public uint volume_length {
+                get {
+                    return ((uint)(this[this.tablevolume.volume_lengthColumn]));
+                }
             }
         }
         
