@@ -112,6 +112,14 @@ namespace DBComp
 		private System.Threading.Thread m_pProcThread;
 		private bool m_bAnalyzeXmlFlag;
 
+		/// <summary>
+		/// The IMF folder given to Create, read by the clip information parser.
+		/// </summary>
+		internal string AuiPathName
+		{
+			get { return m_AuiPathName; }
+		}
+
 		public CDBComp (ErrorDelegate pED, WarningDelegate pWD): base(pED, pWD)
 		{
 			m_EpMapPlayLists = null;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using System.Xml;
 
 namespace DBComp.dBparse;
 
@@ -219,12 +220,137 @@ internal class CExtensionData : CParseBase
     }
 
     /// <summary>
-    /// Reading extension data from the XML is not written yet, so a section that holds it is
-    /// refused rather than written without it.
+    /// Reads a pExtension_data element: ext_data_entry elements (ID1, ID2) and, pairing with
+    /// them in order, data_blocks elements that each hold a PipMetaData or an
+    /// lpcm_down_mix_coefficient. Lengths, addresses and counts are computed by setOptionalVal.
     /// </summary>
     public override void Parse()
     {
-        ThrowMuxErr(MuxCommon.MuxStatusCode.MUXERR_FAILED, "extension data (pExtension_data) is not supported yet");
+        XmlNode pNode = m_pCurrNode;
+        ArrayList pEntries = get_Nodes(pNode, "ext_data_entry", byte.MaxValue);
+        ArrayList pBlocks = get_Nodes(pNode, "data_blocks", byte.MaxValue);
+
+        // Generate writes entry i's block at the address setOptionalVal records in entry i.
+        if (pEntries.Count != pBlocks.Count)
+        {
+            ThrowMuxErr(MuxCommon.MuxStatusCode.MUXERR_XMLPARSE_ERROR, "pExtension_data: one data_blocks element per ext_data_entry");
+        }
+        get_Bytes(pNode, "reserved_for_word_align", 3, ref m_ExData.reserved_for_word_align);
+        m_ExData.number_of_ext_data_entries = (byte)pEntries.Count;
+        m_ExData.ext_data_entry = new ExtDataEntry[pEntries.Count];
+        m_ExData.data_blocks = new DataBlock[pEntries.Count];
+        for (int i = 0; i < pEntries.Count; i++)
+        {
+            m_ExData.ext_data_entry[i] = new ExtDataEntry();
+            get_Value((XmlNode)pEntries[i], "ID1", m_pXMLItem.GetUInt, ref m_ExData.ext_data_entry[i].ID1);
+            get_Value((XmlNode)pEntries[i], "ID2", m_pXMLItem.GetUInt, ref m_ExData.ext_data_entry[i].ID2);
+            m_ExData.data_blocks[i] = parseDataBlock((XmlNode)pBlocks[i]);
+        }
+        m_ExData.loop_Padding_word = get_PaddingWords(pNode, "Padding_word");
+        setOptionalVal();
+    }
+
+    private DataBlock parseDataBlock(XmlNode pNode)
+    {
+        XmlNode pTmpNode = search_Node(pNode, "PipMetaData");
+        lpcm_down_mix_coefficient pLml;
+        ArrayList pNodes;
+
+        if (pTmpNode != null)
+        {
+            return parsePipMetaData(pTmpNode);
+        }
+        pTmpNode = search_Node(pNode, "lpcm_down_mix_coefficient");
+        if (pTmpNode == null)
+        {
+            ThrowMuxErr(MuxCommon.MuxStatusCode.MUXERR_XMLPARSE_ERROR, "data_blocks: PipMetaData or lpcm_down_mix_coefficient expected");
+        }
+        pLml = new lpcm_down_mix_coefficient();
+        pNodes = get_Nodes(pTmpNode, "HDMV_LPCM_down_mix_coefficient", ushort.MaxValue);
+        pLml.HDMV_LPCM_down_mix_coefficient = new LoopLpcmDmixCoefficient[pNodes.Count];
+        for (int i = 0; i < pNodes.Count; i++)
+        {
+            pLml.HDMV_LPCM_down_mix_coefficient[i] = (LoopLpcmDmixCoefficient)get_Fields((XmlNode)pNodes[i], new LoopLpcmDmixCoefficient());
+        }
+        pLml.number_of_HDMV_LPCM_down_mix_coefficient_entries = (ushort)pNodes.Count;
+        return pLml;
+    }
+
+    /// <summary>
+    /// metadata_block_header and metadata_block elements pair up in order. A header's
+    /// Select_luma_key holds IsLumaKey1 when flags/is_luma_key is set, else IsLumaKey0, the form
+    /// writePipMetaData writes for that flag.
+    /// </summary>
+    private PipMetaData parsePipMetaData(XmlNode pNode)
+    {
+        PipMetaData pMD = new PipMetaData();
+        ArrayList pHeaders = get_Nodes(pNode, "metadata_block_header", ushort.MaxValue);
+        ArrayList pBlocks = get_Nodes(pNode, "metadata_block", ushort.MaxValue);
+
+        if (pHeaders.Count != pBlocks.Count)
+        {
+            ThrowMuxErr(MuxCommon.MuxStatusCode.MUXERR_XMLPARSE_ERROR, "PipMetaData: one metadata_block per metadata_block_header");
+        }
+        pMD.number_of_metadata_block_entries = (ushort)pHeaders.Count;
+        pMD.metadata_block_header = new MetadataBlockHeader[pHeaders.Count];
+        pMD.metadata_block = new MetadataBlock[pHeaders.Count];
+        for (int i = 0; i < pHeaders.Count; i++)
+        {
+            XmlNode pHeaderNode = (XmlNode)pHeaders[i];
+            MetadataBlockHeader header = new MetadataBlockHeader();
+            get_Value(pHeaderNode, "ref_to_PlayItem_id", m_pXMLItem.GetUInt, ref header.ref_to_PlayItem_id);
+            get_Value(pHeaderNode, "ref_to_secondary_video_stream_id", m_pXMLItem.GetByte, ref header.ref_to_secondary_video_stream_id);
+            get_Value(pHeaderNode, "reserved_for_future_use_1", m_pXMLItem.GetReservedForFutureUse, ref header.reserved_for_future_use_1);
+            get_Value(pHeaderNode, "pip_timeline_type", m_pXMLItem.GetByte, ref header.pip_timeline_type);
+            header.flags = (Flags)get_Fields(search_Node(pHeaderNode, "flags"), new Flags());
+            get_Value(pHeaderNode, "reserved_for_word_align", m_pXMLItem.GetReservedForFutureUse, ref header.reserved_for_word_align);
+            get_Value(pHeaderNode, "reserved_for_future_use_2", m_pXMLItem.GetReservedForFutureUse, ref header.reserved_for_future_use_2);
+
+            XmlNode pKeyNode = search_Node(pHeaderNode, "Select_luma_key");
+            XmlNode pKey1 = search_Node(pKeyNode, "IsLumaKey1");
+            XmlNode pKey0 = search_Node(pKeyNode, "IsLumaKey0");
+            if (header.flags.is_luma_key ? pKey0 != null : pKey1 != null)
+            {
+                ThrowMuxErr(MuxCommon.MuxStatusCode.MUXERR_XMLPARSE_ERROR,
+                    "metadata_block_header: Select_luma_key must be " + (header.flags.is_luma_key ? "IsLumaKey1" : "IsLumaKey0") + " for is_luma_key " + header.flags.is_luma_key);
+            }
+            if (header.flags.is_luma_key)
+            {
+                IsLumaKey1 key1 = new IsLumaKey1();
+                get_Value(pKey1, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref key1.reserved_for_future_use);
+                get_Value(pKey1, "upper_limit_luma_key", m_pXMLItem.GetByte, ref key1.upper_limit_luma_key);
+                header.Select_luma_key = key1;
+            }
+            else
+            {
+                IsLumaKey0 key0 = new IsLumaKey0();
+                get_Value(pKey0, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref key0.reserved_for_future_use);
+                header.Select_luma_key = key0;
+            }
+            pMD.metadata_block_header[i] = header;
+
+            XmlNode pBlockNode = (XmlNode)pBlocks[i];
+            MetadataBlock block = new MetadataBlock();
+            ArrayList pEntries = get_Nodes(search_Node(pBlockNode, "metadata_block_data"), "pip_metadata", ushort.MaxValue);
+            block.metadata_block_data.pip_metadata = new PipMetadata[pEntries.Count];
+            for (int j = 0; j < pEntries.Count; j++)
+            {
+                XmlNode pEntryNode = (XmlNode)pEntries[j];
+                XmlNode pCompNode = search_Node(pEntryNode, "pip_composition_metadata");
+                PipMetadata entry = new PipMetadata();
+                get_Value(pEntryNode, "pip_metadata_time_stamp", m_pXMLItem.GetUInt32, ref entry.pip_metadata_time_stamp);
+                get_Value(pCompNode, "pip_horizontal_position", m_pXMLItem.GetUInt, ref entry.pip_composition_metadata.pip_horizontal_position);
+                get_Value(pCompNode, "pip_vertical_position", m_pXMLItem.GetUInt, ref entry.pip_composition_metadata.pip_vertical_position);
+                get_Value(pCompNode, "pip_scale", m_pXMLItem.GetByte, ref entry.pip_composition_metadata.pip_scale);
+                get_Value(pCompNode, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref entry.pip_composition_metadata.reserved_for_future_use);
+                block.metadata_block_data.pip_metadata[j] = entry;
+            }
+            block.metadata_block_data.number_of_pip_metadata_entries = (ushort)pEntries.Count;
+            block.loop_Padding_word = get_PaddingWords(pBlockNode, "Padding_word");
+            pMD.metadata_block[i] = block;
+        }
+        pMD.loop_Padding_word = get_PaddingWords(pNode, "Padding_word");
+        return pMD;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]

@@ -34,7 +34,40 @@ namespace DBComp.dBparse
 			setOptionalVal(ref pDBData);
 			dbData = pDBData;
 			generateDB(pFileName, delegate { write(ref dbData); });
+			setCalClip(ref pDBData, System.IO.Path.GetFileNameWithoutExtension(pFileName));
 			return true;
+		}
+		
+		/// <summary>
+		/// Gives every entry of this clip in the host's play list tables the clip's EP coarse and
+		/// fine entry counts (over all its stream PIDs) and the size of the written file.
+		/// </summary>
+		private void setCalClip (ref CParseClipDescriptor.DBData pDBData, string pClipName)
+		{
+			uint uiCoarse = 0;
+			uint uiFine = 0;
+			uint uiSize = getDBSize(ref pDBData);
+			CalPlayList[] pPlayLists = cwdx.GetEpMapPlayLists();
+			if ((pPlayLists == null)) {
+				return;
+			}
+			
+			if ((pDBData.cpi.cpi_data != null)) {
+				foreach (CParseClipDescriptor.Stream_PID_entry pEntry in pDBData.cpi.cpi_data.ep_map.loop_stream_PID_entries) {
+					uiCoarse = (uiCoarse + pEntry.number_of_EP_coarse_entries);
+					uiFine = (uiFine + pEntry.number_of_EP_fine_entries);
+				}
+			}
+			
+			foreach (CalPlayList pPlayList in pPlayLists) {
+				foreach (CalClip pClip in pPlayList.ClipInPL) {
+					if ((pClip.ClipName == pClipName)) {
+						pClip.CoarseTables = uiCoarse;
+						pClip.FineTables = uiFine;
+						pClip.FileSize = uiSize;
+					}
+				}
+			}
 		}
 		
 		private void setOptionalVal (ref CParseClipDescriptor.DBData pDBData)

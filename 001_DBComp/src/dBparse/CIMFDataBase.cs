@@ -296,6 +296,11 @@ namespace DBComp.dBparse
 							{
 								throw exc;
 							}
+							else if( exc.GetType() == typeof(System.IO.EndOfStreamException) )
+							{
+								// m2ts.ifo is shorter than its header and three fields.
+								base.ThrowMuxErr( MuxCommon.MuxStatusCode.MUXERR_FILE_ERROR, String.Format("{0}/m2ts.ifo: {1}", m_pPath, exc.Message) );
+							}
 							else
 							{
 								scode = MuxCommon.MuxStatusCode.MUX_UNEXPECTED_ERROR;
@@ -352,9 +357,12 @@ namespace DBComp.dBparse
 			try
 			{
 				Open();
-				// The return value is not checked. On a short file, the tail of m_recBuff keeps
-				// its earlier contents.
-				m_pBinReader.Read( m_recBuff, 0, m_uiRecordSize);
+				// A file shorter than its header and one record is reported, not decoded.
+				if( m_pBinReader.Read( m_recBuff, 0, m_uiRecordSize) != m_uiRecordSize )
+				{
+					closeDB();
+					base.ThrowMuxErr( MuxCommon.MuxStatusCode.MUXERR_FILE_ERROR, String.Format("{0}/SSQ{1}/sequence.ifo: shorter than one record", m_pPath, m_bySTC_id) );
+				}
 				closeDB();
 				convert(ref pData);
 			}

@@ -31,8 +31,8 @@ using MuxCommon;
 	}
 
 	/// <summary>
-	/// Returns false when fewer than a full record's bytes come back, which covers end of file and
-	/// a truncated tail. On any exception the file is closed before the error goes on.
+	/// Returns false at the end of the file; a truncated tail is reported (MUXERR_FILE_ERROR). On
+	/// any exception the file is closed before the error goes on.
 	/// </summary>
 	public	bool ReadRecord(ref IMFData_CPI pData)
 	{
@@ -51,7 +51,7 @@ using MuxCommon;
 			/* Check Record-Size */
 			if (retReadRecord != m_uiRecordSize)
 			{
-				return false;			//Err(RM_InvalidCPi)
+				return isEndOfFile((uint)retReadRecord);			//Err(RM_InvalidCPi)
 			}
 
 			/* Convert Record-Data to Structure-Data*/
@@ -107,8 +107,8 @@ using MuxCommon;
 
 	/// <summary>
 	/// Reads one video record. If it is an END type, the following record is folded into it so that
-	/// callers see one NORMAL entry. If that second read is short, false is returned after the
-	/// first record was already consumed.
+	/// callers see one NORMAL entry. If the file ends after the first record, false is returned
+	/// after it was already consumed; a record cut short is reported.
 	/// </summary>
 	public	bool ReadVideoRecord(ref IMFData_CPI pData)
 	{
@@ -127,7 +127,7 @@ using MuxCommon;
 			/* Check Record-Size */
 			if (uiRet != m_uiRecordSize)
 			{
-				return false;
+				return isEndOfFile(uiRet);
 			}
 
 			/* Convert Record-Data to Structure-Data*/
@@ -143,7 +143,7 @@ using MuxCommon;
 				/* Check Record-Size */
 				if (uiRet != m_uiRecordSize)
 				{
-					return false;
+					return isEndOfFile(uiRet);
 				}
 				IMFData_CPI	imfData;
 				imfData = new IMFData_CPI();
@@ -215,6 +215,19 @@ using MuxCommon;
 			this.ThrowMuxErr(err, excptn.Message);
 			return	false;				// unreachable
 		}
+	}
+
+	/// <summary>
+	/// Gives false for the end of the file (no byte read); a record cut short is an invalid CPI
+	/// file and is reported.
+	/// </summary>
+	bool isEndOfFile(uint uiReadSize)
+	{
+		if (uiReadSize != 0)
+		{
+			this.ThrowMuxErr(MuxStatusCode.MUXERR_FILE_ERROR, String.Format("{0}: the last record is {1} of {2} bytes", m_pStream.Name, uiReadSize, m_uiRecordSize));
+		}
+		return false;
 	}
 
 	/* private function */

@@ -278,6 +278,46 @@ internal abstract class CParseBase : CMuxBase
 	}
 
 	/// <summary>
+	/// As get_Nodes, for a list whose count field holds at most iMax; a missing pNode gives an
+	/// empty list.
+	/// </summary>
+	protected System.Collections.ArrayList get_Nodes(XmlNode pNode, string pTagName, int iMax)
+	{
+		System.Collections.ArrayList pList = (pNode != null) ? get_Nodes(pNode, pTagName) : new System.Collections.ArrayList();
+
+		if (pList.Count > iMax)
+		{
+			this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR, String.Format("{0}: at most {1} elements", pTagName, iMax));
+		}
+		return pList;
+	}
+
+	/// <summary>
+	/// Reads every bool (true/false) and byte (decimal) field of pObj from the child element of
+	/// the field's name; the caller reads the fields of other types. Returns pObj (boxed for a
+	/// struct).
+	/// </summary>
+	protected object get_Fields(XmlNode pNode, object pObj)
+	{
+		foreach (System.Reflection.FieldInfo pField in pObj.GetType().GetFields())
+		{
+			if (pField.FieldType == typeof(bool))
+			{
+				bool bVal = false;
+				get_Value(pNode, pField.Name, m_pXMLItem.GetBoolean, ref bVal);
+				pField.SetValue(pObj, bVal);
+			}
+			else if (pField.FieldType == typeof(byte))
+			{
+				byte byVal = 0;
+				get_Value(pNode, pField.Name, m_pXMLItem.GetByte, ref byVal);
+				pField.SetValue(pObj, byVal);
+			}
+		}
+		return pObj;
+	}
+
+	/// <summary>
 	/// Reads the padding words of a loop_Padding_word_n field (4 hex digits each).
 	/// </summary>
 	protected System.Collections.ArrayList get_PaddingWords(XmlNode pNode, string pTagName)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Xml;
 using Microsoft.VisualC;
 using MuxCommon;
 
@@ -26,6 +27,369 @@ namespace DBComp.dBparse
         public DBData GetDBData()
         {
             return m_DBData;
+        }
+
+        /// <summary>
+        /// Mpls: reads an Mpls section into m_DBData. Element names are the field names; a list
+        /// field loop_X (or an array field X) is a run of X elements. Fields left out stay 0;
+        /// lengths, addresses and counts are computed by CGenerateMoviePlayList or set here from
+        /// the lists read, except number_of_PiP_PG_textST_stream_entries_plus, which says how many
+        /// of the PG_textST_stream elements are the PiP ones at its end.
+        /// </summary>
+        public override void Parse()
+        {
+            XmlNode pNode = m_pCurrNode;
+            XmlNode pTmpNode;
+            AppInfoPlayList appInfo = new AppInfoPlayList();
+
+            get_String(pNode, "type_indicator", m_pXMLItem.GetString, 4, ref m_DBData.type_indicator);
+            get_String(pNode, "version_number", m_pXMLItem.GetString, 4, ref m_DBData.version_number);
+            get_Value(pNode, "playList_start_address", m_pXMLItem.GetUInt32, ref m_DBData.playList_start_address);
+            get_Value(pNode, "playListMark_start_address", m_pXMLItem.GetUInt32, ref m_DBData.playListMark_start_address);
+            get_Value(pNode, "extensionData_start_address", m_pXMLItem.GetUInt32, ref m_DBData.extensionData_start_address);
+            get_Bytes(pNode, "reserved_for_future_use", 20, ref m_DBData.reserved_for_future_use);
+
+            pTmpNode = search_Node(pNode, "appInfoPlayList");
+            get_Value(pTmpNode, "length", m_pXMLItem.GetUInt32, ref appInfo.length);
+            get_Value(pTmpNode, "reserved_for_future_use_1", m_pXMLItem.GetReservedForFutureUse, ref appInfo.reserved_for_future_use_1);
+            get_Value(pTmpNode, "playList_playback_type", m_pXMLItem.GetByte, ref appInfo.playList_playback_type);
+            get_Value(pTmpNode, "sel_playback_count", m_pXMLItem.GetUInt, ref appInfo.sel_playback_count);
+            get_Value(pTmpNode, "sel_reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref appInfo.sel_reserved_for_future_use);
+            appInfo.uo_mask_table = parse_UO_mask_table(search_Node(pTmpNode, "uo_mask_table"));
+            get_Value(pTmpNode, "playList_random_access_flag", m_pXMLItem.GetBoolean, ref appInfo.playList_random_access_flag);
+            get_Value(pTmpNode, "audio_mix_app_flag", m_pXMLItem.GetBoolean, ref appInfo.audio_mix_app_flag);
+            get_Value(pTmpNode, "lossless_may_bypass_mixer_flag", m_pXMLItem.GetBoolean, ref appInfo.lossless_may_bypass_mixer_flag);
+            get_Value(pTmpNode, "reserved_for_future_use_2", m_pXMLItem.GetReservedForFutureUse, ref appInfo.reserved_for_future_use_2);
+            m_DBData.appInfoPlayList = appInfo;
+
+            m_DBData.loop_Padding_word_1 = get_PaddingWords(pNode, "Padding_word_1");
+            m_DBData.playList = parse_PlayList(search_Node(pNode, "playList"));
+            m_DBData.loop_Padding_word_2 = get_PaddingWords(pNode, "Padding_word_2");
+            m_DBData.playListMark = parse_PlayListMark(search_Node(pNode, "playListMark"));
+            m_DBData.loop_Padding_word_3 = get_PaddingWords(pNode, "Padding_word_3");
+            m_DBData.pExtension_data = parse_ExtensionData(pNode);
+            m_DBData.loop_Padding_word_4 = get_PaddingWords(pNode, "Padding_word_4");
+        }
+
+        private UO_mask_table parse_UO_mask_table(XmlNode pNode)
+        {
+            UO_mask_table table = (UO_mask_table)get_Fields(pNode, new UO_mask_table());
+
+            get_Value(pNode, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref table.reserved_for_future_use);
+            return table;
+        }
+
+        /// <summary>
+        /// The limits of a play list: 999 play items and 255 sub paths.
+        /// </summary>
+        private PlayList parse_PlayList(XmlNode pNode)
+        {
+            PlayList playList = new PlayList();
+            ArrayList pItems = get_Nodes(pNode, "PlayItem", CGenerateBase.MAXIMUM_NUMBER_OF_PLAYITEMS_IN_PLAYLIST);
+            ArrayList pPaths = get_Nodes(pNode, "SubPath", CGenerateBase.MAXIMUM_NUMBER_OF_PLAYITEMS_IN_SUBPATHS);
+
+            get_Value(pNode, "length", m_pXMLItem.GetUInt32, ref playList.length);
+            get_Value(pNode, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref playList.reserved_for_future_use);
+            playList.loop_PlayItem = new PlayItem[pItems.Count];
+            for (int i = 0; i < pItems.Count; i++)
+            {
+                playList.loop_PlayItem[i] = parse_PlayItem((XmlNode)pItems[i]);
+            }
+            playList.loop_SubPath = new SubPath[pPaths.Count];
+            for (int i = 0; i < pPaths.Count; i++)
+            {
+                playList.loop_SubPath[i] = parse_SubPath((XmlNode)pPaths[i]);
+            }
+            playList.number_of_PlayItems = (UInt16)pItems.Count;
+            playList.number_of_SubPaths = (UInt16)pPaths.Count;
+            return playList;
+        }
+
+        /// <summary>
+        /// A multi-angle play item lists its other angles as Angle elements: the first angle is
+        /// the play item's own clip.
+        /// </summary>
+        private PlayItem parse_PlayItem(XmlNode pNode)
+        {
+            PlayItem item = new PlayItem();
+            XmlNode pTmpNode;
+
+            get_Value(pNode, "length", m_pXMLItem.GetUInt, ref item.length);
+            get_String(pNode, "clip_Information_file_name", m_pXMLItem.GetDigitString, 5, ref item.clip_Information_file_name);
+            get_String(pNode, "clip_codec_identifier", m_pXMLItem.GetString, 4, ref item.clip_codec_identifier);
+            get_Value(pNode, "reserved_for_future_use_1", m_pXMLItem.GetReservedForFutureUse, ref item.reserved_for_future_use_1);
+            get_Value(pNode, "is_multi_angle", m_pXMLItem.GetBoolean, ref item.is_multi_angle);
+            get_Value(pNode, "connection_condition", m_pXMLItem.GetByte, ref item.connection_condition);
+            get_Value(pNode, "ref_to_STC_id", m_pXMLItem.GetByte, ref item.ref_to_STC_id);
+            get_Value(pNode, "in_time", m_pXMLItem.GetUInt32, ref item.in_time);
+            get_Value(pNode, "out_time", m_pXMLItem.GetUInt32, ref item.out_time);
+            item.uo_mask_table = parse_UO_mask_table(search_Node(pNode, "uo_mask_table"));
+            get_Value(pNode, "playItem_random_access_flag", m_pXMLItem.GetBoolean, ref item.playItem_random_access_flag);
+            get_Value(pNode, "reserved_for_future_use_2", m_pXMLItem.GetReservedForFutureUse, ref item.reserved_for_future_use_2);
+            get_Value(pNode, "still_mode", m_pXMLItem.GetByte, ref item.still_mode);
+            get_Value(pNode, "sel_still_time", m_pXMLItem.GetUInt, ref item.sel_still_time);
+            get_Value(pNode, "sel_reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref item.sel_reserved_for_future_use);
+            if (item.is_multi_angle)
+            {
+                pTmpNode = search_Node(pNode, "multi_clip_entries");
+                item.multi_clip_entries = new PlayItem_Multi_clip_entries();
+                get_Value(pTmpNode, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref item.multi_clip_entries.reserved_for_future_use);
+                get_Value(pTmpNode, "is_different_audios", m_pXMLItem.GetBoolean, ref item.multi_clip_entries.is_different_audios);
+                get_Value(pTmpNode, "is_seamless_angle_change", m_pXMLItem.GetBoolean, ref item.multi_clip_entries.is_seamless_angle_change);
+                item.multi_clip_entries.loop_Angle = parse_Clip_entries(pTmpNode, "Angle");
+                item.multi_clip_entries.number_of_angles = (byte)(item.multi_clip_entries.loop_Angle.Length + 1);
+            }
+            item.stn_table = parse_STN_table(search_Node(pNode, "stn_table"));
+            return item;
+        }
+
+        /// <summary>
+        /// The clips after the first of a multi-angle play item or multi-clip sub play item (the
+        /// count field, which includes the first, holds at most 255).
+        /// </summary>
+        private Clip_entry[] parse_Clip_entries(XmlNode pNode, string pTagName)
+        {
+            ArrayList pNodes = get_Nodes(pNode, pTagName, 254);
+            Clip_entry[] entries = new Clip_entry[pNodes.Count];
+
+            for (int i = 0; i < pNodes.Count; i++)
+            {
+                XmlNode pEntryNode = (XmlNode)pNodes[i];
+                entries[i] = new Clip_entry();
+                get_String(pEntryNode, "clip_Information_file_name", m_pXMLItem.GetDigitString, 5, ref entries[i].clip_Information_file_name);
+                get_String(pEntryNode, "clip_codec_identifier", m_pXMLItem.GetString, 4, ref entries[i].clip_codec_identifier);
+                get_Value(pEntryNode, "ref_to_STC_id", m_pXMLItem.GetByte, ref entries[i].ref_to_STC_id);
+            }
+            return entries;
+        }
+
+        private STN_table parse_STN_table(XmlNode pNode)
+        {
+            STN_table table = new STN_table();
+            ArrayList pNodes;
+
+            get_Value(pNode, "length", m_pXMLItem.GetUInt, ref table.length);
+            get_Value(pNode, "reserved_for_future_use_1", m_pXMLItem.GetReservedForFutureUse, ref table.reserved_for_future_use_1);
+            get_Value(pNode, "reserved_for_future_use_2", m_pXMLItem.GetReservedForFutureUse, ref table.reserved_for_future_use_2);
+            get_Value(pNode, "number_of_PiP_PG_textST_stream_entries_plus", m_pXMLItem.GetByte, ref table.number_of_PiP_PG_textST_stream_entries_plus);
+
+            table.loop_primary_video_stream = parse_Streams(pNode, "primary_video_stream", ref table.number_of_primary_video_stream_entries);
+            table.loop_primary_audio_stream = parse_Streams(pNode, "primary_audio_stream", ref table.number_of_primary_audio_stream_entries);
+            table.loop_PG_textST_stream = parse_Streams(pNode, "PG_textST_stream", ref table.number_of_PG_textST_stream_entries);
+            // The generator writes PG_textST and PiP PG_textST entries from the one list.
+            if (table.number_of_PiP_PG_textST_stream_entries_plus > table.number_of_PG_textST_stream_entries)
+            {
+                this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR, "stn_table: number_of_PiP_PG_textST_stream_entries_plus is more than the PG_textST_stream elements");
+            }
+            table.number_of_PG_textST_stream_entries -= table.number_of_PiP_PG_textST_stream_entries_plus;
+            table.loop_IG_stream = parse_Streams(pNode, "IG_stream", ref table.number_of_IG_stream_entries);
+
+            pNodes = get_Nodes(pNode, "secondary_audio_stream", 255);
+            table.loop_secondary_audio_stream = new Secondary_Audio_Stream[pNodes.Count];
+            for (int i = 0; i < pNodes.Count; i++)
+            {
+                Secondary_Audio_Stream stream = new Secondary_Audio_Stream();
+                XmlNode pCombNode = search_Node(parse_Stream((XmlNode)pNodes[i], stream), "comb_primary_audio");
+                get_Value(pCombNode, "reserved_for_word_align", m_pXMLItem.GetReservedForFutureUse, ref stream.comb_primary_audio.reserved_for_word_align);
+                stream.comb_primary_audio.primary_audio_id_ref = parse_id_refs(pCombNode, "primary_audio_id_ref", ref stream.comb_primary_audio.number_of_primary_audio_ref_entries);
+                table.loop_secondary_audio_stream[i] = stream;
+            }
+            table.number_of_secondary_audio_stream_entries = (byte)pNodes.Count;
+
+            pNodes = get_Nodes(pNode, "secondary_video_stream", 255);
+            table.loop_secondary_video_stream = new Secondary_Video_Stream[pNodes.Count];
+            for (int i = 0; i < pNodes.Count; i++)
+            {
+                Secondary_Video_Stream stream = new Secondary_Video_Stream();
+                XmlNode pStreamNode = parse_Stream((XmlNode)pNodes[i], stream);
+                XmlNode pCombNode = search_Node(pStreamNode, "comb_secondary_audio");
+                get_Value(pStreamNode, "reserved_for_word_align", m_pXMLItem.GetReservedForFutureUse, ref stream.reserved_for_word_align);
+                get_Value(pCombNode, "reserved_for_word_align", m_pXMLItem.GetReservedForFutureUse, ref stream.comb_secondary_audio.reserved_for_word_align);
+                stream.comb_secondary_audio.secondary_audio_id_ref = parse_id_refs(pCombNode, "secondary_audio_id_ref", ref stream.comb_secondary_audio.number_of_secondary_audio_ref_entries);
+                pCombNode = search_Node(pStreamNode, "comb_PiP_PG_textST");
+                get_Value(pCombNode, "reserved_for_word_align", m_pXMLItem.GetReservedForFutureUse, ref stream.comb_PiP_PG_textST.reserved_for_word_align);
+                stream.comb_PiP_PG_textST.PiP_PG_textST_id_ref = parse_id_refs(pCombNode, "PiP_PG_textST_id_ref", ref stream.comb_PiP_PG_textST.number_of_PiP_PG_textST_ref_entries);
+                table.loop_secondary_video_stream[i] = stream;
+            }
+            table.number_of_secondary_video_stream_entries = (byte)pNodes.Count;
+            return table;
+        }
+
+        private Stream[] parse_Streams(XmlNode pNode, string pTagName, ref byte byCount)
+        {
+            ArrayList pNodes = get_Nodes(pNode, pTagName, 255);
+            Stream[] streams = new Stream[pNodes.Count];
+
+            for (int i = 0; i < pNodes.Count; i++)
+            {
+                streams[i] = new Stream();
+                parse_Stream((XmlNode)pNodes[i], streams[i]);
+            }
+            byCount = (byte)pNodes.Count;
+            return streams;
+        }
+
+        /// <summary>
+        /// Reads a stream_entry (type 1, 2 or 3: the three forms the generator writes) and the
+        /// stream_attributes, whose attribute element (pVideo, pAudio, pPG, pIG or pTextST) follows
+        /// the stream coding type. Returns pNode.
+        /// </summary>
+        private XmlNode parse_Stream(XmlNode pNode, Stream pStream)
+        {
+            string[] pKinds = { "pVideo", "pAudio", "pPG", "pIG", "pTextST" };
+            XmlNode pTmpNode = search_Node(pNode, "stream_entry");
+            XmlNode pAttrNode;
+            string pKind;
+            byte byType;
+
+            get_Value(pTmpNode, "length", m_pXMLItem.GetByte, ref pStream.stream_entry.length);
+            get_Value(pTmpNode, "type", m_pXMLItem.GetByte, ref pStream.stream_entry.type);
+            get_Value(pTmpNode, "sel_1_ref_to_stream_PID_of_mainClip", m_pXMLItem.GetUInt, ref pStream.stream_entry.sel_1_ref_to_stream_PID_of_mainClip);
+            get_Value(pTmpNode, "sel_1_reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref pStream.stream_entry.sel_1_reserved_for_future_use);
+            get_Value(pTmpNode, "sel_2_ref_to_SubPath_id", m_pXMLItem.GetByte, ref pStream.stream_entry.sel_2_ref_to_SubPath_id);
+            get_Value(pTmpNode, "sel_2_ref_to_SubClip_entry_id", m_pXMLItem.GetByte, ref pStream.stream_entry.sel_2_ref_to_SubClip_entry_id);
+            get_Value(pTmpNode, "sel_2_ref_to_stream_PID_of_subClip", m_pXMLItem.GetUInt, ref pStream.stream_entry.sel_2_ref_to_stream_PID_of_subClip);
+            get_Value(pTmpNode, "sel_2_reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref pStream.stream_entry.sel_2_reserved_for_future_use);
+            get_Value(pTmpNode, "sel_3_ref_to_SubPath_id", m_pXMLItem.GetByte, ref pStream.stream_entry.sel_3_ref_to_SubPath_id);
+            get_Value(pTmpNode, "sel_3_ref_to_stream_PID_of_mainClip", m_pXMLItem.GetUInt, ref pStream.stream_entry.sel_3_ref_to_stream_PID_of_mainClip);
+            get_Value(pTmpNode, "sel_3_reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref pStream.stream_entry.sel_3_reserved_for_future_use);
+            if (pStream.stream_entry.type < 1 || pStream.stream_entry.type > 3)
+            {
+                this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR,
+                    String.Format("{0}: stream_entry type {1}, not 1, 2 or 3", pNode.LocalName, pStream.stream_entry.type));
+            }
+
+            pTmpNode = search_Node(pNode, "stream_attributes");
+            get_Value(pTmpNode, "length", m_pXMLItem.GetByte, ref pStream.stream_attributes.length);
+            get_Value(pTmpNode, "stream_coding_type", m_pXMLItem.GetByte, ref pStream.stream_attributes.stream_coding_type);
+            byType = pStream.stream_attributes.stream_coding_type;
+            if (!isValidStreamCodingType(byType))
+            {
+                this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR, String.Format("{0}: unknown stream_coding_type {1}", pNode.LocalName, byType));
+            }
+            pKind = isCodingTypeVideo(byType) ? "pVideo" : isCodingTypeAudio(byType) ? "pAudio"
+                : isCodingTypePG(byType) ? "pPG" : isCodingTypeIG(byType) ? "pIG" : "pTextST";
+            foreach (string pOther in pKinds)
+            {
+                if (pOther != pKind && search_Node(pTmpNode, pOther) != null)
+                {
+                    this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR,
+                        String.Format("{0}: stream_coding_type {1} has the attributes {2}, not {3}", pNode.LocalName, byType, pKind, pOther));
+                }
+            }
+
+            pAttrNode = search_Node(pTmpNode, pKind);
+            switch (pKind)
+            {
+                case "pVideo":
+                    pStream.stream_attributes.pVideo = new Stream_attribute_video();
+                    get_Value(pAttrNode, "video_format", m_pXMLItem.GetByte, ref pStream.stream_attributes.pVideo.video_format);
+                    get_Value(pAttrNode, "frame_rate", m_pXMLItem.GetByte, ref pStream.stream_attributes.pVideo.frame_rate);
+                    get_Value(pAttrNode, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref pStream.stream_attributes.pVideo.reserved_for_future_use);
+                    break;
+                case "pAudio":
+                    pStream.stream_attributes.pAudio = new Stream_attribute_audio();
+                    get_Value(pAttrNode, "audio_presentation_type", m_pXMLItem.GetByte, ref pStream.stream_attributes.pAudio.audio_presentation_type);
+                    get_Value(pAttrNode, "sampling_frequency", m_pXMLItem.GetByte, ref pStream.stream_attributes.pAudio.sampling_frequency);
+                    get_String(pAttrNode, "audio_language_code", m_pXMLItem.GetString, 3, ref pStream.stream_attributes.pAudio.audio_language_code);
+                    break;
+                case "pPG":
+                    pStream.stream_attributes.pPG = new Stream_attribute_PG();
+                    get_String(pAttrNode, "PG_language_code", m_pXMLItem.GetString, 3, ref pStream.stream_attributes.pPG.PG_language_code);
+                    get_Value(pAttrNode, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref pStream.stream_attributes.pPG.reserved_for_future_use);
+                    break;
+                case "pIG":
+                    pStream.stream_attributes.pIG = new Stream_attribute_IG();
+                    get_String(pAttrNode, "IG_language_code", m_pXMLItem.GetString, 3, ref pStream.stream_attributes.pIG.IG_language_code);
+                    get_Value(pAttrNode, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref pStream.stream_attributes.pIG.reserved_for_future_use);
+                    break;
+                default:
+                    pStream.stream_attributes.pTextST = new Stream_attribute_textST();
+                    get_Value(pAttrNode, "character_code", m_pXMLItem.GetByte, ref pStream.stream_attributes.pTextST.character_code);
+                    get_String(pAttrNode, "textST_language_code", m_pXMLItem.GetString, 3, ref pStream.stream_attributes.pTextST.textST_language_code);
+                    break;
+            }
+            return pNode;
+        }
+
+        /// <summary>
+        /// A run of stream id references (decimal), with its count.
+        /// </summary>
+        private byte[] parse_id_refs(XmlNode pNode, string pTagName, ref byte byCount)
+        {
+            ArrayList pNodes = get_Nodes(pNode, pTagName, 255);
+            byte[] refs = new byte[pNodes.Count];
+
+            for (int i = 0; i < pNodes.Count; i++)
+            {
+                read_Value((XmlNode)pNodes[i], m_pXMLItem.GetByte, ref refs[i]);
+            }
+            byCount = (byte)pNodes.Count;
+            return refs;
+        }
+
+        private SubPath parse_SubPath(XmlNode pNode)
+        {
+            SubPath path = new SubPath();
+            ArrayList pNodes = get_Nodes(pNode, "SubPlayItem", 255);
+
+            get_Value(pNode, "length", m_pXMLItem.GetUInt32, ref path.length);
+            get_Value(pNode, "reserved_for_future_use_1", m_pXMLItem.GetReservedForFutureUse, ref path.reserved_for_future_use_1);
+            get_Value(pNode, "subPath_type", m_pXMLItem.GetByte, ref path.subPath_type);
+            get_Value(pNode, "reserved_for_future_use_2", m_pXMLItem.GetReservedForFutureUse, ref path.reserved_for_future_use_2);
+            get_Value(pNode, "is_repeat_SubPath", m_pXMLItem.GetBoolean, ref path.is_repeat_SubPath);
+            get_Value(pNode, "reserved_for_future_use_3", m_pXMLItem.GetReservedForFutureUse, ref path.reserved_for_future_use_3);
+            path.loop_SubPlayItem = new SubPlayItem[pNodes.Count];
+            for (int i = 0; i < pNodes.Count; i++)
+            {
+                XmlNode pItemNode = (XmlNode)pNodes[i];
+                SubPlayItem item = new SubPlayItem();
+                get_Value(pItemNode, "length", m_pXMLItem.GetUInt, ref item.length);
+                get_String(pItemNode, "clip_Information_file_name", m_pXMLItem.GetDigitString, 5, ref item.clip_Information_file_name);
+                get_String(pItemNode, "clip_codec_identifier", m_pXMLItem.GetString, 4, ref item.clip_codec_identifier);
+                get_Value(pItemNode, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref item.reserved_for_future_use);
+                get_Value(pItemNode, "sp_connection_condition", m_pXMLItem.GetByte, ref item.sp_connection_condition);
+                get_Value(pItemNode, "is_multi_Clip_entries", m_pXMLItem.GetBoolean, ref item.is_multi_Clip_entries);
+                get_Value(pItemNode, "ref_to_STC_id", m_pXMLItem.GetByte, ref item.ref_to_STC_id);
+                get_Value(pItemNode, "subPlayItem_IN_time", m_pXMLItem.GetUInt32, ref item.subPlayItem_IN_time);
+                get_Value(pItemNode, "subPlayItem_OUT_time", m_pXMLItem.GetUInt32, ref item.subPlayItem_OUT_time);
+                get_Value(pItemNode, "sync_PlayItem_id", m_pXMLItem.GetUInt, ref item.sync_PlayItem_id);
+                get_Value(pItemNode, "sync_start_PTS_of_PlayItem", m_pXMLItem.GetUInt32, ref item.sync_start_PTS_of_PlayItem);
+                if (item.is_multi_Clip_entries)
+                {
+                    XmlNode pTmpNode = search_Node(pItemNode, "multi_clip_entries");
+                    item.multi_clip_entries = new SubPlayItem_Multi_clip_entries();
+                    get_Value(pTmpNode, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref item.multi_clip_entries.reserved_for_future_use);
+                    item.multi_clip_entries.loop_subClip_entry = parse_Clip_entries(pTmpNode, "subClip_entry");
+                    item.multi_clip_entries.number_of_Clip_entries = (byte)(item.multi_clip_entries.loop_subClip_entry.Length + 1);
+                }
+                path.loop_SubPlayItem[i] = item;
+            }
+            path.number_of_SubPlayItems = (byte)pNodes.Count;
+            return path;
+        }
+
+        private PlayListMark parse_PlayListMark(XmlNode pNode)
+        {
+            PlayListMark marks = new PlayListMark();
+            ArrayList pNodes = get_Nodes(pNode, "PL_Mark", UInt16.MaxValue);
+
+            get_Value(pNode, "length", m_pXMLItem.GetUInt32, ref marks.length);
+            marks.loop_PL_Mark = new PL_Mark[pNodes.Count];
+            for (int i = 0; i < pNodes.Count; i++)
+            {
+                XmlNode pMarkNode = (XmlNode)pNodes[i];
+                PL_Mark mark = new PL_Mark();
+                get_Value(pMarkNode, "reserved_for_future_use", m_pXMLItem.GetReservedForFutureUse, ref mark.reserved_for_future_use);
+                get_Value(pMarkNode, "mark_type", m_pXMLItem.GetByte, ref mark.mark_type);
+                get_Value(pMarkNode, "ref_to_PlayItem_id", m_pXMLItem.GetUInt, ref mark.ref_to_PlayItem_id);
+                get_Value(pMarkNode, "mark_time_stamp", m_pXMLItem.GetUInt32, ref mark.mark_time_stamp);
+                get_Value(pMarkNode, "entry_ES_PID", m_pXMLItem.GetUInt, ref mark.entry_ES_PID);
+                get_Value(pMarkNode, "duration", m_pXMLItem.GetUInt32, ref mark.duration);
+                marks.loop_PL_Mark[i] = mark;
+            }
+            marks.number_of_PlayList_marks = (UInt16)pNodes.Count;
+            return marks;
         }
 
         /// <summary>

@@ -140,15 +140,42 @@ namespace DBComp.dBparse
 					new CGenerateMovieObject(this.ErrDelegate, this.WngDelegate).Generate(ref mobjData, Path.Combine(m_pOutPath, "MovieObject.bdmv"));
 					break;
 				case XmlFileKind.XMLFILE_MPLS:
+					CParseMoviePlayList pMpls = new CParseMoviePlayList(this, this.ErrDelegate, this.WngDelegate);
+					pMpls.Parse();
+					CParseMoviePlayList.DBData mplsData = pMpls.GetDBData();
+					new CGenerateMoviePlayList(this.ErrDelegate, this.WngDelegate).Generate(ref mplsData, getOutFileName(pSection, "PLAYLIST", ".mpls"));
+					break;
 				case XmlFileKind.XMLFILE_CLPI:
-					// Reading play lists and clip information is not written yet.
-					this.ThrowMuxErr(MuxStatusCode.MUXERR_FAILED, pSection.LocalName + " sections are not supported yet");
+					string pClpiFileName = getOutFileName(pSection, "CLIPINF", ".clpi");
+					CParseClipDescriptor pClpi = new CParseClipDescriptor(this, Path.GetFileNameWithoutExtension(pClpiFileName), this.ErrDelegate, this.WngDelegate);
+					pClpi.Parse();
+					CParseClipDescriptor.DBData clpiData = pClpi.GetDBData();
+					new CGenerateClipInformation(this, this.ErrDelegate, this.WngDelegate).Generate(ref clpiData, pClpiFileName);
 					break;
 				default:
 					this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR,
 						"unknown section <" + pSection.LocalName + ">: expected index, Mobj, Mpls or Clpi");
 					break;
 			}
+		}
+
+		/// <summary>
+		/// A play list or clip information section names its file with the attribute name (5
+		/// digits): the file is pFolder/name + pExt under the output folder, pFolder made when missing.
+		/// </summary>
+		private string getOutFileName(XmlNode pSection, string pFolder, string pExt)
+		{
+			int iWork = 0;
+			string pName;
+
+			m_pXMLItem.GetAttributeValue(pSection, "name", ref iWork);
+			pName = m_pXMLItem.GetString();
+			if (pName == null || pName.Length != 5 || pName.Trim("0123456789".ToCharArray()).Length != 0)
+			{
+				this.ThrowMuxErr(MuxStatusCode.MUXERR_XMLPARSE_ERROR, pSection.LocalName + ": the attribute name must be 5 digits");
+			}
+			Directory.CreateDirectory(Path.Combine(m_pOutPath, pFolder));
+			return Path.Combine(m_pOutPath, pFolder, pName + pExt);
 		}
 
 		public ArrayList GetArraySTime0ClipName()
@@ -163,6 +190,14 @@ namespace DBComp.dBparse
 		{
 			CalPlayList[] EpMapPlayLists = dbComp.m_EpMapPlayLists;
 			return EpMapPlayLists;
+		}
+
+		/// <summary>
+		/// The folder of the multiplexer's intermediate files: one sub-folder per clip.
+		/// </summary>
+		public string GetAuiPathName()
+		{
+			return dbComp.AuiPathName;
 		}
 
 		public Hashtable GetPL_MarkLists()
