@@ -720,13 +720,15 @@ namespace FSComp
 			//===========================================
 			if (instanceCFileAllocator.Allocate(m_pProgress, false) == false)
 			{
-				// processing ERROR.
+				// processing ERROR; the allocator's text is kept for GetLastError.
+				m_pError.SetError(MuxStatusCode.FSCOMP_ERROR_DUPLICATE_THREAD, instanceCFileAllocator.GetLastError());
 				return (MuxStatusCode.FSCOMP_ERROR_DUPLICATE_THREAD);
 			}
 			
 			// Did processing fail by chance though the return value is OK?.
 			if (m_pProgress.IsError())
 			{
+				m_pError.SetError(MuxStatusCode.FSCOMP_ERROR_DUPLICATE_THREAD, instanceCFileAllocator.GetLastError());
 				return (MuxStatusCode.FSCOMP_ERROR_DUPLICATE_THREAD);
 			}
 			

@@ -8,6 +8,11 @@ namespace FSComp
 	/// </summary>
 	public class CProgress : CNotice
 	{
+		private bool m_bError = false;					// ended with an error
+		private bool m_bAborted = false;				// abort ordered or reported
+		private float[] m_fpProgress = new float[2];	// progress of layer 0 and of the other layers
+		private string[] m_pFileName = new string[2];	// file in progress, by the same slots
+
 		//----------------------------------------------------------------
 		// Name of the function: Init
 		// Function: Initialize the status.

@@ -8,6 +8,8 @@ namespace MuxCommon
     [Serializable]
     public class CLPI
     {
+        // クリップ名（5桁、00001.m2ts なら "00001"）。ファイル割り当てがクリップとの対応付けに使う
+        public string clipName;
         public StcSequenceInfo[] stcSequenceInfo;
     }
 

@@ -20,6 +20,8 @@ namespace MuxHost
                     return RunRemoteTS(args);
                 case "dbcomp":
                     return RunDBComp(args);
+                case "fscomp":
+                    return RunFSComp(args);
                 default:
                     Console.Error.WriteLine("usage: MuxHost.exe fscomp <FSDescriptor.xml>");
                     Console.Error.WriteLine("       MuxHost.exe dbcomp <description.xml> <IMF folder> <output folder>");

@@ -10,6 +10,7 @@ namespace FSComp {
 		private bool m_abort;											// 中断要求
 		private bool m_end;												// 終了済み
 		private int m_progNo;											// 進捗番号
+		protected System.Threading.Mutex m_pMutex;						// guards the progress of a derived class
 
 		// end codes passed to EndNotice
 		public enum EndNo { NORMAL = 0, ABORTED = 1, TERMINATE = 2 }
@@ -34,6 +35,7 @@ namespace FSComp {
 			m_abort = false;
 			m_end = false;
 			m_progNo = 0;
+			m_pMutex = new System.Threading.Mutex();
 		}
 
 		////////////////////////////////////////////////////////////////

@@ -194,21 +194,50 @@ namespace FileAllocator
 		// CP情報を取得する（SonyCMF用）
 		private bool SetCPInfoSonyCMF()
 		{
-			m_pAllocator.CpInfo = new CCPInfoSonyCMF();
+			CCPInfoSonyCMF pCpInfo = new CCPInfoSonyCMF();
+			m_pAllocator.CpInfo = pCpInfo;
 			// CP_Info/SonyCMF_CP_Info がなければCP情報は無効のまま
 			if ( m_pFsDescriptor.CP_Info.Count == 0 || m_pFsDescriptor.CP_Info[0].GetSonyCMF_CP_InfoRows().Length == 0 )
 				return true;
-			return this.ReportNotImplemented( "CAllocateThread", "SetCPInfoSonyCMF" );
+			NewDataSet.SonyCMF_CP_InfoRow pRow = m_pFsDescriptor.CP_Info[0].GetSonyCMF_CP_InfoRows()[0];
+			// ディスク固有鍵は16バイトまでの16進文字列（CPテーブルの16バイトに書く）
+			string pUniqueID = ( pRow.Unique_ID == null ) ? "" : pRow.Unique_ID;
+			if ( !FileAllocatorUtility.IsHexString( pUniqueID ) || pUniqueID.Length > 32 )
+				return XmlError( String.Format( "<Unique_ID> is not a hex string of up to 16 bytes. Unique_ID={0}", pUniqueID ) );
+			// CPテーブルの出力先（なければ空文字列）
+			NewDataSet.SonyCMF_FilenameRow[] pNames = m_pFsDescriptor.FS_OutputFilename[0].GetSonyCMF_FilenameRows();
+			pCpInfo.CpTblPath = ( pNames.Length != 0 ) ? pNames[0].CP_TBL : "";
+			pCpInfo.CpTblPath0 = ( pNames.Length != 0 ) ? pNames[0].CP_TBL_0 : "";
+			pCpInfo.CpTblPath1 = ( pNames.Length != 0 ) ? pNames[0].CP_TBL_1 : "";
+			pCpInfo.Version = ( pRow.Version == null ) ? "" : pRow.Version;
+			pCpInfo.UniqueID = pUniqueID;
+			if ( !pRow.IsBCA_FlagNull() )
+				pCpInfo.BCAFlag = pRow.BCA_Flag;
+			if ( !pRow.IsCP_modeNull() )
+				pCpInfo.CpMode = pRow.CP_mode;
+			if ( !pRow.IsRegion_CodeNull() )
+				pCpInfo.RegionCode = pRow.Region_Code;
+			if ( !pRow.IsLayer_SizeNull() )
+				pCpInfo.LayerSize = pRow.Layer_Size;
+			pCpInfo.BusEncryptionEnabled = CStaff.GetBusEncryptionEnabled( m_pFsDescriptor );
+			pCpInfo.IsValid = true;
+			return true;
 		}
 
 		// CP情報を取得する（BD CMF用）
 		private bool SetCPInfoBDCMF()
 		{
-			m_pAllocator.CpInfo = new CCPInfoBDCMF();
+			CCPInfoBDCMF pCPInfo = new CCPInfoBDCMF();
+			m_pAllocator.CpInfo = pCPInfo;
 			// CP_Info/BDCMF_CP_Info がなければCP情報は無効のまま
 			if ( m_pFsDescriptor.CP_Info.Count == 0 || m_pFsDescriptor.CP_Info[0].GetBDCMF_CP_InfoRows().Length == 0 )
 				return true;
-			return this.ReportNotImplemented( "CAllocateThread", "SetCPInfoBDCMF" );
+			NewDataSet.BDCMF_CP_InfoRow pRow = m_pFsDescriptor.CP_Info[0].GetBDCMF_CP_InfoRows()[0];
+			pCPInfo.CMFVersion = pRow.CMF_Version;
+			pCPInfo.CMFType = pRow.CMF_Type;
+			pCPInfo.BusEncryptionEnabled = CStaff.GetBusEncryptionEnabled( m_pFsDescriptor );
+			pCPInfo.IsValid = true;
+			return true;
 		}
 
 		// CPS_Unit_Noの重複チェック（SonyCMF用）
@@ -217,7 +246,25 @@ namespace FileAllocator
 			// CP情報が無効ならCPSファイルはない
 			if ( !m_pAllocator.CpInfo.IsValid )
 				return true;
-			return this.ReportNotImplemented( "CAllocateThread", "CheckCPSUnitNoSonyCMF" );
+			NewDataSet.CPS_FileRow[] pFileRows = m_pFsDescriptor.CP_Info[0].GetSonyCMF_CP_InfoRows()[0].GetCPS_FileRows();
+			ArrayList pCciFiles = FileAllocatorUtility.MakeCciFileList( m_pAllocator.GetPhysicalFileList() );
+			for ( int i = 0; i < pFileRows.Length; ++i )
+			{
+				// 1つのファイルの CPS_Unit_No は1つだけ
+				for ( int j = 0; j < i; ++j )
+				{
+					if ( pFileRows[ j ].FileID == pFileRows[ i ].FileID )
+						return XmlError( String.Format( "CPS_Unit_No is given twice for the file. FileID={0}", pFileRows[ i ].FileID ) );
+				}
+				// CPS_Unit_No（0 は CPS Unit なし）には AACS ディレクトリの CCI ファイルがある
+				ushort nUnitNo = pFileRows[ i ].CPS_Unit_No;
+				bool bFound = ( nUnitNo == 0 );
+				for ( int j = 0; pCciFiles != null && j < pCciFiles.Count; ++j )
+					bFound |= ( ( pCciFiles[ j ] as CAllocationFile ).CpsUnitNo == nUnitNo );
+				if ( !bFound )
+					return XmlError( String.Format( "No CCI file of the CPS unit. FileID={0} CPS_Unit_No={1}", pFileRows[ i ].FileID, nUnitNo ) );
+			}
+			return true;
 		}
 
 		// CPS_Unit_Noの重複チェック（BD CMF用）
@@ -225,7 +272,18 @@ namespace FileAllocator
 		{
 			if ( !m_pAllocator.CpInfo.IsValid )
 				return true;
-			return this.ReportNotImplemented( "CAllocateThread", "CheckCPSUnitNoBDCMF" );
+			// BD-CMFファイルでクリップに付いた CPS_Unit_No には AACS ディレクトリの CCI ファイルがある
+			ArrayList pFiles = m_pAllocator.GetPhysicalFileList();
+			ArrayList pCciFiles = FileAllocatorUtility.MakeCciFileList( pFiles );
+			foreach ( CAllocationFile pClip in pFiles )
+			{
+				bool bFound = ( !pClip.IsStreamFile || pClip.CpsUnitNo == 0 );
+				for ( int j = 0; pCciFiles != null && j < pCciFiles.Count; ++j )
+					bFound |= ( ( pCciFiles[ j ] as CAllocationFile ).CpsUnitNo == pClip.CpsUnitNo );
+				if ( !bFound )
+					return XmlError( String.Format( "No CCI file of the CPS unit. FileID={0} CPS_Unit_No={1}", pClip.FileId, pClip.CpsUnitNo ) );
+			}
+			return true;
 		}
 
 		// ストリームファイルのクリップ情報を設定する
@@ -237,6 +295,21 @@ namespace FileAllocator
 				CAllocationFile pFile = pFiles[ i ] as CAllocationFile;
 				if ( !pFile.IsStreamFile )
 					continue;
+				// SetClips のクリップ情報をクリップ名で対応付ける。PTSレイヤーブレイクのクリップには
+				// 表示時刻が要る
+				if ( m_clips != null )
+					foreach ( CLPI pClip in m_clips )
+						if ( pClip != null && String.Compare( pClip.clipName, Path.GetFileNameWithoutExtension( pFile.FileName ), true ) == 0 )
+							pFile.CLPI = pClip;
+				CLayerBreak pBreak = m_pAllocator.LayerBreak;
+				CLPI pClpi = pFile.ClipFileInfo.m_clpi;
+				if ( pBreak != null && pBreak.LayerOver && pBreak.LayerBreak_FileId == pFile.FileId
+					&& ( pClpi == null || pClpi.stcSequenceInfo == null || pClpi.stcSequenceInfo.Length == 0 ) )
+				{
+					m_pError.SetErrorList( CErrorDetail.FileAllocatorErrorCode.STS_LAYER_BREAK_FAIL, this, String.Format( "PTS LayerBreak: No CLPI data (CFileAllocator.SetClips) for the clip. File={0}", pFile.PathInImage ) );
+					SetErrorInfo( MuxStatusCode.STS_FAIL_ALLOCATE_XML, m_pError.GetErrorList() );
+					return false;
+				}
 				// Sequential（通常、BS）のクリップはIMFフォルダなしでよい。Interleave のクリップは
 				// IMFフォルダのアライメントとCPIを読むので、IMFフォルダが要る
 				if ( pFile.ImfFolder == null && ( pFile.GroupType == 1 || pFile.GroupType == 5 ) )
@@ -255,7 +328,71 @@ namespace FileAllocator
 			// CP情報が無効ならコンテンツハッシュテーブルはない
 			if ( !m_pAllocator.CpInfo.IsValid )
 				return true;
-			return this.ReportNotImplemented( "CAllocateThread", "CreateContentHashFile" );
+			ArrayList pFiles = m_pAllocator.GetPhysicalFileList();
+			CLayerBreak pBreak = m_pAllocator.LayerBreak;
+			int nLayers = ( pBreak == null ) ? 1 : 2;
+			// AACS ディレクトリに Unit_Key_RO.inf、CCI ファイル、各レイヤのハッシュテーブルと
+			// コンテンツ証明書が要る（DUPLICATE のバックアップはなくてもよい）
+			string pMissing = null;
+			if ( FileAllocatorUtility.FindAACSFile( pFiles, CCPInfo.UKInfFileName, false ) == null )
+				pMissing = CCPInfo.UKInfFileName;
+			else if ( FileAllocatorUtility.MakeCciFileList( pFiles ) == null )
+				pMissing = "CPSUnit00001.cci";
+			for ( int nLayer = 0; pMissing == null && nLayer < nLayers; ++nLayer )
+			{
+				if ( FileAllocatorUtility.FindAACSFile( pFiles, CCPInfo.CHTFileName( nLayer ), false ) == null )
+					pMissing = CCPInfo.CHTFileName( nLayer );
+				else if ( FileAllocatorUtility.FindAACSFile( pFiles, CCPInfo.ContentCertFileName( nLayer ), false ) == null )
+					pMissing = CCPInfo.ContentCertFileName( nLayer );
+			}
+			if ( pMissing != null )
+				return XmlError( String.Format( "AACS file not found. {0}", pMissing ) );
+
+			CContentHashTable pCht = new CContentHashTable();
+			pCht.SetAllocator( m_pAllocator );
+			pCht.SetError( m_pError );
+			if ( pBreak != null )
+				pCht.SetLayerBreakFile( pBreak.LayerBreak_FileId, pBreak.LayerOver );
+			pCht.FileID_0 = AACSFileID( pFiles, CCPInfo.CHTFileName( 0 ), false );
+			pCht.FileID_0_back = AACSFileID( pFiles, CCPInfo.CHTFileName( 0 ), true );
+			if ( pBreak != null )
+			{
+				pCht.FileID_1 = AACSFileID( pFiles, CCPInfo.CHTFileName( 1 ), false );
+				pCht.FileID_1_back = AACSFileID( pFiles, CCPInfo.CHTFileName( 1 ), true );
+			}
+			try
+			{
+				// ハッシュテーブルとコンテンツ証明書のサイズを割り当て前に決める（書き込み後に合わせ直す）
+				if ( !pCht.CreateEmptyFiles() )
+					return false;
+				for ( int i = 0; i < pFiles.Count; ++i )
+				{
+					CAllocationFile pFile = pFiles[ i ] as CAllocationFile;
+					if ( !pFile.IsAACSFile || String.Compare( pFile.FileExt, ".cer" ) != 0 )
+						continue;
+					CContentCertFile pCert = new CContentCertFile( m_pED, m_pWD );
+					pCert.SetError( m_pError );
+					pCert.SetPath( pFile.FilePath );
+					pCert.Files = pFiles;
+					pCert.AllocFile = pFile;
+					if ( !pCert.ResizeFile( ( pBreak == null ) ? 0 : pBreak.LayerBreak_FileId ) )
+						return false;
+				}
+			}
+			catch ( MuxApplicationException err )
+			{
+				SetErrorInfo( err );
+				return false;
+			}
+			m_pAllocator.ContentHashTable = pCht;
+			return true;
+		}
+
+		// AACS ディレクトリ（back: DUPLICATE）のファイルのID（なければ 0）
+		private uint AACSFileID( ArrayList pFiles, string pName, bool bBack )
+		{
+			CAllocationFile pFile = FileAllocatorUtility.FindAACSFile( pFiles, pName, bBack );
+			return ( pFile == null ) ? 0 : pFile.FileId;
 		}
 
 		// BDP用IMFをコピーする
@@ -264,7 +401,17 @@ namespace FileAllocator
 			// BD CMF でなければ BDP はない
 			if ( m_pAllocator.CMFType != 2 )
 				return true;
-			return this.ReportNotImplemented( "CAllocateThread", "CopyBdpImf" );
+			string pPath = CStaff.GetBDCmfPath( m_pFsDescriptor );
+			if ( pPath.Length == 0 )
+				return true;
+			// BD-CMFファイルが BD+ を使うとき、クリップのIMFを BD-CMFファイルの隣の BDP フォルダへコピーする
+			CBDCMFFile pCMF = new CBDCMFFile( m_pED, m_pWD );
+			pCMF.SetError( m_pError );
+			bool bOpen = pCMF.Open( pPath, false );
+			pCMF.Close();
+			if ( !bOpen || !pCMF.IsUseBDP() )
+				return bOpen;
+			return m_pAllocator.CopyBdpImf( Path.Combine( Path.GetDirectoryName( pPath ), "BDP" ) );
 		}
 	}
 }

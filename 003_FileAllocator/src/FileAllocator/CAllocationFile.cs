@@ -285,9 +285,7 @@ namespace FileAllocator
 						break;
 					}
 				}
-				else {
-					pBaseExtent = pCurExtent;
-				}
+				pBaseExtent = pCurExtent;
 				nSize += pCurExtent.ExtentLength;
 			}
 

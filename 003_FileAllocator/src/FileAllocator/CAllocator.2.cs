@@ -2,6 +2,7 @@ namespace FileAllocator
 {
   using MuxCommon;
   using System;
+  using System.Collections;
   using System.Runtime.InteropServices;
 
   public partial class CAllocator : CMuxBase
@@ -36,16 +37,39 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     private bool AllocateNormal(CPhysicalAllocationInfo pGroup, ref uint nLBN, ref byte byLayer)
     {
-      // The layer break and a given mirror position are placed by the two-layer part, which is
-      // not written yet.
-      if (this.m_pLayerBreak != null || this.m_bMirrorSpec)
-        return this.ReportNotImplemented("CAllocator", "AllocateNormal");
       for (int index = 0; index < pGroup.NumOfFiles; ++index)
       {
         CAllocationFile file = pGroup.GetFile(index);
+        // A break before this file moves on to layer 1 (and places a mirror not given elsewhere).
+        this.CalcLayerBreakLBN(file.FileId, ref nLBN, ref byLayer);
+        // A given mirror goes before its file, as in the other group kinds.
+        if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && (int) file.FileId == (int) this.m_nMirrorBeforeID)
+        {
+          nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
+          this.m_nMirrorLBN = nLBN;
+          this.m_nMirrorLayerNo = byLayer;
+          nLBN += 32U + this.m_pVolume.MetadataMirrorFile;
+        }
         // Stream files start on an ECC block boundary; other files follow on directly.
         if (file.IsStreamFile)
           nLBN = this.m_pVolume.AdjustEccBlock(nLBN, true);
+        // A PTS break splits this clip over both layers; what follows it is on layer 1.
+        if (this.m_pLayerBreak != null && this.m_pLayerBreak.LayerOver && (int) this.m_pLayerBreak.LayerBreak_FileId == (int) file.FileId)
+        {
+          this.m_pLayerBreak.SetStartLBN(nLBN);
+          if (!this.m_pLayerBreak.DoPtsBreak())
+            return false;
+          nLBN = this.m_pLayerBreak.GetLastLBN();
+          byLayer = (byte) 1;
+          this.m_bLayerBreakDone = true;
+          // Without a given position the mirror takes the room left just before the break point.
+          if (!this.m_bMirrorSpec)
+          {
+            this.m_nMirrorLBN = this.m_pLayerBreak.LayerBreakPoint - 32U - this.m_pVolume.MetadataMirrorFile;
+            this.m_nMirrorLayerNo = (byte) 0;
+          }
+          continue;
+        }
         // The extent limits are those the metadata size was counted with (CVolumeManager).
         uint nMaxLen = string.Compare(file.FileExt, ".m2ts") != 0 ? 1073739776U : 1073676288U;
         long leftLength = file.FileSize;
@@ -77,16 +101,74 @@ namespace FileAllocator
       // Nothing to check without seamless connections.
       if (this.m_pScUnit == null || this.m_pScUnit.GetPrevIDCount() == 0)
         return true;
-      return this.ReportNotImplemented("CAllocator", "CheckSeamlessCond");
+      for (int index1 = 0; index1 < this.m_pScUnit.GetPrevIDCount(); ++index1)
+      {
+        CAllocationFile file1 = this.FindFile(this.m_pScUnit.GetPrevID(index1));
+        for (int index2 = 0; index2 < this.m_pScUnit.GetCurIDCount(index1); ++index2)
+        {
+          CAllocationFile file2 = this.FindFile(this.m_pScUnit.GetCurID(index1, index2));
+          // A jump into an interleaved group was checked when the group was interleaved; a file
+          // that follows on directly is played without a jump.
+          uint topLbn = file2.GetTopLBN();
+          uint lastLbn = file1.GetLastLBN();
+          if (this.GetPhysicalGroup(file2.FileId).AllocationType == (byte) 4 || topLbn == lastLbn + 1U)
+            continue;
+          bool bLayer = this.m_pScUnit.IsLayerOver(file1.FileId, file2.FileId);
+          uint nWidth = (uint) Math.Abs((long) topLbn - (long) lastLbn);
+          string pMsg = string.Format("{0} to {1}", (object) file1.FileName, (object) file2.FileName);
+          // The same jump limits as inside an interleaved group (CMultiStoryManager).
+          uint nJump = this.m_driveType != MuxDriveType.MUX_DRIVE_BD9 ? (bLayer ? 40000U : 640000U) : (bLayer ? 8000U : 128000U);
+          if (nWidth >= nJump)
+          {
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_SEAMLESS_JUMP_DISTANCE, (object) this, pMsg);
+            this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
+            return false;
+          }
+          CSeamlessExtentSize cseamlessExtentSize = new CSeamlessExtentSize(file1, nWidth, bLayer, this.m_driveType);
+          CExtentInfo info = new CExtentInfo();
+          info.Copy(file1);
+          if (cseamlessExtentSize.CheckSize(info, file1.GetLastExtentSize(true)) != 0)
+          {
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, pMsg + ": " + cseamlessExtentSize.m_errorStr);
+            this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
+            return false;
+          }
+        }
+      }
+      return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     private bool AACSKeyFileLayerCheck()
     {
-      // Without valid CP information there are no AACS key files to check.
-      if (!this.m_cpInfo.IsValid)
+      // Without valid CP information or a second layer there are no AACS key files to check.
+      if (!this.m_cpInfo.IsValid || this.m_pLayerBreak == null)
         return true;
-      return this.ReportNotImplemented("CAllocator", "AACSKeyFileLayerCheck");
+      // On two layers the CP table of each layer points at the content hash table and the
+      // content certificate of that layer (and their backups), so each must lie wholly on the
+      // layer its name gives.
+      ArrayList files = this.GetPhysicalFileList();
+      for (int layer = 0; layer < 2; ++layer)
+      {
+        string[] names = { CCPInfo.CHTFileName(layer), CCPInfo.ContentCertFileName(layer) };
+        for (int index = 0; index < 4; ++index)
+        {
+          CAllocationFile file = FileAllocatorUtility.FindAACSFile(files, names[index / 2], index % 2 == 1);
+          if (file == null)
+            continue;
+          for (int index1 = 0; index1 < file.NumOfExtents; ++index1)
+          {
+            if ((int) file.GetExtent(index1).Layer != layer)
+            {
+              string pMsg = string.Format("The AACS file is not on layer {0}. {1}", (object) layer, (object) file.PathInImage);
+              this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, pMsg);
+              this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
+              return false;
+            }
+          }
+        }
+      }
+      return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -95,7 +177,45 @@ namespace FileAllocator
       // Without valid CP information there is no content certificate to update.
       if (!this.m_cpInfo.IsValid)
         return true;
-      return this.ReportNotImplemented("CAllocator", "UpdateContentCertFile");
+      // Every content certificate of the AACS directories, the originals and their backups, gets
+      // the hash table's counts and the hashes of the CCI files.
+      ArrayList files = this.GetPhysicalFileList();
+      for (int index = 0; index < files.Count; ++index)
+      {
+        CAllocationFile file = files[index] as CAllocationFile;
+        if (!file.IsAACSFile || string.Compare(file.FileExt, ".cer") != 0)
+          continue;
+        CContentCertFile ccontentCertFile = new CContentCertFile(this.m_pED, this.m_pWD);
+        ccontentCertFile.SetError(this.m_pError);
+        ccontentCertFile.SetPath(file.FilePath);
+        ccontentCertFile.ContentHashTable = this.m_contentHashTable;
+        ccontentCertFile.Files = files;
+        ccontentCertFile.AllocFile = file;
+        ccontentCertFile.BusEncryptionEnabled = this.m_cpInfo.BusEncryptionEnabled;
+        if (!ccontentCertFile.Update())
+          return false;
+      }
+      return true;
+    }
+
+    // BD+ 用に、各クリップのIMFフォルダの中身を <pFolder>\<クリップ名（拡張子なし）> へコピーする（前回のフォルダは消す）
+    [return: MarshalAs(UnmanagedType.U1)]
+    public bool CopyBdpImf(string pFolder)
+    {
+      if (!this.DeleteFolder(pFolder))
+        return false;
+      foreach (CAllocationFile file in this.GetPhysicalFileList())
+      {
+        if (!file.IsStreamFile || file.ImfFolder == null)
+          continue;
+        string pDst = System.IO.Path.Combine(pFolder, System.IO.Path.GetFileNameWithoutExtension(file.FileName));
+        foreach (string pSrc in System.IO.Directory.GetFiles(file.ImfFolder, "*", System.IO.SearchOption.AllDirectories))
+        {
+          if (!this.CopyFile(pSrc, System.IO.Path.Combine(pDst, pSrc.Substring(file.ImfFolder.Length).TrimStart('/', '\\'))))
+            return false;
+        }
+      }
+      return true;
     }
   }
 }

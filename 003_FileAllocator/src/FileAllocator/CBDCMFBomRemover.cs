@@ -25,8 +25,44 @@ namespace FileAllocator
 
         public bool Remove()
         {
-            m_errStr = FileAllocatorUtility.NotImplementedText("CBDCMFBomRemover", "Remove");
-            return false;
+            byte[] data;
+            try
+            {
+                data = File.ReadAllBytes(m_srcPath);
+            }
+            catch (Exception ex)
+            {
+                m_errStr = ex.Message;
+                return false;
+            }
+            // A file that does not start with the BOM stays as it is.
+            if (m_bom.Length == 0 || data.Length < m_bom.Length)
+            {
+                return true;
+            }
+            byte[] head = new byte[m_bom.Length];
+            Array.Copy(data, head, head.Length);
+            if (!CompareBom(head, m_bom))
+            {
+                return true;
+            }
+            // The rest of the file goes through the temporary file back to the source path.
+            try
+            {
+                using (FileStream fs = new FileStream(m_dstPath, FileMode.Create))
+                {
+                    fs.Write(data, m_bom.Length, data.Length - m_bom.Length);
+                }
+            }
+            catch (Exception ex)
+            {
+                m_errStr = ex.Message;
+                RemoveTempFile();
+                return false;
+            }
+            bool bRet = FileCopy();
+            RemoveTempFile();
+            return bRet;
         }
 
         public string GetErrorStr()

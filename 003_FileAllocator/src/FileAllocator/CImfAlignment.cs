@@ -95,10 +95,36 @@ namespace FileAllocator
 
         public bool Open(string imfFolder)
         {
+            m_errorStr = "";
             m_path = imfFolder;
-            SetErrorMsg(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, MuxCommon.MuxStatusCode.STS_E_ALC_READ_ALIGNMENT_IFO,
-                        FileAllocatorUtility.NotImplementedText("CImfAlignment", "Open"));
-            return (false);
+            m_coarseList = null;
+            m_file = new CIMF_alignment(imfFolder, 0);
+            if (m_file.Open() == false)
+            {
+                SetErrorMsg(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, MuxCommon.MuxStatusCode.STS_E_ALC_READ_ALIGNMENT_IFO,
+                            "Failed in opening the alignment.ifo file. (" + m_file.GetFullPath() + ")");
+                m_file = null;
+                return (false);
+            }
+
+            // The first and the last record give the clock range; the coarse list speeds up the
+            // search by clock.
+            if (SetLastSPN() == false)
+            {
+                Close();
+                return (false);
+            }
+            if (m_lastAU < 0 ||
+                SeekByRecNo(0) == false || ReadRecord(ref m_firstData) == false ||
+                SeekByRecNo(m_lastAU) == false || ReadRecord(ref m_lastData) == false ||
+                CreateCoarseList() == false)
+            {
+                SetErrorMsg(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, MuxCommon.MuxStatusCode.STS_E_ALC_READ_ALIGNMENT_IFO,
+                            "Failed in reading the alignment.ifo file. (" + m_file.GetFullPath() + ")");
+                Close();
+                return (false);
+            }
+            return (true);
         }
 
         /// ===========================================================
@@ -124,7 +150,26 @@ namespace FileAllocator
 
         public long GetAlignNoByATS(ulong nATS)
         {
-            throw FileAllocatorUtility.NotImplemented("CImfAlignment", "GetAlignNoByATS");
+            long nStart = 0;
+            long nEnd = m_lastAU;
+            long nResult;
+
+            // Searched from the coarse entry at or before the clock up to the next entry; the
+            // last entry's group runs to the last record.
+            if (m_coarseList != null)
+            {
+                int i = FindCoarseList(nATS);
+                nStart = (long)i * 32;
+                if (i + 1 < m_coarseList.Length)
+                    nEnd = nStart + 32;
+            }
+            nResult = FindRecord(nATS, nStart, nEnd);
+            if (nResult < 0)
+            {
+                SetErrorMsg(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, MuxCommon.MuxStatusCode.STS_E_ALC_READ_ALIGNMENT_IFO,
+                            string.Format("ATS({0}) is not found in the alignment.ifo file. ({1})", nATS, m_path));
+            }
+            return (nResult);
         }
 
         /// ===========================================================
@@ -135,7 +180,8 @@ namespace FileAllocator
 
         public ulong GetStartATSByAU(long nAU)
         {
-            throw FileAllocatorUtility.NotImplemented("CImfAlignment", "GetStartATSByAU");
+            if (ReadRecordByAU(nAU) == false) return (0);
+            return (m_data.uiStartATC);
         }
 
         /// ===========================================================
@@ -146,7 +192,25 @@ namespace FileAllocator
 
         public ulong GetEndATSByAU(long nAU)
         {
-            throw FileAllocatorUtility.NotImplemented("CImfAlignment", "GetEndATSByAU");
+            if (ReadRecordByAU(nAU) == false) return (0);
+            return (m_data.uiEndATC);
+        }
+
+        /// ===========================================================
+        /// <summary>
+        /// Reads the record of the AU into m_data.
+        /// </summary>
+        /// <returns>True or False</returns>
+
+        private bool ReadRecordByAU(long nAU)
+        {
+            if (nAU < 0 || nAU > m_lastAU || SeekByRecNo(nAU) == false || ReadRecord(ref m_data) == false)
+            {
+                SetErrorMsg(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, MuxCommon.MuxStatusCode.STS_E_ALC_READ_ALIGNMENT_IFO,
+                            string.Format("AU({0}) is not found in the alignment.ifo file. ({1})", nAU, m_path));
+                return (false);
+            }
+            return (true);
         }
 
         /// ===========================================================

@@ -183,11 +183,7 @@ namespace FileAllocator
                         break;
                     }
                 }
-                else {
-                    // beforeExt is set only once, so every earlier extent is compared against the
-                    // last extent's LBN, not its direct neighbour.
-                    beforeExt = pExt;
-                }
+                beforeExt = pExt;
                 size += pExt.ExtentLength;
             }
 

@@ -48,6 +48,26 @@ namespace FileAllocator
     
         /// ===========================================================
         /// <summary>
+        /// Checks that a run of nSize bytes, the last contiguous extents of info, feeds the
+        /// playback over the jump.
+        /// </summary>
+        /// <returns>0 (large enough), 1 (too small) or -1 (no minimum); m_errorStr tells why</returns>
+
+        public int CheckSize(CExtentInfo info, long nSize)
+        {
+            SetTargetAU( info.GetFirstAUNo(), info.GetLastAUNo() );
+            long nMin = CalcMinSize();
+            if ( nMin <= 0 ) return ( -1 );
+            if ( nSize < nMin )
+            {
+                m_errorStr = string.Format( "Extent size is too small. size={0} blocks, Minimum size={1} blocks.", nSize >> 11, nMin >> 11 );
+                return ( 1 );
+            }
+            return ( 0 );
+        }
+
+        /// ===========================================================
+        /// <summary>
         /// Calculates the size of the minimum.
         /// </summary>
         /// <returns>calculation result</returns>

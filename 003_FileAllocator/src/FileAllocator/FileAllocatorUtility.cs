@@ -86,9 +86,39 @@ namespace FileAllocator
 			}
 		}
 
-		// true when the file is a usage file of the CP table entry
+		// true when the file is a usage file of the CP table entry: a file of the AACS directories
 		public static bool IsUsageFile(CAllocationFile file) {
-			throw NotImplemented("FileAllocatorUtility", "IsUsageFile");
+			return file.IsAACSFile;
+		}
+
+		// the file of the name in the AACS directory (back: in its DUPLICATE backup); null when none
+		public static CAllocationFile FindAACSFile(ArrayList files, string name, bool back) {
+			for (int i = 0; i < files.Count; i++) {
+				CAllocationFile pFile = files[i] as CAllocationFile;
+				if (pFile != null && pFile.IsAACSFile && pFile.IsBackUpFile == back && string.Compare(pFile.FileName, name) == 0)
+					return pFile;
+			}
+			return null;
+		}
+
+		// the .cci files of the AACS directory (not the backup) ordered by CPS unit number; null when none
+		public static ArrayList MakeCciFileList(ArrayList files) {
+			ArrayList cciFiles = new ArrayList();
+			for (int i = 0; i < files.Count; i++) {
+				CAllocationFile pFile = files[i] as CAllocationFile;
+				if (pFile != null && pFile.IsAACSFile && !pFile.IsBackUpFile && string.Compare(pFile.FileExt, ".cci") == 0)
+					cciFiles.Add(pFile);
+			}
+			if (cciFiles.Count == 0)
+				return null;
+			cciFiles.Sort(new CCciUnitNoCompare());
+			return cciFiles;
+		}
+
+		private class CCciUnitNoCompare : IComparer {
+			public int Compare(object x, object y) {
+				return (x as CAllocationFile).CpsUnitNo - (y as CAllocationFile).CpsUnitNo;
+			}
 		}
 
 		// text of the error of a member whose body is left for a later issue

@@ -623,6 +623,7 @@ namespace FileAllocator
 			{
 				pData.bIsAngleChangePoint = false;
 			}
+			pos--;
 			
 			if (get_bit(pos, 1) == 1)
 			{

@@ -151,11 +151,11 @@ namespace FileAllocator
                 {
                     pExt = GetExtent(nFileIdx, nExtentIdx);
                     pFile = GetFile(nFileIdx);
-                    // When a file has fewer extents than the longest one, this ends the current
-                    // round. Files later in the list get nothing placed in that round.
+                    // A file with fewer extents than the longest one has nothing in the later
+                    // rounds; the other files still get theirs.
                     if (pExt == null || pFile == null)
                     {
-                        break;
+                        continue;
                     }
 
                     // The operands promote to a 64-bit product, so a large packet count cannot
