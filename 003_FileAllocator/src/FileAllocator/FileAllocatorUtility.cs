@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using MuxCommon;
 
 namespace FileAllocator
 {
@@ -120,28 +119,6 @@ namespace FileAllocator
 				return (x as CAllocationFile).CpsUnitNo - (y as CAllocationFile).CpsUnitNo;
 			}
 		}
-
-		// text of the error of a member whose body is left for a later issue
-		public static string NotImplementedText(string className, string member) {
-			return className + "." + member + " is not implemented yet";
-		}
-
-		// error of a member whose body is left for a later issue (MX_STS_ERR: "{1}.{2}: {5}")
-		public static MuxApplicationException NotImplemented(string className, string member) {
-			string[] info = new string[10];
-			info[0] = "FileAllocator";
-			info[1] = className;
-			info[2] = member;
-			info[5] = "not implemented yet";
-			return new MuxApplicationException(MuxStatusCode.MX_STS_ERR, info, 0, "");
-		}
-
-		// reports that error through the component's error delegate; always false
-		public static bool ReportNotImplemented(this CMuxBase obj, string className, string member) {
-			obj.SetErrorInfo(NotImplemented(className, member));
-			return false;
-		}
-
 	}
 
 }
