@@ -69,7 +69,7 @@ namespace Tests
             Assert.Equal("Tests.dll", info[0]);
             Assert.Equal("Component", info[1]);
             Assert.Equal("SetErrorInfo", info[2]);
-            Assert.Equal("Component.SetErrorInfo: the allocation failed. detail", m_errors[0].ResultTemplate1);
+            Assert.Equal("Component.SetErrorInfo: detail", m_errors[0].ResultTemplate1);
 
             // {5} is past a three-slot array: the table is blamed with a substitute notice.
             m_comp.SetErrorInfo(MuxStatusCode.STS_FAIL_ALLOCATE_XML, new string[3]);

@@ -106,7 +106,9 @@ namespace FileAllocator
 				{
 					if ( !File.Exists( pEntryRows[ j ].Sourcepath ) )
 						return XmlError( String.Format( "Source file not found. FileID={0} Sourcepath={1}", pEntryRows[ j ].File_ID, pEntryRows[ j ].Sourcepath ) );
-					m_pAllocator.AddLogicalFile( pDirRows[ i ].Dir_ID, pEntryRows[ j ].File_ID, pEntryRows[ j ].Name, pEntryRows[ j ].Sourcepath, pEntryRows[ j ].IMF_folder );
+					// IMFフォルダは絶対パスで渡す（IMFData の \ 区切りのパスは、相対パスだと MONO_IOMAP で見つからない）
+					m_pAllocator.AddLogicalFile( pDirRows[ i ].Dir_ID, pEntryRows[ j ].File_ID, pEntryRows[ j ].Name, pEntryRows[ j ].Sourcepath,
+						pEntryRows[ j ].IMF_folder == null ? null : Path.GetFullPath( pEntryRows[ j ].IMF_folder ) );
 				}
 			}
 			return true;
@@ -281,7 +283,11 @@ namespace FileAllocator
 				for ( int j = 0; pCciFiles != null && j < pCciFiles.Count; ++j )
 					bFound |= ( ( pCciFiles[ j ] as CAllocationFile ).CpsUnitNo == pClip.CpsUnitNo );
 				if ( !bFound )
-					return XmlError( String.Format( "No CCI file of the CPS unit. FileID={0} CPS_Unit_No={1}", pClip.FileId, pClip.CpsUnitNo ) );
+				{
+					m_pError.SetErrorList( CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this, String.Format( "No CCI file of the CPS unit in the AACS directory. FileID={0} CPS_Unit_No={1}", pClip.FileId, pClip.CpsUnitNo ) );
+					SetErrorInfo( MuxStatusCode.STS_PRI_LOC_FILEALO, m_pError.GetErrorList() );
+					return false;
+				}
 			}
 			return true;
 		}

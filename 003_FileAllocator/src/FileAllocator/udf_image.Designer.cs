@@ -64,9 +64,6 @@ namespace FileAllocator {
             }
             
             public uint file_id {
-                get {
-                    return ((uint)(this[this.tablenamed_stream.file_idColumn]));
-                }
                 set {
                     this[this.tablenamed_stream.file_idColumn] = value;
                 }
@@ -91,18 +88,12 @@ namespace FileAllocator {
             }
             
             public uint LBN {
-                get {
-                    return ((uint)(this[this.tablenamed_stream.LBNColumn]));
-                }
                 set {
                     this[this.tablenamed_stream.LBNColumn] = value;
                 }
             }
             
             public uint extent_length {
-                get {
-                    return ((uint)(this[this.tablenamed_stream.extent_lengthColumn]));
-                }
                 set {
                     this[this.tablenamed_stream.extent_lengthColumn] = value;
                 }
@@ -158,18 +149,12 @@ namespace FileAllocator {
             }
             
             public uint LSNss {
-                get {
-                    return ((uint)(this[this.tablecompressed_file.LSNssColumn]));
-                }
                 set {
                     this[this.tablecompressed_file.LSNssColumn] = value;
                 }
             }
             
             public uint LSNse {
-                get {
-                    return ((uint)(this[this.tablecompressed_file.LSNseColumn]));
-                }
                 set {
                     this[this.tablecompressed_file.LSNseColumn] = value;
                 }
@@ -252,27 +237,18 @@ namespace FileAllocator {
             }
             
             public uint logical_volume_length {
-                get {
-                    return ((uint)(this[this.tablealloc_log.logical_volume_lengthColumn]));
-                }
                 set {
                     this[this.tablealloc_log.logical_volume_lengthColumn] = value;
                 }
             }
             
             public uint metadata_file_length {
-                get {
-                    return ((uint)(this[this.tablealloc_log.metadata_file_lengthColumn]));
-                }
                 set {
                     this[this.tablealloc_log.metadata_file_lengthColumn] = value;
                 }
             }
             
             public uint unallocated_space_bitmap_length {
-                get {
-                    return ((uint)(this[this.tablealloc_log.unallocated_space_bitmap_lengthColumn]));
-                }
                 set {
                     this[this.tablealloc_log.unallocated_space_bitmap_lengthColumn] = value;
                 }
@@ -319,14 +295,6 @@ namespace FileAllocator {
             }
             
             public global::System.DateTime Common_date_time {
-                get {
-                    try {
-                        return ((global::System.DateTime)(this[this.tableCommon_data.Common_date_timeColumn]));
-                    }
-                    catch (global::System.InvalidCastException e) {
-                        throw new global::System.Data.StrongTypingException("The value for column \'Common_date_time\' in table \'Common_data\' is DBNull.", e);
-                    }
-                }
                 set {
                     this[this.tableCommon_data.Common_date_timeColumn] = value;
                 }
@@ -426,18 +394,12 @@ namespace FileAllocator {
             }
             
             public uint LBN {
-                get {
-                    return ((uint)(this[this.tableUID_mapping_data_extent.LBNColumn]));
-                }
                 set {
                     this[this.tableUID_mapping_data_extent.LBNColumn] = value;
                 }
             }
             
             public uint extent_length {
-                get {
-                    return ((uint)(this[this.tableUID_mapping_data_extent.extent_lengthColumn]));
-                }
                 set {
                     this[this.tableUID_mapping_data_extent.extent_lengthColumn] = value;
                 }
