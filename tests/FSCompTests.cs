@@ -109,6 +109,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ProgressOfLargeByteCountsIsTheirShare()
+        {
+            // 3 GB of 4 GB: the dividend times 100 is past the uint range
+            CProgress progress = new CProgress();
+            float per = 0;
+            string file = null;
+            progress.ProgressNotice(3000000000u, 4000000000u);
+            progress.GetProgress(ref per);
+            Assert.Equal(0.75f, per);
+            progress.ProgressNoticeFile(1, 1000000000u, 4000000000u, "big.m2ts");
+            progress.GetProgress(1, ref per, ref file);
+            Assert.Equal(0.25f, per);
+        }
+
+        [Fact]
         public void CommandsOutOfOrderAreRefusedWithTheirCodeAndText()
         {
             Assert.False(m_comp.SetFilePath("FSDescriptor.xml"));

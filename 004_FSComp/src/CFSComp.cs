@@ -80,6 +80,7 @@ namespace FSComp
 				if (eStatus != MuxStatusCode.STATUS_OK)
 				{
 					// Free the function to end.
+					m_pProcClass = null;
 					return (false);
 				}
 			}
@@ -87,6 +88,7 @@ namespace FSComp
 			{
 				m_pErrorDetail.SetErrorList(MuxStatusCode.FSCOMP_ERROR_EXCEPTION, this, Exc.Message);
 				// Free the function to end.
+				m_pProcClass = null;
 				return (false);
 			}
 
@@ -135,8 +137,7 @@ namespace FSComp
 			// Xml path is NULL.
 			if (pFsDesc == null)
 			{
-				// A null path is reported with the FSCOMP_ERROR_DUPLICATE_THREAD code.
-				m_pErrorDetail.SetErrorList(MuxStatusCode.FSCOMP_ERROR_DUPLICATE_THREAD, this, "FSDescriptor.xml path is invalid."); 
+				m_pErrorDetail.SetErrorList(MuxStatusCode.FSCOMP_ERROR_INVALID_PARAMETER, this, "FSDescriptor.xml path is invalid."); 
 				return (false);
 			}
 			

@@ -79,8 +79,8 @@ namespace FSComp
 		public CProcThread(ErrorDelegate pED, WarningDelegate pWD)
 			: base(pED, pWD)
 		{
-			// Because the fields are static, constructing any instance, such as the one in
-			// StartThread, resets the shared state, including the mutex and event.
+			// Because the fields are static, constructing any instance resets the shared state,
+			// including the mutex and event.
 			m_pFsDescriptorXml = null;
 			m_pUdfXml = null;
 			m_driveType = MuxDriveType.DRIVE_TYPE_DVD;
@@ -171,14 +171,10 @@ namespace FSComp
 			try
 			{
 				//===========================================
-				// Create the instance that runs the thread function.
-				//===========================================
-				CProcThread instanceCProcThread = new CProcThread(m_pED, m_pWD);
-
-				//===========================================
-				// Assign the thread function to the delegate.
+				// Assign the thread function to the delegate; this instance runs it, as a second
+				// one would replace the mutex and event just made.
 				//===========================================		
-				ThreadStart myThreadDelegate = new ThreadStart(instanceCProcThread.ProcThreadMain);
+				ThreadStart myThreadDelegate = new ThreadStart(this.ProcThreadMain);
 
 				m_pProcThread = new Thread(myThreadDelegate);
 				
@@ -721,15 +717,15 @@ namespace FSComp
 			if (instanceCFileAllocator.Allocate(m_pProgress, false) == false)
 			{
 				// processing ERROR; the allocator's text is kept for GetLastError.
-				m_pError.SetError(MuxStatusCode.FSCOMP_ERROR_DUPLICATE_THREAD, instanceCFileAllocator.GetLastError());
-				return (MuxStatusCode.FSCOMP_ERROR_DUPLICATE_THREAD);
+				m_pError.SetError(MuxStatusCode.STS_FAIL_ALLOCATE_XML, instanceCFileAllocator.GetLastError());
+				return (MuxStatusCode.STS_FAIL_ALLOCATE_XML);
 			}
 			
 			// Did processing fail by chance though the return value is OK?.
 			if (m_pProgress.IsError())
 			{
-				m_pError.SetError(MuxStatusCode.FSCOMP_ERROR_DUPLICATE_THREAD, instanceCFileAllocator.GetLastError());
-				return (MuxStatusCode.FSCOMP_ERROR_DUPLICATE_THREAD);
+				m_pError.SetError(MuxStatusCode.STS_FAIL_ALLOCATE_XML, instanceCFileAllocator.GetLastError());
+				return (MuxStatusCode.STS_FAIL_ALLOCATE_XML);
 			}
 			
 			// Abort? or not.

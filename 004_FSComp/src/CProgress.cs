@@ -79,9 +79,9 @@ namespace FSComp
 			{
 				m_pMutex.WaitOne();		// mutual interlocking occurs.
 
-				// The uint product can overflow for dividend above about 42.9 million and wrap.
+				// The product is taken in ulong, so a dividend above about 42.9 million does not wrap.
 				// Example: 3 of 4 gives 75, which is stored as 0.75.
-				int iProg = (int)(dividend * 100 / divisor);
+				int iProg = (int)((ulong)dividend * 100 / divisor);
 				// Limit to 100 percent.
 				if (iProg > 100)
 				{
@@ -116,7 +116,7 @@ namespace FSComp
 				}
 				else
 				{
-					iProg = (int)(dividend * 100 / divisor);
+					iProg = (int)((ulong)dividend * 100 / divisor);
 					// Limit to 100 percent.
 					if (iProg > 100)
 					{
