@@ -120,7 +120,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheWatchdogClosesTheJobOfAClientThatIsGone()
+        public void TheWatchdogClosesTheJobOfAClientThatIsGoneAndItsProgressPollFails()
         {
             Client gone = new Client();
             RemoteTSWapper job = Create(gone);
@@ -132,6 +132,10 @@ namespace Tests
                 Thread.Sleep(100);
             }
             Assert.Contains("RTS_WAIT  0", s_log.Events.ToArray());
+            // The closed job's client polling its progress gets the fault, not a crash.
+            StatusInfo info;
+            var ex = Assert.Throws<MuxApplicationException>(() => job.GetProgress(out info));
+            Assert.Equal(MuxStatusCode.MUX_GENERAL_FAULT, ex.MuxErrorInfo.StatusNum);
             RemoteTSWapper next = Create(new Client());
             Assert.True(next.Initialize());
             next.Termination(0);

@@ -611,40 +611,53 @@ namespace RemoteTS
 		}
 
 		/// <summary>
-		/// Close takes no mutex and is reached from the timer thread, the finalizer, Termination
-		/// and Abort. The upToOne check is what keeps a non-owner from closing another client's
-		/// job.
+		/// Close is reached from the timer thread, the finalizer, Termination and Abort. It holds
+		/// the mutex the client calls use, so the upToOne check and the clearing of the statics
+		/// are not interleaved with a client call, a new Initialize or another Close.
 		/// </summary>
 		private void Close()
-		{
-			if(upToOne==this)
-			{
-				if(inTSWrapper!=null)
+		{try
+			 {
+				mut.WaitOne();
+				if(upToOne==this)
 				{
-					// The core gets up to 5000 ms to stop before the statics are cleared and the
-					// host is told the server is waiting again.
-					inTSWrapper.Termination(5000);
+					if(inTSWrapper!=null)
+					{
+						// The core gets up to 5000 ms to stop before the statics are cleared and the
+						// host is told the server is waiting again.
+						inTSWrapper.Termination(5000);
+					}
+					// Clearing upToOne before the host is notified means GetClientName already returns
+					// an empty string when the RTS_WAIT event arrives.
+					upToOne		= null;
+					inTSWrapper	= null;
+					//stop timer
+					aTimer.Close();
+					aTimer=null;
+					//notice to host
+					BeginEvent(RTS_Status.RTS_WAIT,"",0);
 				}
-				// Clearing upToOne before the host is notified means GetClientName already returns
-				// an empty string when the RTS_WAIT event arrives.
-				upToOne		= null;
-				inTSWrapper	= null;
-				//stop timer
-				aTimer.Close();
-				aTimer=null;
-				//notice to host
-				BeginEvent(RTS_Status.RTS_WAIT,"",0);
-			}
+			 }
+			 finally
+			 {
+				mut.ReleaseMutex();
+			 }
 		}
 
 		/// <summary>
-		/// The owner check is not made here, so any client may read progress, and each read updates
-		/// the shared lastDisplayPer and notifies the host.
+		/// Only the owner reads progress; each read updates the shared lastDisplayPer and notifies
+		/// the host. A caller whose job was closed gets the fault like the other forwarded calls.
 		/// </summary>
 		public MuxCommon.ProgressRetCode GetProgress(out StatusInfo ExecuteStatusInfo)
 		{try
 			 {
 				 mut.WaitOne();
+				 if(upToOne!=this || inTSWrapper==null)
+				 {
+					 ErrorThrow.ThrowErr(MuxStatusCode.MUX_GENERAL_FAULT,"server time out");
+					 ExecuteStatusInfo = new StatusInfo();
+					 return MuxCommon.ProgressRetCode.PROGRESS_ERROR;
+				 }
 				 MuxCommon.ProgressRetCode ret =inTSWrapper.GetProgress(out ExecuteStatusInfo);
 				 //last info
 				 lastDisplayPer = ExecuteStatusInfo.Percentage;
@@ -669,16 +682,23 @@ namespace RemoteTS
 		}
 
 		/// <summary>
-		/// Abort lets the host end the current job without a client call. It does not take the
-		/// mutex.
+		/// Abort lets the host end the current job without a client call. It holds the mutex so
+		/// that the job is not closed by the timer between the check and the call.
 		/// </summary>
 		public static void Abort()
-		{
-			if(upToOne !=null)
-			{
-				//aborted
-				upToOne.Close();
-			}
+		{try
+			 {
+				mut.WaitOne();
+				if(upToOne !=null)
+				{
+					//aborted
+					upToOne.Close();
+				}
+			 }
+			 finally
+			 {
+				mut.ReleaseMutex();
+			 }
 		}
 		
 		private class  CErrThrow : CMuxBase
