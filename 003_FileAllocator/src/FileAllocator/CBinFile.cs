@@ -239,13 +239,15 @@ namespace FileAllocator
                         return true;
                     }
 
-                    // The unmanaged copy from StringToHGlobalAnsi is not freed here.
+                    // The ANSI copy is written up to its terminating null, as a character may
+                    // take more than one byte; the unmanaged copy is freed after it is written.
                     IntPtr strPtr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(val);
                     sbyte* pStr = (sbyte*)(strPtr.ToPointer());
-                    for (int i = 0; i < val.Length; i++)
+                    for (int i = 0; pStr[i] != 0; i++)
                     {
                         m_bw.Write(pStr[i]);
                     }
+                    System.Runtime.InteropServices.Marshal.FreeHGlobal(strPtr);
                     return true;
 
                 }
@@ -568,6 +570,7 @@ namespace FileAllocator
                     num--;
                 } while (num > 0);
             }
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(strPtr);
         }
 
         //================================================================================

@@ -80,6 +80,8 @@ namespace FileAllocator {
 				// If loading fails, m_xmlDoc is left as a new, empty document and Open returns
 				// false.
 				m_xmlDoc.Load(m_xmlReader);
+				// The loaded document element is the root used whenever a null parent is passed.
+				m_root = m_xmlDoc.DocumentElement;
 
 				// エンコーディングを読み込む
 				ReadEncording();
@@ -90,6 +92,11 @@ namespace FileAllocator {
 				// GetErrorStr for the cause.
 				m_errStr = ex.Message;
 				return (false);
+			} finally {
+
+				// The document is in memory, so the reader and its file are released on both
+				// paths and a later Save to the same path is not locked out.
+				Close();
 			}
 			return (true);
 		}

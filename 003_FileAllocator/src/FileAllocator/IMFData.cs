@@ -155,8 +155,8 @@ namespace FileAllocator
 		public abstract void Close();
 
 		/// <summary>
-		/// The cpilist type owns only the text reader. The other types close the stream together
-		/// with the binary reader, and only when that reader was opened.
+		/// The cpilist type owns only the text reader. Each type closes its reader only when it
+		/// was opened; the other types close the stream together with the binary reader.
 		/// </summary>
 		protected void closeDB()
 		{
@@ -168,7 +168,7 @@ namespace FileAllocator
 					m_pStream.Close();
 				}
 			}
-			else
+			else if (m_pTxtReader != null)
 			{
 				m_pTxtReader.Close();
 			}

@@ -158,9 +158,9 @@ namespace FileAllocator
                         continue;
                     }
 
-                    // The operands promote to a 64-bit product, so a large packet count cannot
-                    // overflow. For example, 1000 packets × 192 = 192000 bytes.
-                    nSize = pExt.m_nSize * 192;
+                    // The packet count is widened before the multiplication, so a large packet
+                    // count cannot overflow. For example, 1000 packets × 192 = 192000 bytes.
+                    nSize = (Int64)pExt.m_nSize * 192;
                     
                     // ファイルサイズ判別
                     // マルチアングル時は、524,256ブロックを超えるエクステントが存在するとインターリーブできない
