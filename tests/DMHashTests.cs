@@ -56,6 +56,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ALengthSetForWritingLeavesAReadOpenWorking()
+        {
+            string path = Path.Combine(m_dir, "sized.bin");
+            byte[] buf = new byte[20], data = Data(1000), all = new byte[4096];
+            var dm = new CDM_Hash();
+            dm.SetLength(4096);
+            Assert.Equal(0, dm.init(1, "", ref buf));
+            Assert.Equal(0, dm.open(path, 1));
+            Assert.Equal(0, dm.write(ref data, 1000));
+            Assert.Equal(0, dm.close());
+            Assert.Equal(4096, new FileInfo(path).Length);
+
+            Assert.Equal(0, dm.init(1, "", ref buf));
+            Assert.Equal(0, dm.open(path, 0));
+            Assert.Equal(4096, dm.read(ref all, 4096));
+            Assert.Equal(0, dm.close());
+            Assert.Equal(SHA1.Create().ComputeHash(File.ReadAllBytes(path)), buf);
+        }
+
+        [Fact]
         public void MisuseIsRefusedAndNamed()
         {
             byte[] buf = new byte[20];
@@ -67,7 +87,7 @@ namespace Tests
             Assert.Equal(-1, dm.read(ref buf, 20));
             Assert.Equal("DM.open method is not called.", dm.GetLastError());
             Assert.Equal(-1, dm.open(Path.Combine(m_dir, "x"), 5));
-            Assert.Equal("The process mode of unknown DM DLL was specified.", dm.GetLastError());
+            Assert.Equal("The open flag is invalid.", dm.GetLastError());
 
             byte[] none = null;
             Assert.Equal(-1, dm.init(1, "", ref none));

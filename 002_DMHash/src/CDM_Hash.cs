@@ -167,6 +167,7 @@ namespace DM_Hash
 				}
 				catch (Exception Err)
 				{
+					digsTrm.Close();
 					m_SystemMsg = Err.Message;
 					m_DMError = DM_ERROR.SYSTEM_WRITEFAILD;
 					return DM_RETURN.ERROR;
@@ -341,7 +342,7 @@ namespace DM_Hash
 					mode = FileMode.CreateNew;
 					break;
 				default:
-					m_DMError = DM_ERROR.INVALID_MODE;
+					m_DMError = DM_ERROR.INVALID_ACCMODE;
 					return -1;
 			}
 
@@ -374,9 +375,9 @@ namespace DM_Hash
 			try
 			{
 				m_file = new FileStream(filename, mode, facc, FileShare.None, DM_MAX_IOSIZE);
-				// m_length stays in effect for every later open until it is changed. A value of
-				// zero or less leaves the file size as it is.
-				if (m_length > 0)
+				// m_length stays in effect for every later write open until it is changed. A value
+				// of zero or less, or a read open, leaves the file size as it is.
+				if (m_length > 0 && facc == FileAccess.Write)
 				{
 					m_file.SetLength(m_length);
 				}
@@ -384,6 +385,10 @@ namespace DM_Hash
 			}
 			catch (Exception Err)
 			{
+				if (m_file != null)
+				{
+					m_file.Close();
+				}
 				m_SystemMsg = Err.Message;
 				m_DMError = DM_ERROR.SYSTEM_OPENFAILD;
 				return -1;

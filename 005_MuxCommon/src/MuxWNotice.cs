@@ -100,9 +100,14 @@ namespace MuxCommon
             if (InfoString[2] == null || InfoString[2].Trim() == "")
             {
                 StackTrace st = new StackTrace();
-                // Frame 1 is this method's immediate caller, which is the shorter overload when
-                // entered through it.
-                InfoString[2] = st.GetFrame(1).GetMethod().Name;
+                // Frame 1 is this method's immediate caller. When that is the shorter overload,
+                // its caller (frame 2) is named instead.
+                StackFrame sf = st.GetFrame(1);
+                if (sf.GetMethod().DeclaringType == typeof(MuxWNotice))
+                {
+                    sf = st.GetFrame(2);
+                }
+                InfoString[2] = sf.GetMethod().Name;
             }
 
             //ステータスコード文字列
