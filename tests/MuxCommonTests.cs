@@ -68,8 +68,8 @@ namespace Tests
             m_comp.SetErrorInfo(MuxStatusCode.STS_FAIL_ALLOCATE_XML, info);
             Assert.Equal("Tests.dll", info[0]);
             Assert.Equal("Component", info[1]);
-            Assert.Equal("SetErrorInfo", info[2]);
-            Assert.Equal("Component.SetErrorInfo: detail", m_errors[0].ResultTemplate1);
+            Assert.Equal("ACallerArrayHasItsBlankSlotsFilledAndATooShortOneIsAnError", info[2]);
+            Assert.Equal("Component.ACallerArrayHasItsBlankSlotsFilledAndATooShortOneIsAnError: detail", m_errors[0].ResultTemplate1);
 
             // {5} is past a three-slot array: the table is blamed with a substitute notice.
             m_comp.SetErrorInfo(MuxStatusCode.STS_FAIL_ALLOCATE_XML, new string[3]);

@@ -154,9 +154,14 @@ namespace MuxCommon
                     if (InfoString[2] == null || InfoString[2].Trim() == "")
                     {
                         StackTrace st = new StackTrace();
-                        // Frame 1 is the immediate caller, which is the shorter SetErrorInfo
-                        // overload when entered through it.
-                        InfoString[2] = st.GetFrame(1).GetMethod().Name;
+                        // Frame 1 is the immediate caller. When that is the shorter SetErrorInfo
+                        // overload, its caller (frame 2) is named instead.
+                        StackFrame sf = st.GetFrame(1);
+                        if (sf.GetMethod().DeclaringType == typeof(CMuxBase))
+                        {
+                            sf = st.GetFrame(2);
+                        }
+                        InfoString[2] = sf.GetMethod().Name;
                     }
                 }
                 //ステータスコード文字列
