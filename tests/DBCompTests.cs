@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using DBComp;
+using DBComp.dBparse;
 using MuxCommon;
 using Xunit;
 
@@ -391,6 +392,71 @@ namespace Tests
             // Extension (46): one entry (block at 24, 25 bytes); the 19-byte LPCM entry gets a pad byte.
             Assert.Equal(Hex("0000002E 00000018 000000 01 0002 0001 00000018 00000019" +
                 "00000015 0001 01 8001 09" + Zeros(14) + "07 00"), file.Skip(108));
+        }
+
+        private const string LpcmExtension = "<pExtension_data><ext_data_entry><ID1>2</ID1><ID2>1</ID2></ext_data_entry><data_blocks>" +
+            "<lpcm_down_mix_coefficient><HDMV_LPCM_down_mix_coefficient/></lpcm_down_mix_coefficient></data_blocks></pExtension_data>";
+
+        [Theory]
+        [InlineData("")]
+        [InlineData("<length>38</length>")]
+        public void MobjExtensionDataIsWrittenAtItsStartAddress(string length)
+        {
+            string xml = Mobj.Replace("<movieObjects>", "<movieObjects>" + length).Replace("</Mobj>", LpcmExtension + "</Mobj>");
+
+            Assert.Equal(ProgressRetCode.PROGRESS_COMPLETE, Run(xml));
+            Assert.Empty(m_errors);
+            byte[] file = File.ReadAllBytes(Out("MovieObject.bdmv"));
+            // After the 40-byte header and MovieObjects' 4 + 38 bytes: the extension's 4 + 46 bytes.
+            Assert.Equal(Hex("00000052"), file.Skip(8).Take(4));
+            Assert.Equal(Hex("0000002E"), file.Skip(82).Take(4));
+            Assert.Equal(82 + 50, file.Length);
+        }
+
+        // The generators as CwdxParse runs them, on data that the parsers do not make.
+        [Fact]
+        public void IndexStringLongerThanItsFieldIsCut()
+        {
+            CParseIndex.DBData data = new CParseIndex.DBData();
+            data.appInfoBDMV.content_provider_user_data = new string('x', 40);
+            data.loop_Padding_word_1 = data.loop_Padding_word_2 = data.loop_Padding_word_3 = new ArrayList();
+            data.indexes2.firstPlayback.firstPlayback_object = data.indexes2.topMenu.topMenu_object = new CParseIndex.Title_mobj();
+            data.indexes2.loop_Title = new ArrayList();
+
+            Assert.True(new CGenerateIndex(null, null).Generate(ref data, Out("index.bdmv")));
+            byte[] file = File.ReadAllBytes(Out("index.bdmv"));
+            // 32 bytes of the text, then the Indexes at 78 (length 26).
+            Assert.Equal(Hex("78787878 0000001A"), file.Skip(74).Take(8));
+            Assert.Equal(78 + 4 + 26, file.Length);
+        }
+
+        [Fact]
+        public void ClpiPaddingBetweenCoarseAndFineEntriesIsCounted()
+        {
+            CParseClipDescriptor.DBData data = new CParseClipDescriptor.DBData();
+            data.clipInfo.TS_type_info_block.format_identifier = new byte[4];
+            data.clipInfo.TS_type_info_block.network_information = new byte[9];
+            data.clipInfo.TS_type_info_block.stream_format_name = new byte[16];
+            data.loop_Padding_word_1 = data.loop_Padding_word_2 = data.loop_Padding_word_3 = new ArrayList();
+            data.loop_Padding_word_4 = data.loop_Padding_word_5 = data.loop_Padding_word_6 = new ArrayList();
+            CParseClipDescriptor.EP_map_for_one_stream_PID_entry map = new CParseClipDescriptor.EP_map_for_one_stream_PID_entry();
+            map.ep_map_for_one_stream_PID.loop_EP_coarse_entries = new ArrayList();
+            map.ep_map_for_one_stream_PID.loop_Padding_word = new ArrayList { 0xFFFF };
+            map.ep_map_for_one_stream_PID.loop_EP_fine_entries = new ArrayList();
+            data.cpi.cpi_data = new CParseClipDescriptor.CPI_data { ep_map = new CParseClipDescriptor.EP_map
+            {
+                number_of_stream_PID_entries = 1,
+                loop_stream_PID_entries = new ArrayList { new CParseClipDescriptor.Stream_PID_entry() },
+                loop_EP_map_for_one_stream_PID = new ArrayList { map },
+            } };
+
+            Assert.True(new CGenerateClipInformation(new CwdxParse(m_comp, null, null), null, null).Generate(ref data, Out("00001.clpi")));
+            byte[] file = File.ReadAllBytes(Out("00001.clpi"));
+            // CPI at 232 (22 bytes: its head, one stream PID entry, the map's address and the
+            // padding word), then ClipMark at 258.
+            Assert.Equal(Hex("000000E8 00000102"), file.Skip(16).Take(8));
+            Assert.Equal(Hex("00000016"), file.Skip(232).Take(4));
+            Assert.Equal(258 + 4, file.Length);
         }
 
         private const string MplsStream = "<Mpls name=\"00001\"><playList><PlayItem><stn_table><primary_video_stream><stream_entry><type>1</type></stream_entry>" +

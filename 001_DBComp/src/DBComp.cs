@@ -242,13 +242,16 @@ namespace DBComp
 					// item 0 is set up in advance, so the switch happens only when the id changes.
 					int iPL_MARK = 0;
 
-					prevClipFileName = actPlayList.PlayItems[0].ClipInfoFileName;
 					actPLClipList = null;
-					actPLClipList = m_PL_MarkLists[prevClipFileName] as System.Collections.ArrayList;
-					if(actPLClipList == null)
+					if(actPlayList.PlayItems != null && actPlayList.PlayItems.Length > 0)
 					{
-						actPLClipList = new System.Collections.ArrayList();
-						m_PL_MarkLists.Add(prevClipFileName, actPLClipList);
+						prevClipFileName = actPlayList.PlayItems[0].ClipInfoFileName;
+						actPLClipList = m_PL_MarkLists[prevClipFileName] as System.Collections.ArrayList;
+						if(actPLClipList == null)
+						{
+							actPLClipList = new System.Collections.ArrayList();
+							m_PL_MarkLists.Add(prevClipFileName, actPLClipList);
+						}
 					}
 					
 					for(int iMK = 0; iMK < actPlayListMarkArray.Length; iMK ++)

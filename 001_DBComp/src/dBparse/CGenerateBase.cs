@@ -161,7 +161,7 @@ namespace DBComp.dBparse
 			/* XMLより取り出した情報の格納 */
 			if (pString != null)
 			{
-				for (i=0; i<pString.Length; ++i)
+				for (i=0; i<pString.Length && i<uiSize; ++i)
 				{
 					m_buff[m_uiCurrBuffP + i] = (byte)(pString[(int)i]);
 				}

@@ -273,13 +273,15 @@ namespace DBComp.dBparse
 				for (CS_j = 0; (CS_j < CS_ep_map.number_of_stream_PID_entries); CS_j = (CS_j + 1)) {
 					ps_loop_EP_map_for_one_stream_PID__CS_i = (CS_ep_map.loop_EP_map_for_one_stream_PID[((int)(CS_j))] 
 								as CParseClipDescriptor.EP_map_for_one_stream_PID_entry);
-					// Coarse entries are 64 bits and fine entries 32 bits each, matching
-					// write_EP_map_for_one_stream_PID.
+					// Coarse entries are 64 bits and fine entries 32 bits each, plus the padding
+					// words between the two tables, matching write_EP_map_for_one_stream_PID.
 					cur = (cur 
 								+ ((uint)((ps_loop_EP_map_for_one_stream_PID__CS_i.ep_map_for_one_stream_PID.loop_EP_coarse_entries.Count 
 								* 64) 
 								+ (ps_loop_EP_map_for_one_stream_PID__CS_i.ep_map_for_one_stream_PID.loop_EP_fine_entries.Count 
 								* 32))));
+					cur = (cur 
+								+ get_loopPaddingWordSize(ps_loop_EP_map_for_one_stream_PID__CS_i.ep_map_for_one_stream_PID.loop_Padding_word));
 					cur = (cur 
 								+ get_loopPaddingWordSize(ps_loop_EP_map_for_one_stream_PID__CS_i.loop_Padding_word));
 				}
@@ -689,9 +691,8 @@ namespace DBComp.dBparse
 			CS_s = (CS_s + 4);
 			CS_s = (CS_s + pDBData.clipMark.length);
 			CS_s = (CS_s + ((uint)(pDBData.loop_Padding_word_5.Count * 2)));
-			// Extension data is counted only when its start address is non-zero, which
-			// setOptionalVal arranges only when pExtension_data is present.
-			if ((pDBData.extensionData_start_address != 0)) {
+			// Extension data is counted when it is present, as write() writes it then.
+			if ((null != pDBData.pExtension_data)) {
 				CS_s = (CS_s + 4);
 				CS_s = (CS_s + pDBData.pExtension_data.GetDBData().length);
 			}

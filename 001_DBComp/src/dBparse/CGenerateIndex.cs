@@ -101,8 +101,7 @@ namespace DBComp.dBparse
 
 			set_loopPaddingWord(pDBData.loop_Padding_word_2);
 
-			// A null extension writes nothing. Its start address should then stay 0 so that
-			// checkDBSize does not count it.
+			// A null extension writes nothing, and checkDBSize does not count it.
 			if (pDBData.pExtension_data != null)
 				pDBData.pExtension_data.Generate(this);
 
@@ -181,7 +180,7 @@ namespace DBComp.dBparse
 				// Packed into one 64-bit word: playback type in bits 62-63, title_mobj_id_ref from
 				// bit 32 upward, and reserved_for_future_use in the low bits.
 				ullrsv = ullrsv | ((UInt64)title_mobj.hdmv_Title_playback_type << 62);
-				ullrsv = ullrsv | ((UInt64)(title_mobj.reserved_for_word_align & 0x3fffffff) << 48);
+				ullrsv = ullrsv | ((UInt64)(title_mobj.reserved_for_word_align & 0x3fff) << 48);
 				ullrsv = ullrsv | ((UInt64)title_mobj.title_mobj_id_ref << 32);
 				ullrsv = ullrsv | title_mobj.reserved_for_future_use;
 				set_integer(ullrsv);
@@ -229,9 +228,8 @@ namespace DBComp.dBparse
 
 			dbsize += (pDBData.loop_Padding_word_2.Count * 2);
 
-			// The extension is counted only when its address is nonzero. pExtension_data is
-			// dereferenced here, so a nonzero address with a null extension throws.
-			if (pDBData.extensionData_start_address != 0)
+			// The extension is counted when it is present, as write writes it then.
+			if (pDBData.pExtension_data != null)
 			{
 				dbsize += 4;							// pExtension_data.length
 				dbsize += (int)pDBData.pExtension_data.GetDBData().length;

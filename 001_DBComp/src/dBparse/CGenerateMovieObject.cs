@@ -49,13 +49,10 @@ namespace DBComp.dBparse
 			// The lengths below are accumulated in bits, not bytes.
 			UInt32 dbsize, dblength;
 			int i;
-			UInt32 extensionData_start_address;
 			CParseMovieObject.MovieObject mobj = null;
 
 			dblength            = 0;
-			extensionData_start_address = 0;
-			// The derivation runs only when no length was supplied. The extension address below is
-			// also set only in this branch and is otherwise 0.
+			// The derivation runs only when no length was supplied.
 			if (pDBData.movieObjects.length == 0)
 			{	
 				dbsize  = 0;
@@ -72,16 +69,17 @@ namespace DBComp.dBparse
 				}
 				dbsize += dblength;
 				dbsize += get_loopPaddingWordSize(pDBData.loop_Padding_word_1);
-				// dbsize counts bits after the 320-bit (40-byte) header; the address is in bytes.
-				extensionData_start_address = (dbsize + 320) >> 3;
 				dbsize += get_loopPaddingWordSize(pDBData.loop_Padding_word_2);
 				// Excludes the 32-bit length field, then converts bits to bytes. For example, 1
 				// object with 2 commands: dblength = 32 + 192 = 224, and (224 + 48) >> 3 = 34
 				// bytes.
 				pDBData.movieObjects.length = (dblength + 80 - 32) >> 3;
 			}	
+			// As in index.bdmv, from the final length: the 40-byte header, the MovieObjects length
+			// field and body, then the first padding words.
 			if (pDBData.extensionData_start_address == 0 && pDBData.pExtension_data != null)
-				pDBData.extensionData_start_address = extensionData_start_address;
+				pDBData.extensionData_start_address = 40 + 4 + pDBData.movieObjects.length
+				+ (UInt32)(pDBData.loop_Padding_word_1.Count * 2);
 		}
 
 		/// <summary>
@@ -167,9 +165,8 @@ namespace DBComp.dBparse
 
 			dbsize += (pDBData.loop_Padding_word_1.Count * 2);
 
-			// pExtension_data must be non-null whenever the address is nonzero, because it is
-			// dereferenced here.
-			if (pDBData.extensionData_start_address != 0)
+			// The extension is counted when it is present, as write writes it then.
+			if (pDBData.pExtension_data != null)
 			{
 				dbsize += 4;							// ../length
 				dbsize += (int)pDBData.pExtension_data.GetDBData().length;

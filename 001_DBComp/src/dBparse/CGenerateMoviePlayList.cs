@@ -723,9 +723,8 @@ namespace DBComp.dBparse
 			db_size +=  pDBData.playListMark.length;
 			db_size += (uint)((int)pDBData.loop_Padding_word_3.Count * 2) ;
 
-			// Sizing the extension here depends on a nonzero address rather than on the data being
-			// present.
-			if (pDBData.extensionData_start_address != 0)
+			// The extension is counted when it is present, as write writes it then.
+			if (pDBData.pExtension_data != null)
 			{
 				//_extオブジェクト(32bit)
 				db_size += 4;

@@ -550,19 +550,27 @@ namespace DBComp.dBparse
 				{
 					if(s == STR_END)
 					{
-						// PID 取得
-						if(n == FIND_PID)
+						try
 						{
-							pData.uiPID = System.Convert.ToUInt16(str.Substring(t, r),16);
-							n = FIND_STREAM_TYPE;
+							// PID 取得
+							if(n == FIND_PID)
+							{
+								pData.uiPID = System.Convert.ToUInt16(str.Substring(t, r),16);
+								n = FIND_STREAM_TYPE;
+							}
+							// StreamCodingType取得
+							else if( n == FIND_STREAM_TYPE )
+							{
+								pData.byStream_coding_type =  System.Convert.ToByte(str.Substring(t, r),16);
+								n = FIND_ERR;
+							}
 						}
-						// StreamCodingType取得
-						else if( n == FIND_STREAM_TYPE )
+						catch( Exception es )
 						{
-							pData.byStream_coding_type =  System.Convert.ToByte(str.Substring(t, r),16);
-							n = FIND_ERR;
+							// Not hex (FormatException) or too large (OverflowException).
+							closeDB();
+							base.ThrowMuxErr( MuxCommon.MuxStatusCode.MUXERR_FILE_ERROR, String.Format("{0}/SSQ{1}/CPI/cpi.list: {2}", m_pPath, m_bySTC_id, es.Message) );
 						}
-					
 					}
 					s = STR_START;
 				}
