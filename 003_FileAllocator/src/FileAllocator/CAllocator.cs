@@ -1075,12 +1075,13 @@ namespace FileAllocator
         return false;
       }
       ArrayList physicalFileList = this.GetPhysicalFileList();
-      // Every extent is dropped and the layer-break and backup-adjust flags are cleared, so
-      // AllocateAD starts again from scratch with the new metadata size.
+      // Every extent is dropped and the layer-break and backup-adjust flags and the mirror
+      // position are cleared, so AllocateAD starts again from scratch with the new metadata size.
       for (int index = 0; index < physicalFileList.Count; ++index)
         (physicalFileList[index] as CAllocationFile).RemoveAllExtent();
       this.m_bLayerBreakDone = false;
       this.m_bBackUpFileAdjustDone = false;
+      this.m_nMirrorLBN = 0U;
       return this.AllocateAD();
     }
 

@@ -43,6 +43,9 @@ namespace FileAllocator
             string path = m_allocator.FindFile(layer == 0 ? m_FileID_0 : m_FileID_1).FilePath;
             try
             {
+                // the attributes CreateEmptyFile kept (read-only too) are put back after the write
+                FileAttributes fa = File.GetAttributes(path);
+                File.SetAttributes(path, FileAttributes.Normal);
                 using (FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write))
                 {
                     BinaryWriter bw = new BinaryWriter(fs);
@@ -80,6 +83,7 @@ namespace FileAllocator
                     }
                     bw.Flush();
                 }
+                File.SetAttributes(path, fa);
             }
             catch (Exception se)
             {
@@ -103,7 +107,10 @@ namespace FileAllocator
             string dst = m_allocator.FindFile(backID).FilePath;
             try
             {
+                FileAttributes fa = File.GetAttributes(dst);
+                File.SetAttributes(dst, FileAttributes.Normal);
                 File.Copy(m_allocator.FindFile(layer == 0 ? m_FileID_0 : m_FileID_1).FilePath, dst, true);
+                File.SetAttributes(dst, fa);
             }
             catch (Exception se)
             {

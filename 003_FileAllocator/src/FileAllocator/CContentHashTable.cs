@@ -149,7 +149,7 @@ namespace FileAllocator
             uint numOfBuffer;
             byte[] zero;
             BinaryWriter bw;
-            FileStream fs;
+            FileStream fs = null;
             try
             {
                 FileAttributes fa = (FileAttributes)0;
@@ -158,7 +158,9 @@ namespace FileAllocator
                 {
                     fa = File.GetAttributes(path);
                     // Deleting first lets FileMode.Create succeed even when the old file carries
-                    // attributes such as read-only; those attributes are put back afterwards.
+                    // attributes such as read-only (cleared so that it can be deleted); those
+                    // attributes are put back afterwards.
+                    File.SetAttributes(path, FileAttributes.Normal);
                     File.Delete(path);
                 }
                 fs = new FileStream(path, System.IO.FileMode.Create, System.IO.FileAccess.Write);
@@ -204,6 +206,11 @@ namespace FileAllocator
             }
             catch (Exception se)
             {
+                // the handle is released even when the buffered bytes cannot be written
+                if (fs != null)
+                {
+                    try { fs.Close(); } catch (IOException) { }
+                }
                 m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, se.Message);
                 ThrowMuxErr(MuxStatusCode.RC_ERROR_IO, se.Message, -1.0f, path);
                 return false;

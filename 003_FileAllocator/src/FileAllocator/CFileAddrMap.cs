@@ -37,6 +37,8 @@ namespace FileAllocator {
                 return true;
             } catch (Exception e) {
                 m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, e.Message);
+                if (m_pFs != null)
+                    m_pFs.Close();
                 m_pFs = null;
             }
             return false;

@@ -190,7 +190,7 @@ namespace FileAllocator {
                 nResult = nLow;               
             // Falls back to the lower boundary when rounding up lands at or past the end of the
             // file.
-            if (nResult * 192 >= m_pFile.FileSize && nLowPrev > 0)
+            if (nResult * 192L >= m_pFile.FileSize && nLowPrev > 0)
                 nResult = nLowPrev;
             return nResult;
         }

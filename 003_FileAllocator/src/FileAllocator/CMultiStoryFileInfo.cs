@@ -207,6 +207,7 @@ namespace FileAllocator
             result = m_imfAln.Open( m_pFile.ImfFolder );
             if ( result == false ) {
                 m_errStr = m_imfAln.ErrorString;
+                m_imfAln = null;
             }
 
             return (result);

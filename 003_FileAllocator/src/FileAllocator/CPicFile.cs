@@ -41,6 +41,8 @@ namespace FileAllocator {
                 return true;
             } catch (Exception e) {
                 m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, e.Message);
+                if (m_pFs != null)
+                    m_pFs.Close();
                 m_pFs = null;
             }
             return false;
@@ -61,8 +63,8 @@ namespace FileAllocator {
         }
         public bool WritePicInfo(byte byLayerNumber, byte byTransferRate, uint nFAU, uint nLAU) {
             // WritePicInfo stays at step 2, so it may be repeated once per layer after the layer
-            // count.
-            if (m_nSequence != 2) return false;
+            // count. A layer other than 0 or 1 is refused before anything is written.
+            if (m_nSequence != 2 || byLayerNumber > 1) return false;
             try {
                 m_pWriter.Write(byLayerNumber);
                 m_pWriter.Write(byTransferRate);

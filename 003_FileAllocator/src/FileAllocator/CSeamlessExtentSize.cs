@@ -234,10 +234,10 @@ namespace FileAllocator
             ulong work = r_ext * 192;
             // Same formula as the recording-rate version, but using the measured rate r_ext in
             // place of the nominal rate.
-            minSize = (long)Math.Ceiling ( (double)work / (double)(ulong)( maxTSRate * 188 - (long)work ) * ( (maxTSRate*access)*0.000125) );
+            minSize = (long)Math.Ceiling ( (double)work / (double)( maxTSRate * 188 - (long)work ) * ( (maxTSRate*access)*0.000125) );
 
-	        // A rate at or above what the drive can read makes the denominator zero or wrap, which
-	        // ends up here.
+	        // A rate at or above what the drive can read makes the denominator zero or negative,
+	        // which ends up here.
 	        if ( minSize <= 0 )
 	        {
 		        m_errorStr = "Failed in the calculation of the minimum extent size.";
