@@ -462,14 +462,14 @@ namespace DM_Hash
 			}
 			// Example for count = 600000: the chunks are 262144, 262144 and then 600000 - 524288 =
 			// 75712.
-			int lastRow, offset, now;
+			int readCount, offset, chunkSize;
 			if (count > DM_MAX_IOSIZE)
 			{
-				now = DM_MAX_IOSIZE;
+				chunkSize = DM_MAX_IOSIZE;
 			}
 			else
 			{
-				now = (int)count;
+				chunkSize = (int)count;
 			}
 			try
 			{
@@ -478,25 +478,25 @@ namespace DM_Hash
 				{
 					// Each chunk is read into buffer at the running offset, so buffer must hold at
 					// least count bytes.
-					lastRow = m_file.Read(buffer, offset, now);
+					readCount = m_file.Read(buffer, offset, chunkSize);
 					// End of file or a short read stops the loop. The return value is the number
 					// of bytes actually read and may be less than count, or 0 at end of file.
-					if (lastRow == 0) break;
+					if (readCount == 0) break;
 					if (m_initmode != DM_MODE.NOHASH)
 					{
 						if (m_initmode == DM_MODE.SHA1)
 						{
 							// Only the bytes actually read are hashed, in file order, so the
 							// digest matches the file contents.
-							m_HashInst.comp(buffer, offset, lastRow);
+							m_HashInst.comp(buffer, offset, readCount);
 						}
 					}
-					offset += lastRow;
-					if (lastRow < now) break;
+					offset += readCount;
+					if (readCount < chunkSize) break;
 					// The last chunk is shrunk so the total never exceeds count.
-					if (offset + now > count)
+					if (offset + chunkSize > count)
 					{
-						now = (int)count - offset;
+						chunkSize = (int)count - offset;
 					}
 				}
 			}
@@ -536,14 +536,14 @@ namespace DM_Hash
 				return -1;
 			}
 
-			int offset, now;
+			int offset, chunkSize;
 			if (count > DM_MAX_IOSIZE)
 			{
-				now = DM_MAX_IOSIZE;
+				chunkSize = DM_MAX_IOSIZE;
 			}
 			else
 			{
-				now = (int)count;
+				chunkSize = (int)count;
 			}
 			try
 			{
@@ -552,19 +552,19 @@ namespace DM_Hash
 				{
 					// Every byte written is also hashed in the same order. On success the method
 					// returns 0, not the byte count.
-					m_file.Write(buffer, offset, now);
+					m_file.Write(buffer, offset, chunkSize);
 					if (m_initmode != DM_MODE.NOHASH)
 					{
 						if (m_initmode == DM_MODE.SHA1)
 						{
-							m_HashInst.comp(buffer, offset, now);
+							m_HashInst.comp(buffer, offset, chunkSize);
 						}
 					}
-					offset += now;
+					offset += chunkSize;
 					// Same chunking as read: for count = 300000 the chunks are 262144 and 37856.
-					if (offset + now > count)
+					if (offset + chunkSize > count)
 					{
-						now = (int)count - offset;
+						chunkSize = (int)count - offset;
 					}
 				}
 			}
