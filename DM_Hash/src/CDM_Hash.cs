@@ -691,7 +691,7 @@ namespace DM_Hash
 				ErrStr += ":";
 				ErrStr += m_SystemMsg;
 			}
-			return ErrStr; ;
+			return ErrStr;
 		}
 		public String GetErrorString()
 		{
