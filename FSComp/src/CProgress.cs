@@ -147,11 +147,11 @@ namespace FSComp
 		public override void EndNotice(int endCode)
 		{
 			// Code 1 means aborted and code 2 means error; any other code leaves both flags alone.
-			if (endCode == 1)				// interruption.
+			if (endCode == (int)EndNo.ABORTED)				// interruption.
 			{
 				m_bAborted = true;
 			}
-			else if (endCode == 2)		// error.
+			else if (endCode == (int)EndNo.TERMINATE)		// error.
 			{
 				m_bError = true;
 			}
