@@ -165,9 +165,9 @@ namespace MuxCommon
                     }
                 }
                 //ステータスコード文字列
-                string described = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
+                string codeName = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
 
-                StatusCodeTableInfo resultInfo = (StatusCodeTableInfo)statusCodeTable[described];
+                StatusCodeTableInfo resultInfo = (StatusCodeTableInfo)statusCodeTable[codeName];
 
                 if (resultInfo != null)
                 {

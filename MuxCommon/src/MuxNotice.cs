@@ -180,11 +180,11 @@ namespace MuxCommon
                 status.FileName = fileName;
 
                 //ステータスコード文字列
-                string described = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
+                string codeName = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
 
                 // With a defined code this lookup is null only when the static constructor failed
                 // before the entry was added.
-                StatusCodeTableInfo resultInfo = (StatusCodeTableInfo)statusCodeTable[described];
+                StatusCodeTableInfo resultInfo = (StatusCodeTableInfo)statusCodeTable[codeName];
 
                 if (resultInfo != null)
                 {
@@ -232,14 +232,14 @@ namespace MuxCommon
         {
             // GetName returns null for a number that is not a member, which maps to "". A defined
             // code may still return null when the XML gave no StatusString.
-            string described = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
-            if (described == null)
+            string codeName = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
+            if (codeName == null)
             {
                 return "";
             }
-            StatusCodeTableInfo resultcode = (StatusCodeTableInfo)statusCodeTable[described];
+            StatusCodeTableInfo resultInfo = (StatusCodeTableInfo)statusCodeTable[codeName];
             // Throws if the table was never filled for this code.
-            return resultcode.StatusString;
+            return resultInfo.StatusString;
         }
         #endregion
 

@@ -111,9 +111,9 @@ namespace MuxCommon
             }
 
             //ステータスコード文字列
-            string described = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
+            string codeName = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
 
-            StatusCodeTableInfo resultInfo = (StatusCodeTableInfo)MuxNotice.statusCodeTable[described];
+            StatusCodeTableInfo resultInfo = (StatusCodeTableInfo)MuxNotice.statusCodeTable[codeName];
 
             if (resultInfo != null)
             {
