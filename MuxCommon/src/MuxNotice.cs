@@ -81,12 +81,12 @@ namespace MuxCommon
                 //状態文字列テーブル読み込み
                 MuxStatusCodeList table = new MuxStatusCodeList();
 
-                Assembly thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+                Assembly thisAssembly = System.Reflection.Assembly.GetExecutingAssembly();
 
                 // The XML is looked up next to the assembly file, not the working directory, so it
                 // must be deployed beside the DLL.
-                string a = System.IO.Path.GetDirectoryName(thisExe.Location);
-                table.ReadXml(a + @"\StatusCodeTable.xml");
+                string assemblyDir = System.IO.Path.GetDirectoryName(thisAssembly.Location);
+                table.ReadXml(assemblyDir + @"\StatusCodeTable.xml");
 
                 //状態コード情報に，状態文字列情報をセットする
                 for (int i = 0; i < table.MuxStatusCodeStrings.Count; i++)
