@@ -97,12 +97,12 @@ namespace MuxCommon
         /// <summary>
         /// MuxAppExceptionを解析して　エラーを通知する
         /// </summary>
-        /// <param name="mp">MuxAppException</param>
-        public void SetErrorInfo(MuxApplicationException mp)
+        /// <param name="ex">MuxAppException</param>
+        public void SetErrorInfo(MuxApplicationException ex)
         {
             // Forwards the status built when the exception was created. It is not formatted again,
             // so the caller fields reflect where it was thrown.
-            this.ErrDelegate(mp.MuxErrorInfo);
+            this.ErrDelegate(ex.MuxErrorInfo);
         }
 
         /// <summary>
