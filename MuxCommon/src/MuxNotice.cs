@@ -81,12 +81,12 @@ namespace MuxCommon
                 //状態文字列テーブル読み込み
                 MuxStatusCodeList table = new MuxStatusCodeList();
 
-                Assembly thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+                Assembly thisAssembly = System.Reflection.Assembly.GetExecutingAssembly();
 
                 // The XML is looked up next to the assembly file, not the working directory, so it
                 // must be deployed beside the DLL.
-                string a = System.IO.Path.GetDirectoryName(thisExe.Location);
-                table.ReadXml(a + @"\StatusCodeTable.xml");
+                string assemblyDir = System.IO.Path.GetDirectoryName(thisAssembly.Location);
+                table.ReadXml(assemblyDir + @"\StatusCodeTable.xml");
 
                 //状態コード情報に，状態文字列情報をセットする
                 for (int i = 0; i < table.MuxStatusCodeStrings.Count; i++)
@@ -180,11 +180,11 @@ namespace MuxCommon
                 status.FileName = fileName;
 
                 //ステータスコード文字列
-                string described = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
+                string codeName = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
 
                 // With a defined code this lookup is null only when the static constructor failed
                 // before the entry was added.
-                StatusCodeTableInfo resultInfo = (StatusCodeTableInfo)statusCodeTable[described];
+                StatusCodeTableInfo resultInfo = (StatusCodeTableInfo)statusCodeTable[codeName];
 
                 if (resultInfo != null)
                 {
@@ -232,14 +232,14 @@ namespace MuxCommon
         {
             // GetName returns null for a number that is not a member, which maps to "". A defined
             // code may still return null when the XML gave no StatusString.
-            string described = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
-            if (described == null)
+            string codeName = System.Enum.GetName(typeof(MuxStatusCode), MSCode);
+            if (codeName == null)
             {
                 return "";
             }
-            StatusCodeTableInfo resultcode = (StatusCodeTableInfo)statusCodeTable[described];
+            StatusCodeTableInfo resultInfo = (StatusCodeTableInfo)statusCodeTable[codeName];
             // Throws if the table was never filled for this code.
-            return resultcode.StatusString;
+            return resultInfo.StatusString;
         }
         #endregion
 
