@@ -223,8 +223,8 @@ namespace FileAllocator
         {
             bool result;
             int ret;
-            // Warning level passed to DoInterleave; it grows each time a try fails.
-            int warning = 2;
+            // Number of parts passed to DoInterleave; it grows each time a try fails.
+            int nPart = 2;
 
             // Performs the test arrangement.
             CopyExtent();
@@ -250,22 +250,22 @@ namespace FileAllocator
                 }
             }
 
-            // Keeps trying with larger warning values; return 2 switches to file-size mode and
-            // restarts the warning count.
+            // Keeps trying with more parts; return 2 switches to file-size mode and
+            // restarts the part count.
             while (true)
             {
                 // Performs the interleaving.
-                ret = DoInterleave(warning);
+                ret = DoInterleave(nPart);
 
                 if ( ret == 1 )
                 {
-                    warning++;
+                    nPart++;
                     continue;
                 }
                 else if ( ret == 2 )
                 {
                     this.m_fileSizeMode = true;
-                    warning = 2;
+                    nPart = 2;
                     continue;
                 }
                 else if ( ret == -1 )
@@ -282,7 +282,7 @@ namespace FileAllocator
                     break;
                 }
 
-                warning++;
+                nPart++;
             }
 
 	        // Alignment readers are closed on every exit path.
@@ -347,7 +347,7 @@ namespace FileAllocator
         private bool CheckJumpDistance()
         {
 	        CMultiStoryFileInfo pInfo;
-	        int count = (int)m_pFileList.Count;
+	        int count = m_pFileList.Count;
 
             for (int i = 0; i < count; i++)
             {
@@ -371,7 +371,7 @@ namespace FileAllocator
 
         private bool CheckJumpDistanceMine(CMultiStoryFileInfo pInfo)
         {
-           	CExtent         pPrevExt, pExt;
+           	CExtent         pNextExt, pExt;
             int             i;
             string          fileName;
             int             maxNum = pInfo.m_pExtList.Count;
@@ -393,11 +393,11 @@ namespace FileAllocator
                 pExt = pInfo.m_pExtList[i] as CExtent;
                 if ( i < maxNum-1)
                 {
-                    pPrevExt = pInfo.m_pExtList[i + 1] as CExtent;
+                    pNextExt = pInfo.m_pExtList[i + 1] as CExtent;
                     // Gap is the start of the next extent minus the end of this one; unsigned, so
                     // an extent placed earlier wraps to a huge value and fails.
-                    if ( pPrevExt != null &&
-                        ( pPrevExt.LBN - pExt.LBN - pExt.ExtentSector) >= diffLen )
+                    if ( pNextExt != null &&
+                        ( pNextExt.LBN - pExt.LBN - pExt.ExtentSector) >= diffLen )
                     {
                         fileName = string.Format("{0}", pInfo.m_pFile.FileName);
                         m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_SEAMLESS_JUMP_DISTANCE, this, fileName );
