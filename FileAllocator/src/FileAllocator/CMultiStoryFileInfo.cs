@@ -39,7 +39,7 @@ namespace FileAllocator
         public uint GetLastLBN()
         {
             CExtent pExt;
-            int count = (int)m_pExtList.Count;
+            int count = m_pExtList.Count;
 
             if ( count <= 0 ) return (0);
 
@@ -161,13 +161,13 @@ namespace FileAllocator
             long size = 0;
             CExtent beforeExt = null;
             CExtent pExt;
-            int num = m_pExtList.Count;
+            int count = m_pExtList.Count;
 
             // Without continuous, only the last extent's length counts.
             if ( continuous == false ) {
-                if ( num > 0 )
+                if ( count > 0 )
                 {
-                    CExtent temp = m_pExtList[num-1] as CExtent;
+                    CExtent temp = m_pExtList[count-1] as CExtent;
                     if ( temp != null )
                         size = temp.ExtentLength;
                 }
@@ -176,7 +176,7 @@ namespace FileAllocator
 
             // Walks back from the last extent and sums while each extent ends exactly where the
             // later one starts; the first gap stops the sum.
-            for ( i = num-1; i >= 0; i-- ) {
+            for ( i = count-1; i >= 0; i-- ) {
                 pExt = m_pExtList[i] as CExtent;
                 if ( beforeExt != null ) {
                     if ( pExt.ExtentSector + pExt.LBN != beforeExt.LBN) {
