@@ -157,15 +157,15 @@ namespace FileAllocator {
         /// of the boundaries below and above. It returns 0 on failure.
         /// </summary>
         private uint PtsToSpn(uint nPTS) {
-            uint nDiff = 0, nDiffTemp = 0;
+            uint nDiff = 0, nSPN = 0;
             uint nResult = 0;
             uint nMin = uint.MaxValue;
 
             for (int i = 0; i < m_pCpiList.Count; ++i) {
                 string pCpiFileName = m_pCpiList[i] as string;
-                if ((nDiffTemp = GetSpn(pCpiFileName, nPTS, ref nDiff)) > 0) {
+                if ((nSPN = GetSpn(pCpiFileName, nPTS, ref nDiff)) > 0) {
                     if (nMin > nDiff) {
-                        nResult = nDiffTemp;
+                        nResult = nSPN;
                         nMin = nDiff;
                     }
                 }
@@ -178,9 +178,9 @@ namespace FileAllocator {
                 return 0;
             }
             uint nLow;
-            nLow = (uint)AdjustPacket(nResult);
+            nLow = AdjustPacket(nResult);
             uint nLowPrev;
-            nLowPrev = (uint)AdjustPacketPrev(nResult);
+            nLowPrev = AdjustPacketPrev(nResult);
 
             // A previous boundary of 0 is never chosen, because 0 is the failure value and layer 0
             // must not be empty.
@@ -281,7 +281,6 @@ namespace FileAllocator {
         /// </summary>
         private uint GetPts(string pCpiName, uint nSPN) {
             CIMF_cpi cpi;
-            uint nCurSPN;
             uint nPrevPTS;
             IMFData_CPI record = new IMFData_CPI();
 
@@ -298,7 +297,7 @@ namespace FileAllocator {
             if (cpi.ReadRecord(ref record)) {
                 do {
                     if (nSPN <= record.uiStartSPN) {
-                        nResult = (uint)nPrevPTS;
+                        nResult = nPrevPTS;
                         break;
                     }
                     nPrevPTS = (uint)((record.uiPTS >> 1) & Int32.MaxValue);
@@ -404,7 +403,7 @@ namespace FileAllocator {
             CSeamlessExtentSize calc;
             CExtentInfo info = new CExtentInfo();
             string strError;
-            uint nJump, nMinBlock;
+            uint nSizeBlock, nMinBlock;
             long nMin;
             for (int i = 0; i < m_pFile.NumOfExtents; ++i) {
                 CExtent ext = m_pFile.GetExtent(i);
@@ -427,9 +426,9 @@ namespace FileAllocator {
                 return false;
             }
             if (m_nLastExtSize < nMin) {
-                nJump = (uint)(m_nLastExtSize >> 11);
+                nSizeBlock = (uint)(m_nLastExtSize >> 11);
                 nMinBlock = (uint)(nMin >> 11);
-                strError = string.Format("PTS LayerBreak: Previous extent size is too small. size={0} blocks, Minimum size={1} blocks.", nJump, nMinBlock);
+                strError = string.Format("PTS LayerBreak: Previous extent size is too small. size={0} blocks, Minimum size={1} blocks.", nSizeBlock, nMinBlock);
                 m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this, strError);
                 SetErrorInfo(MuxStatusCode.FILEALLOCATOR_EINVAL_RANGE, m_pError.GetErrorList());
                 return false;
@@ -450,7 +449,7 @@ namespace FileAllocator {
             if ((nCurPos % 2048) != 0)
                 ++nLBN;
 
-            nLBNAu = (uint)((nLBN + (96 - 1)) / 96);
+            nLBNAu = (nLBN + (96 - 1)) / 96;
             nLBNAu = nLBNAu * 96;
 
             return (uint)((ulong)nLBNAu * 2048 / 192);
@@ -468,7 +467,7 @@ namespace FileAllocator {
             if ((nCurPos % 2048) != 0)
                 ++nLBN;
 
-            nLBNAu = (uint)((nLBN - 1) / 96);
+            nLBNAu = (nLBN - 1) / 96;
 
             return (uint)((ulong)nLBNAu * 96 * 2048 / 192);
         }
