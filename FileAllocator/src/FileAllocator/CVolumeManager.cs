@@ -336,7 +336,7 @@ namespace FileAllocator
             uint nTotalFIDLength = 38;//親ディレクトリは常に入る
             uint nEXTCount;
             uint nMaxLen;
-            uint nSize;
+            uint nExtents;
             for (int i = 0; i < pParent.NumOfFilesAndDirectories; i++)
             {
                 CBaseFile pFileOrDir = pParent.GetDirectoryOrFile(i);
@@ -355,18 +355,18 @@ namespace FileAllocator
                     // Extent count is a ceiling division of the file size by the per-extent limit,
                     // so 0x80000001 bytes over a limit of 1073739776 gives 3 extents. A zero-size
                     // file gives 0 extents.
-                    nSize = (uint)(pFileOrDir.FileSize / nMaxLen);
+                    nExtents = (uint)(pFileOrDir.FileSize / nMaxLen);
                     nEXTCount = 0;
                     if (pFileOrDir.FileSize % nMaxLen != 0)
                     {
-                        nSize++;
+                        nExtents++;
                     }
                     // The first 112 extents fit in the allocation descriptor sector that every
                     // file already counts. Each further sector holds up to 124 more, so 300
                     // extents need ceil(188/124) = 2 extra sectors.
-                    if (nSize > 112)
+                    if (nExtents > 112)
                     {
-                        uint lRestCount = nSize - 112;
+                        uint lRestCount = nExtents - 112;
                         nEXTCount = lRestCount / 124;
                         if ((lRestCount % 124) > 0)
                         {
@@ -508,10 +508,10 @@ namespace FileAllocator
         public uint CalcUIDMappingDataSectors()
         {
             // LBA
-			uint nSectors = this.GetUIDMappingDataBytes();
+			uint nBytes = this.GetUIDMappingDataBytes();
 			//Adjust
 			this.m_nUIDMappingDataFile = this.AdjustEccBlock(
-						(nSectors + ((uint)LogicalBlockSizeType.Size2048 - 1))
+						(nBytes + ((uint)LogicalBlockSizeType.Size2048 - 1))
 							/ (uint)LogicalBlockSizeType.Size2048, false);
             
             return this.m_nUIDMappingDataFile;
@@ -1010,10 +1010,10 @@ namespace FileAllocator
 				}
 				if (item.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_DIRECTORY)
 				{
-					uint g = this.GetMaxFileID((CAllocationDirectory)item);
-					if(ret < g)
+					uint childMax = this.GetMaxFileID((CAllocationDirectory)item);
+					if(ret < childMax)
 					{
-						ret = g;
+						ret = childMax;
 					}
 				}
 			}
