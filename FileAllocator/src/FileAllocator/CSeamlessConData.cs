@@ -220,8 +220,8 @@ namespace FileAllocator {
         private bool IsSeamlessMultiAngle(uint nID) {
             int nIter;
             NewDataSet.Interleaved_unitRow[] rows = m_pFsDesc.Physical_dir_struct[0].GetInterleaved_unitRows();
-            for (int layers = 0; layers < rows.Length; ++layers) {
-                NewDataSet.Interleaved_File_IDRow[] childs = rows[layers].GetInterleaved_File_IDRows();
+            for (int nUnit = 0; nUnit < rows.Length; ++nUnit) {
+                NewDataSet.Interleaved_File_IDRow[] childs = rows[nUnit].GetInterleaved_File_IDRows();
                 for (nIter = 0; nIter < childs.Length; ++nIter) {
                     if (nID == childs[nIter].Interleaved_File_ID_text) {
                         NewDataSet.Interleaved_File_IDRow child = childs[nIter];

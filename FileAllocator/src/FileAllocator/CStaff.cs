@@ -20,17 +20,17 @@ namespace FileAllocator
                 return false; 
             }
 
-            NewDataSet.BDCMF_CP_InfoRow[]  child1      = cpInfoRow.GetBDCMF_CP_InfoRows();
-            NewDataSet.SonyCMF_CP_InfoRow[] child2      = cpInfoRow.GetSonyCMF_CP_InfoRows();
+            NewDataSet.BDCMF_CP_InfoRow[]  bdcmfRows   = cpInfoRow.GetBDCMF_CP_InfoRows();
+            NewDataSet.SonyCMF_CP_InfoRow[] sonyCmfRows = cpInfoRow.GetSonyCMF_CP_InfoRows();
 	        // The BDCMF child row takes precedence. The SonyCMF row is consulted only when no
 	        // BDCMF row exists, even if the BDCMF flag is null.
-	        if (child1.Length > 0) {
-                if (child1[0].IsBus_Encryption_EnabledNull() == false) { 
-                    ret = child1[0].Bus_Encryption_Enabled;
+	        if (bdcmfRows.Length > 0) {
+                if (bdcmfRows[0].IsBus_Encryption_EnabledNull() == false) { 
+                    ret = bdcmfRows[0].Bus_Encryption_Enabled;
                 }
-            } else if (child2.Length > 0) {
-                if (child2[0].IsBus_Encryption_EnabledNull() == false) { 
-                    ret = child2[0].Bus_Encryption_Enabled;
+            } else if (sonyCmfRows.Length > 0) {
+                if (sonyCmfRows[0].IsBus_Encryption_EnabledNull() == false) { 
+                    ret = sonyCmfRows[0].Bus_Encryption_Enabled;
                 }
             }
             return ret;

@@ -141,7 +141,7 @@ namespace FileAllocator
 			{	//==================================
 				// ディスク先頭から遠い側のエクステントを作る
 				CBaseFile file;
-				bool ptsFlag = false;
+				bool reachedBreak = false;
 				for (idx = 0; idx < m_files.Count; idx++)
 				{
 					file = (m_files[idx] as CBaseFile);
@@ -149,9 +149,9 @@ namespace FileAllocator
 					// Layer 1 starts at the layer-break file and takes it and every file after it.
 					if (m_layerBreakFileID == file.FileId)
 					{
-						ptsFlag = true;
+						reachedBreak = true;
 					}
-					else if (ptsFlag == false)
+					else if (reachedBreak == false)
 					{
 						continue;
 					}
@@ -278,7 +278,7 @@ namespace FileAllocator
 				}
 				else
 				{
-					bool ptsFlag = false;
+					bool reachedBreak = false;
 					for (i = 0; i < extNum; i++)
 					{
 						CExtent ex = file.GetExtent(i);
@@ -286,9 +286,9 @@ namespace FileAllocator
 						// even if its LBN is lower.
 						if (ex.LBN >= m_layerBreakLBN)
 						{
-							ptsFlag = true;
+							reachedBreak = true;
 						}
-						else if (ptsFlag == false)
+						else if (reachedBreak == false)
 						{
 							continue;
 						}

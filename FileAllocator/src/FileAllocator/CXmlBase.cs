@@ -154,7 +154,7 @@ namespace FileAllocator {
 				}
 			}
 
-			System.Xml.XmlNode dependsNode = null;
+			System.Xml.XmlNode foundNode = null;
 			try {
 
 				// 親ノードから子ノードのリストを取得
@@ -170,7 +170,7 @@ namespace FileAllocator {
 						(String.Compare(name, element.LocalName) == 0)) {
 
 						// 見つかった
-						dependsNode = element;
+						foundNode = element;
 						break;
 					}
 				}
@@ -179,7 +179,7 @@ namespace FileAllocator {
 				m_errStr = ex.Message;
 				return null;
 			}
-			return (dependsNode);
+			return (foundNode);
 		}
 
 		// 指定ノードの属性を名前で検索する
