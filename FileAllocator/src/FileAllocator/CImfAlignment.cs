@@ -241,7 +241,7 @@ namespace FileAllocator
 
             // Each record covers 32 SPNs, so 10 records give last SPN 319 and last AU 9; with
             // count 0 both become -1 and every SPN seek fails.
-            m_lastSPN = count * (long)32 - 1;
+            m_lastSPN = count * 32 - 1;
             m_lastAU = count - 1;
             return (true);
         }

@@ -457,7 +457,7 @@ namespace FileAllocator
 			intLen = 0;			
 			stat = 0;
 			
-			if ((Object)m_pTxtReader == null)
+			if (m_pTxtReader == null)
 			{
 				bRtn = Open();
 				if (bRtn == false)

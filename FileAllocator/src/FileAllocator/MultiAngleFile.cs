@@ -200,8 +200,8 @@ namespace FileAllocator
                             
                             // The next piece starts right after this one, so the pieces are
                             // contiguous.
-                            nLBN		+= (UInt32)nCurLen;
-                            nSize		-= (Int64)nCurSize;
+                            nLBN		+= nCurLen;
+                            nSize		-= nCurSize;
                         }
                         while (nSize > 0);
                     }
