@@ -446,15 +446,15 @@ namespace FileAllocator
 		public Boolean ReadLine(ref IMFData_CPIList pData)
 		{
 			Int32	stat;
-			Int32	len;
-			Int32	start, strLen, intLen;
+			Int32	pos;
+			Int32	tokenLen, fieldNo, tokenStart;
 			UInt16	uiCurr;
 			Boolean	bRtn = true;
 			
 			String s = null;
-			strLen = 0;
-			start = 0;			
-			intLen = 0;			
+			fieldNo = 0;
+			tokenLen = 0;			
+			tokenStart = 0;			
 			stat = 0;
 			
 			if (m_pTxtReader == null)
@@ -483,23 +483,23 @@ namespace FileAllocator
 			
 			pData = new IMFData_CPIList();
 
-			for (len = 0; len < s.Length ; len++)
+			for (pos = 0; pos < s.Length ; pos++)
 			{
-				uiCurr = s[len];
+				uiCurr = s[pos];
 				if (uiCurr == ' ')
 				{
 					if (stat == 3)
 					{
-						if (strLen == 0)
+						if (fieldNo == 0)
 						{
-							// start is the token's length, counted since intLen.
-							pData.uiPID = Convert.ToUInt16(s.Substring(intLen, start), 16);
-							strLen = 1;
+							// tokenLen is the token's length, counted since tokenStart.
+							pData.uiPID = Convert.ToUInt16(s.Substring(tokenStart, tokenLen), 16);
+							fieldNo = 1;
 						}
-						else if (strLen == 1)
+						else if (fieldNo == 1)
 						{
-							pData.byStream_coding_type = Convert.ToByte(s.Substring(intLen, start), 16);
-							strLen = 2;
+							pData.byStream_coding_type = Convert.ToByte(s.Substring(tokenStart, tokenLen), 16);
+							fieldNo = 2;
 						}
 					}
 					stat = 1;
@@ -510,7 +510,7 @@ namespace FileAllocator
 					if (stat == 3)
 					{
 						// Reading stops at the closing quote. Text after it is ignored.
-						pData.pCPIFileName = s.Substring(intLen, start);
+						pData.pCPIFileName = s.Substring(tokenStart, tokenLen);
 						break;
 					}
 					stat = 2;
@@ -519,12 +519,12 @@ namespace FileAllocator
 				{
 					if (stat != 3)
 					{
-						start = 0;
-						intLen = len;
+						tokenLen = 0;
+						tokenStart = pos;
 					}
 					stat = 3;
 				}
-				start++;
+				tokenLen++;
 			}
 
 			return bRtn;
