@@ -254,7 +254,7 @@ namespace FileAllocator
 
         private bool CreateCoarseList()
         {
-            uint num, idx;
+            uint count, idx;
             uint recNum;
 
             // Built only once; later calls reuse the list even if records were added since.
@@ -262,15 +262,15 @@ namespace FileAllocator
 
             // Integer division drops the trailing partial group: 100 records give 3 entries
             // (records 0, 32, 64).
-            num = (uint)(m_file.GetRecordCount() / 32);
+            count = (uint)(m_file.GetRecordCount() / 32);
             // With fewer than 32 records the list stays null, the loop does not run and the method
             // returns true.
-            if (num > 0)
-                m_coarseList = new IMFData_Alignment[num];
+            if (count > 0)
+                m_coarseList = new IMFData_Alignment[count];
 
             idx = 0;
             // The loop ends on idx, not recNum; recNum just steps through every 32nd record.
-            for (recNum = 0; idx < num; recNum += 32)
+            for (recNum = 0; idx < count; recNum += 32)
             {
                 if (SeekByRecNo(recNum) == false ||
                     ReadRecord(ref m_coarseList[idx]) == false) break;
@@ -280,7 +280,7 @@ namespace FileAllocator
 
             // False if any seek or read stopped the loop early, leaving later entries at their
             // default value.
-            return (idx >= num);
+            return (idx >= count);
         }
 
 
@@ -388,9 +388,9 @@ namespace FileAllocator
             // Returns the last coarse entry whose start clock is not above nATS.
             int result;
             int i;
-            int num = m_coarseList.Length;
+            int count = m_coarseList.Length;
 
-            for (i = 0; i < num; i++)
+            for (i = 0; i < count; i++)
             {
                 if (m_coarseList[i].uiStartATC > nATS)
                     break;
@@ -400,9 +400,9 @@ namespace FileAllocator
             // to the last entry rather than the first.
             result = i - 1;
             
-            // With an empty coarse list num is 0, so this returns -1; with a null list the Length
+            // With an empty coarse list count is 0, so this returns -1; with a null list the Length
             // read above throws.
-            return ( result >= 0 ? result : num-1 );
+            return ( result >= 0 ? result : count-1 );
         }
 
 

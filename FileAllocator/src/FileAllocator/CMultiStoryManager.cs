@@ -161,11 +161,11 @@ namespace FileAllocator
             uint offset;
 
             CMultiStoryFileInfo pInfo;
-            int num = m_pFileList.Count;
+            int nFiles = m_pFileList.Count;
 
 	        LBN = m_nLBN;
 	        count = 0;
-            for (; count < num; count++)
+            for (; count < nFiles; count++)
             {
                 pInfo = GetFile(count);
                 if ( pInfo != null)
