@@ -413,10 +413,10 @@ namespace FileAllocator
 	        long	r_ext=0;
 	        // Recording rate in bits per second, used as the upper bound in the mean rate formula.
 	        ulong   w_ext = m_file.RecRate << 3;
-	        ulong	targetTimeSAP, endTimeSAP;
+	        ulong	startTimeSAP, endTimeSAP;
             ulong   auNum;
 
-	        targetTimeSAP = GetATS_Start();
+	        startTimeSAP = GetATS_Start();
 	        endTimeSAP = GetATS_End();
 	        // Both AU numbers are inclusive and each AU holds 32 packets: AUs 0..9 give 320
 	        // packets.
@@ -427,7 +427,7 @@ namespace FileAllocator
 		        // Mean rate in bits per second: 1504 bits per 188-byte packet over the clock span
 		        // at 27 MHz (one tick is 1/27000000 s), plus one packet's time at the recording
 		        // rate.
-		        r_ext = (long)Math.Ceiling( auNum * 1504.0 / ( (endTimeSAP-targetTimeSAP) * 3.7037037037037036e-8 + 1504.0/w_ext ));
+		        r_ext = (long)Math.Ceiling( auNum * 1504.0 / ( (endTimeSAP-startTimeSAP) * 3.7037037037037036e-8 + 1504.0/w_ext ));
 	        }
 
             // Always closes the reader, even after an error, so each call reopens it.
