@@ -101,21 +101,21 @@ namespace FileAllocator
       // Nothing to check without seamless connections.
       if (this.m_pScUnit == null || this.m_pScUnit.GetPrevIDCount() == 0)
         return true;
-      for (int index1 = 0; index1 < this.m_pScUnit.GetPrevIDCount(); ++index1)
+      for (int i = 0; i < this.m_pScUnit.GetPrevIDCount(); ++i)
       {
-        CAllocationFile file1 = this.FindFile(this.m_pScUnit.GetPrevID(index1));
-        for (int index2 = 0; index2 < this.m_pScUnit.GetCurIDCount(index1); ++index2)
+        CAllocationFile prevFile = this.FindFile(this.m_pScUnit.GetPrevID(i));
+        for (int j = 0; j < this.m_pScUnit.GetCurIDCount(i); ++j)
         {
-          CAllocationFile file2 = this.FindFile(this.m_pScUnit.GetCurID(index1, index2));
+          CAllocationFile curFile = this.FindFile(this.m_pScUnit.GetCurID(i, j));
           // A jump into an interleaved group was checked when the group was interleaved; a file
           // that follows on directly is played without a jump.
-          uint topLbn = file2.GetTopLBN();
-          uint lastLbn = file1.GetLastLBN();
-          if (this.GetPhysicalGroup(file2.FileId).AllocationType == (byte) 4 || topLbn == lastLbn + 1U)
+          uint topLbn = curFile.GetTopLBN();
+          uint lastLbn = prevFile.GetLastLBN();
+          if (this.GetPhysicalGroup(curFile.FileId).AllocationType == (byte) 4 || topLbn == lastLbn + 1U)
             continue;
-          bool bLayer = this.m_pScUnit.IsLayerOver(file1.FileId, file2.FileId);
+          bool bLayer = this.m_pScUnit.IsLayerOver(prevFile.FileId, curFile.FileId);
           uint nWidth = (uint) Math.Abs((long) topLbn - (long) lastLbn);
-          string pMsg = string.Format("{0} to {1}", (object) file1.FileName, (object) file2.FileName);
+          string pMsg = string.Format("{0} to {1}", (object) prevFile.FileName, (object) curFile.FileName);
           // The same jump limits as inside an interleaved group (CMultiStoryManager).
           uint nJump = this.m_driveType != MuxDriveType.MUX_DRIVE_BD9 ? (bLayer ? 40000U : 640000U) : (bLayer ? 8000U : 128000U);
           if (nWidth >= nJump)
@@ -124,12 +124,12 @@ namespace FileAllocator
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
           }
-          CSeamlessExtentSize cseamlessExtentSize = new CSeamlessExtentSize(file1, nWidth, bLayer, this.m_driveType);
+          CSeamlessExtentSize extentSize = new CSeamlessExtentSize(prevFile, nWidth, bLayer, this.m_driveType);
           CExtentInfo info = new CExtentInfo();
-          info.Copy(file1);
-          if (cseamlessExtentSize.CheckSize(info, file1.GetLastExtentSize(true)) != 0)
+          info.Copy(prevFile);
+          if (extentSize.CheckSize(info, prevFile.GetLastExtentSize(true)) != 0)
           {
-            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, pMsg + ": " + cseamlessExtentSize.m_errorStr);
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, pMsg + ": " + extentSize.m_errorStr);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
           }
@@ -151,14 +151,14 @@ namespace FileAllocator
       for (int layer = 0; layer < 2; ++layer)
       {
         string[] names = { CCPInfo.CHTFileName(layer), CCPInfo.ContentCertFileName(layer) };
-        for (int index = 0; index < 4; ++index)
+        for (int i = 0; i < 4; ++i)
         {
-          CAllocationFile file = FileAllocatorUtility.FindAACSFile(files, names[index / 2], index % 2 == 1);
+          CAllocationFile file = FileAllocatorUtility.FindAACSFile(files, names[i / 2], i % 2 == 1);
           if (file == null)
             continue;
-          for (int index1 = 0; index1 < file.NumOfExtents; ++index1)
+          for (int j = 0; j < file.NumOfExtents; ++j)
           {
-            if ((int) file.GetExtent(index1).Layer != layer)
+            if ((int) file.GetExtent(j).Layer != layer)
             {
               string pMsg = string.Format("The AACS file is not on layer {0}. {1}", (object) layer, (object) file.PathInImage);
               this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, pMsg);
@@ -185,14 +185,14 @@ namespace FileAllocator
         CAllocationFile file = files[index] as CAllocationFile;
         if (!file.IsAACSFile || string.Compare(file.FileExt, ".cer") != 0)
           continue;
-        CContentCertFile ccontentCertFile = new CContentCertFile(this.m_pED, this.m_pWD);
-        ccontentCertFile.SetError(this.m_pError);
-        ccontentCertFile.SetPath(file.FilePath);
-        ccontentCertFile.ContentHashTable = this.m_contentHashTable;
-        ccontentCertFile.Files = files;
-        ccontentCertFile.AllocFile = file;
-        ccontentCertFile.BusEncryptionEnabled = this.m_cpInfo.BusEncryptionEnabled;
-        if (!ccontentCertFile.Update())
+        CContentCertFile certFile = new CContentCertFile(this.m_pED, this.m_pWD);
+        certFile.SetError(this.m_pError);
+        certFile.SetPath(file.FilePath);
+        certFile.ContentHashTable = this.m_contentHashTable;
+        certFile.Files = files;
+        certFile.AllocFile = file;
+        certFile.BusEncryptionEnabled = this.m_cpInfo.BusEncryptionEnabled;
+        if (!certFile.Update())
           return false;
       }
       return true;

@@ -116,8 +116,8 @@ namespace FileAllocator
       // (normal), 3 (multi-angle), 4 (interleaved) and 5 (browsable slide show).
       if (nCount <= 0)
         return false;
-      CPhysicalAllocationInfo obj = new CPhysicalAllocationInfo(byAllocationType);
-      if (obj == null)
+      CPhysicalAllocationInfo pGroup = new CPhysicalAllocationInfo(byAllocationType);
+      if (pGroup == null)
         return false;
       for (int index = 0; index < nCount; ++index)
       {
@@ -132,9 +132,9 @@ namespace FileAllocator
         // The group type is stamped on each file. A file added to two groups keeps the type of the
         // last one.
         allocationFile.GroupType = byAllocationType;
-        obj.AddFile(allocationFile);
+        pGroup.AddFile(allocationFile);
       }
-      this.m_pPhysicalGroup.Add((object) obj);
+      this.m_pPhysicalGroup.Add((object) pGroup);
       return true;
     }
 
@@ -338,9 +338,9 @@ namespace FileAllocator
     public uint CalcFileAddrMapFileSize()
     {
       // The base of 2 covers the file-count header; the helper adds the size of each entry.
-      uint num = 2U;
-      FileAllocatorUtility.AddMapSize(ref num, this.m_pVolume, this.m_pVolume.GetLogicalRootDirectory());
-      return num;
+      uint nSize = 2U;
+      FileAllocatorUtility.AddMapSize(ref nSize, this.m_pVolume, this.m_pVolume.GetLogicalRootDirectory());
+      return nSize;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -426,11 +426,11 @@ namespace FileAllocator
       try
       {
         // Close also runs in finally, so on the success path it is called twice.
-        bool flag2 = cbdcmfFile.Open(path, true);
-        if (flag2)
-          flag2 = cbdcmfFile.Update();
+        bool bRet = cbdcmfFile.Open(path, true);
+        if (bRet)
+          bRet = cbdcmfFile.Update();
         cbdcmfFile.Close();
-        return flag2;
+        return bRet;
       }
       catch (Exception ex)
       {
@@ -610,10 +610,10 @@ namespace FileAllocator
       uint layerLength = this.m_pVolume.GetLayerLength((byte) 0);
       if (layerLength > maxLayerSize)
       {
-        uint num = 0;
+        uint layer1Length = 0;
         if (this.m_pLayerBreak != null)
-          num = this.m_pVolume.GetLayerLength((byte) 1);
-        this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE, layerLength.ToString(), num.ToString(), maxLayerSize.ToString());
+          layer1Length = this.m_pVolume.GetLayerLength((byte) 1);
+        this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE, layerLength.ToString(), layer1Length.ToString(), maxLayerSize.ToString());
         return false;
       }
       return true;
@@ -652,12 +652,12 @@ namespace FileAllocator
 
     public CAllocationFile FindFile(uint nID)
     {
-      for (int index1 = 0; index1 < this.m_pPhysicalGroup.Count; ++index1)
+      for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
       {
-        CPhysicalAllocationInfo pimAlloc = this.m_pPhysicalGroup[index1] as CPhysicalAllocationInfo;
-        for (int index2 = 0; index2 < pimAlloc.NumOfFiles; ++index2)
+        CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
+        for (int j = 0; j < pGroup.NumOfFiles; ++j)
         {
-          CAllocationFile file = pimAlloc.GetFile(index2);
+          CAllocationFile file = pGroup.GetFile(j);
           if ((int) file.FileId == (int) nID)
             return file;
         }
@@ -669,28 +669,28 @@ namespace FileAllocator
     {
       if (this.m_pPhysicalGroup == null)
         return (ArrayList) null;
-      ArrayList arrayList = new ArrayList();
-      for (int index1 = 0; index1 < this.m_pPhysicalGroup.Count; ++index1)
+      ArrayList pList = new ArrayList();
+      for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
       {
-        CPhysicalAllocationInfo allocationInfo = this.m_pPhysicalGroup[index1] as CPhysicalAllocationInfo;
-        for (int index2 = 0; index2 < allocationInfo.NumOfFiles; ++index2)
-          arrayList.Add((object) allocationInfo.GetFile(index2));
+        CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
+        for (int j = 0; j < pGroup.NumOfFiles; ++j)
+          pList.Add((object) pGroup.GetFile(j));
       }
-      return arrayList;
+      return pList;
     }
 
     public int GetClipFileCount()
     {
-      int num1 = 0;
+      int nCount = 0;
       ArrayList physicalFileList = this.GetPhysicalFileList();
       if (physicalFileList == null)
         return 0;
       for (int index = 0; index < physicalFileList.Count; ++index)
       {
         if ((physicalFileList[index] as CAllocationFile).IsStreamFile)
-          ++num1;
+          ++nCount;
       }
-      return num1;
+      return nCount;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -769,20 +769,20 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     public bool IsMirrorBeforeOK(uint nFileID)
     {
-      for (int index1 = 0; index1 < this.m_pPhysicalGroup.Count; ++index1)
+      for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
       {
-        CPhysicalAllocationInfo pimAlloc = this.m_pPhysicalGroup[index1] as CPhysicalAllocationInfo;
-        for (int index2 = 0; index2 < pimAlloc.NumOfFiles; ++index2)
+        CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
+        for (int j = 0; j < pGroup.NumOfFiles; ++j)
         {
-          if ((int) pimAlloc.GetFile(index2).FileId == (int) nFileID)
+          if ((int) pGroup.GetFile(j).FileId == (int) nFileID)
           {
             // A normal group can hold the mirror anchor anywhere. Other groups only allow it on
             // their first file.
-            if (pimAlloc.AllocationType == (byte) 1)
+            if (pGroup.AllocationType == (byte) 1)
               return true;
-            if (index2 == 0)
+            if (j == 0)
               return true;
-            string pMsg = pimAlloc.AllocationType != (byte) 5 ? "Metadata Mirror cannot be allocated in the Interleave group." : "Metadata Mirror cannot be allocated in the Browsable Slide Show group.";
+            string pMsg = pGroup.AllocationType != (byte) 5 ? "Metadata Mirror cannot be allocated in the Interleave group." : "Metadata Mirror cannot be allocated in the Browsable Slide Show group.";
             this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
@@ -802,20 +802,20 @@ namespace FileAllocator
 
     public CPhysicalAllocationInfo GetPhysicalGroup(uint nFileID)
     {
-      CPhysicalAllocationInfo allocationInfo1 = (CPhysicalAllocationInfo) null;
-      for (int index1 = 0; index1 < this.m_pPhysicalGroup.Count; ++index1)
+      CPhysicalAllocationInfo pFound = (CPhysicalAllocationInfo) null;
+      for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
       {
-        CPhysicalAllocationInfo allocationInfo2 = this.m_pPhysicalGroup[index1] as CPhysicalAllocationInfo;
-        int index2;
-        for (index2 = 0; index2 < allocationInfo2.NumOfFiles && (int) allocationInfo2.GetFile(index2).FileId != (int) nFileID; ++index2)
+        CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
+        int j;
+        for (j = 0; j < pGroup.NumOfFiles && (int) pGroup.GetFile(j).FileId != (int) nFileID; ++j)
           ;
-        if (index2 < allocationInfo2.NumOfFiles)
+        if (j < pGroup.NumOfFiles)
         {
-          allocationInfo1 = allocationInfo2;
+          pFound = pGroup;
           break;
         }
       }
-      return allocationInfo1;
+      return pFound;
     }
 
     public void SetDriveType(MuxDriveType type)
@@ -1041,18 +1041,18 @@ namespace FileAllocator
           this.m_pVolume.Files1 = nLBN - this.m_pLayerBreak.LayerBreakPoint - this.m_pVolume.MetadataMirrorFile - 32U;
           this.m_pVolume.Files1 = this.m_pVolume.AdjustEccBlock(this.m_pVolume.Files1, false);
         }
-        uint layerLength1 = this.m_pVolume.GetLayerLength((byte) 0);
-        uint layerLength2 = this.m_pVolume.GetLayerLength((byte) 1);
+        uint layer0Length = this.m_pVolume.GetLayerLength((byte) 0);
+        uint layer1Length = this.m_pVolume.GetLayerLength((byte) 1);
         // Layer 0 must be at least as long as layer 1; a longer second layer is reported as a
         // balance error. When no maximum ECC count is set, the first layer's own length stands in
         // for the limit in the message.
-        if (layerLength1 < layerLength2)
+        if (layer0Length < layer1Length)
         {
           uint maxLayerSize = this.GetSpecMaxLayerSize();
           if (0U == maxLayerSize)
-            maxLayerSize = layerLength1;
+            maxLayerSize = layer0Length;
           this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_LAYER_SIZE_ERR, (object) this);
-          this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE_BALANCE, layerLength1.ToString(), layerLength2.ToString(), maxLayerSize.ToString());
+          this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE_BALANCE, layer0Length.ToString(), layer1Length.ToString(), maxLayerSize.ToString());
           return false;
         }
       }
@@ -1109,18 +1109,15 @@ namespace FileAllocator
       // file length.
       if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && (int) file.FileId == (int) this.m_nMirrorBeforeID)
       {
-        uint num = this.m_pVolume.AdjustEccBlock(nLBN, false);
-        nLBN = num;
-        this.m_nMirrorLBN = num;
+        nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
+        this.m_nMirrorLBN = nLBN;
         this.m_nMirrorLayerNo = byLayer;
         nLBN += 32U;
-        uint num1 = nLBN;
-        nLBN = this.m_pVolume.MetadataMirrorFile + num1;
+        nLBN += this.m_pVolume.MetadataMirrorFile;
       }
       // The group start is rounded with the second flag set, unlike the mirror position above.
-      uint num2 = this.m_pVolume.AdjustEccBlock(nLBN, true);
-      nLBN = num2;
-      CMultiAngleManager cmultiAngleManager = new CMultiAngleManager(num2, byLayer, this.m_pED, this.m_pWD);
+      nLBN = this.m_pVolume.AdjustEccBlock(nLBN, true);
+      CMultiAngleManager cmultiAngleManager = new CMultiAngleManager(nLBN, byLayer, this.m_pED, this.m_pWD);
       cmultiAngleManager.SetError(this.m_pError);
       cmultiAngleManager.SetAllocator(this);
       // This checks that the group holds only stream files and carries no layer break, and it runs
@@ -1146,17 +1143,14 @@ namespace FileAllocator
       // Same mirror placement rule as for multi-angle groups.
       if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && (int) file.FileId == (int) this.m_nMirrorBeforeID)
       {
-        uint num = this.m_pVolume.AdjustEccBlock(nLBN, false);
-        nLBN = num;
-        this.m_nMirrorLBN = num;
+        nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
+        this.m_nMirrorLBN = nLBN;
         this.m_nMirrorLayerNo = byLayer;
         nLBN += 32U;
-        uint num1 = nLBN;
-        nLBN = this.m_pVolume.MetadataMirrorFile + num1;
+        nLBN += this.m_pVolume.MetadataMirrorFile;
       }
-      uint num2 = this.m_pVolume.AdjustEccBlock(nLBN, true);
-      nLBN = num2;
-      CMultiStoryManager cmultiStoryManager = new CMultiStoryManager(num2, byLayer, this.m_pED, this.m_pWD);
+      nLBN = this.m_pVolume.AdjustEccBlock(nLBN, true);
+      CMultiStoryManager cmultiStoryManager = new CMultiStoryManager(nLBN, byLayer, this.m_pED, this.m_pWD);
       cmultiStoryManager.SetError(this.m_pError);
       cmultiStoryManager.SetSeamlessConUnit(this.m_pScUnit);
       cmultiStoryManager.SetAllocator(this);
@@ -1178,28 +1172,28 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     private bool WriteFileAddrress(CFileAddrMap pFileAddr, CAllocationDirectory pParent)
     {
-      for (int index = 0; index < pParent.NumOfFilesAndDirectories; ++index)
+      for (int i = 0; i < pParent.NumOfFilesAndDirectories; ++i)
       {
-        CAllocationFile physical = pParent.GetDirectoryOrFile(index) as CAllocationFile;
-        if (physical != null)
+        CAllocationFile pFile = pParent.GetDirectoryOrFile(i) as CAllocationFile;
+        if (pFile != null)
         {
-          string pFilePath = this.m_pVolume.GetLogicalFilePath(physical);
-          if (!pFileAddr.WriteFileHeader(pFilePath.Length, pFilePath, physical.NumOfExtents))
+          string pFilePath = this.m_pVolume.GetLogicalFilePath(pFile);
+          if (!pFileAddr.WriteFileHeader(pFilePath.Length, pFilePath, pFile.NumOfExtents))
             return false;
-          for (int index1 = 0; index1 < physical.NumOfExtents; ++index1)
+          for (int j = 0; j < pFile.NumOfExtents; ++j)
           {
-            CExtent extent = physical.GetExtent(index1);
-            uint num = this.m_pVolume.ConvertLBNToLSN(extent.LBN);
+            CExtent extent = pFile.GetExtent(j);
+            uint nLSN = this.m_pVolume.ConvertLBNToLSN(extent.LBN);
             // Each extent is written as an inclusive LSN range. For example, LSN 500 with 10
             // sectors gives 500 to 509.
-            if (!pFileAddr.WriteUnit(num, num + extent.ExtentSector - 1U))
+            if (!pFileAddr.WriteUnit(nLSN, nLSN + extent.ExtentSector - 1U))
               return false;
           }
         }
         else
         {
-          CAllocationDirectory pParent1 = pParent.GetDirectoryOrFile(index) as CAllocationDirectory;
-          if (pParent1 != null && !this.WriteFileAddrress(pFileAddr, pParent1))
+          CAllocationDirectory pDir = pParent.GetDirectoryOrFile(i) as CAllocationDirectory;
+          if (pDir != null && !this.WriteFileAddrress(pFileAddr, pDir))
             return false;
         }
       }
@@ -1208,13 +1202,13 @@ namespace FileAllocator
 
     private void WritePhysicalStructToUdfXml(udf_image pUdf, udf_image.physical_dir_structRow pExtentStruct, CAllocationDirectory pParent)
     {
-      for (int index = 0; index < pParent.NumOfFilesAndDirectories; ++index)
+      for (int i = 0; i < pParent.NumOfFilesAndDirectories; ++i)
       {
-        CAllocationFile physical = pParent.GetDirectoryOrFile(index) as CAllocationFile;
-        if (physical != null)
+        CAllocationFile pFile = pParent.GetDirectoryOrFile(i) as CAllocationFile;
+        if (pFile != null)
         {
-          udf_image.fileRow fileRow = pUdf.file.AddfileRow(physical.FileId, physical.FilePath, pExtentStruct);
-          if (physical.NumOfExtents == 0)
+          udf_image.fileRow fileRow = pUdf.file.AddfileRow(pFile.FileId, pFile.FilePath, pExtentStruct);
+          if (pFile.NumOfExtents == 0)
           {
             // An empty file still gets one zero extent row, so every file has at least one extent
             // entry.
@@ -1222,18 +1216,18 @@ namespace FileAllocator
           }
           else
           {
-            for (int index1 = 0; index1 < physical.NumOfExtents; ++index1)
+            for (int j = 0; j < pFile.NumOfExtents; ++j)
             {
-              CExtent extent = physical.GetExtent(index1);
+              CExtent extent = pFile.GetExtent(j);
               pUdf.file_extent.Addfile_extentRow(extent.LBN, extent.ExtentLength, fileRow);
             }
           }
         }
         else
         {
-          CAllocationDirectory pParent1 = pParent.GetDirectoryOrFile(index) as CAllocationDirectory;
-          if (pParent1 != null)
-            this.WritePhysicalStructToUdfXml(pUdf, pExtentStruct, pParent1);
+          CAllocationDirectory pDir = pParent.GetDirectoryOrFile(i) as CAllocationDirectory;
+          if (pDir != null)
+            this.WritePhysicalStructToUdfXml(pUdf, pExtentStruct, pDir);
         }
       }
     }
@@ -1271,8 +1265,7 @@ namespace FileAllocator
           this.m_nMirrorLBN = nLBN;
           this.m_nMirrorLayerNo = byLayer;
           nLBN += 32U;
-          uint num = nLBN;
-          nLBN = this.m_pVolume.MetadataMirrorFile + num;
+          nLBN += this.m_pVolume.MetadataMirrorFile;
         }
       }
       else
@@ -1280,8 +1273,7 @@ namespace FileAllocator
         this.m_nMirrorLBN = nLBN;
         this.m_nMirrorLayerNo = byLayer;
         nLBN += 32U;
-        uint num = nLBN;
-        nLBN = this.m_pVolume.MetadataMirrorFile + num;
+        nLBN += this.m_pVolume.MetadataMirrorFile;
         byLayer = (byte) 1;
         // Example: nLBN rounds to 1000 and the mirror file is 200 sectors, so the mirror starts at
         // 1000 and the break point is 1000 + 32 + 200 = 1232.
@@ -1292,19 +1284,19 @@ namespace FileAllocator
 
     private int DoWarning(MuxCommon.MuxStatusCode code, string pMsg)
     {
-      string[] strArray = new string[6];
-      for (int index = 0; index < strArray.Length; ++index)
-        strArray[index] = "";
-      string str = "";
+      string[] pInfo = new string[6];
+      for (int i = 0; i < pInfo.Length; ++i)
+        pInfo[i] = "";
+      string pMethod = "";
       StackTrace stackTrace = new StackTrace();
       // Frame 1 is the caller, whose method name goes into the warning.
       if (stackTrace.FrameCount >= 2)
-        str = stackTrace.GetFrame(1).GetMethod().Name;
-      strArray[0] = "FS Component";
-      strArray[1] = "CAllocator";
-      strArray[2] = str;
-      strArray[5] = pMsg;
-      return this.InternalWarning(code, strArray);
+        pMethod = stackTrace.GetFrame(1).GetMethod().Name;
+      pInfo[0] = "FS Component";
+      pInfo[1] = "CAllocator";
+      pInfo[2] = pMethod;
+      pInfo[5] = pMsg;
+      return this.InternalWarning(code, pInfo);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
