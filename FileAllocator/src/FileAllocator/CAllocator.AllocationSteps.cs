@@ -27,7 +27,7 @@ namespace FileAllocator
       }
       catch (Exception ex)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_UDF_XML_CREATE_FAIL, (object) this, ex.Message);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_UDF_XML_CREATE_FAIL, this, ex.Message);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_CREATE_FILE, this.m_pError.GetErrorList(), -1f, pUdfXml);
         return false;
       }
@@ -43,7 +43,7 @@ namespace FileAllocator
         // A break before this file moves on to layer 1 (and places a mirror not given elsewhere).
         this.CalcLayerBreakLBN(file.FileId, ref nLBN, ref byLayer);
         // A given mirror goes before its file, as in the other group kinds.
-        if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && (int) file.FileId == (int) this.m_nMirrorBeforeID)
+        if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && file.FileId == this.m_nMirrorBeforeID)
         {
           nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
           this.m_nMirrorLBN = nLBN;
@@ -54,7 +54,7 @@ namespace FileAllocator
         if (file.IsStreamFile)
           nLBN = this.m_pVolume.AdjustEccBlock(nLBN, true);
         // A PTS break splits this clip over both layers; what follows it is on layer 1.
-        if (this.m_pLayerBreak != null && this.m_pLayerBreak.LayerOver && (int) this.m_pLayerBreak.LayerBreak_FileId == (int) file.FileId)
+        if (this.m_pLayerBreak != null && this.m_pLayerBreak.LayerOver && this.m_pLayerBreak.LayerBreak_FileId == file.FileId)
         {
           this.m_pLayerBreak.SetStartLBN(nLBN);
           if (!this.m_pLayerBreak.DoPtsBreak())
@@ -115,12 +115,12 @@ namespace FileAllocator
             continue;
           bool bLayer = this.m_pScUnit.IsLayerOver(prevFile.FileId, curFile.FileId);
           uint nWidth = (uint) Math.Abs((long) topLbn - (long) lastLbn);
-          string pMsg = string.Format("{0} to {1}", (object) prevFile.FileName, (object) curFile.FileName);
+          string pMsg = string.Format("{0} to {1}", prevFile.FileName, curFile.FileName);
           // The same jump limits as inside an interleaved group (CMultiStoryManager).
           uint nJump = this.m_driveType != MuxDriveType.MUX_DRIVE_BD9 ? (bLayer ? 40000U : 640000U) : (bLayer ? 8000U : 128000U);
           if (nWidth >= nJump)
           {
-            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_SEAMLESS_JUMP_DISTANCE, (object) this, pMsg);
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_SEAMLESS_JUMP_DISTANCE, this, pMsg);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
           }
@@ -129,7 +129,7 @@ namespace FileAllocator
           info.Copy(prevFile);
           if (extentSize.CheckSize(info, prevFile.GetLastExtentSize(true)) != 0)
           {
-            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, pMsg + ": " + extentSize.m_errorStr);
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this, pMsg + ": " + extentSize.m_errorStr);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
           }
@@ -158,10 +158,10 @@ namespace FileAllocator
             continue;
           for (int j = 0; j < file.NumOfExtents; ++j)
           {
-            if ((int) file.GetExtent(j).Layer != layer)
+            if (file.GetExtent(j).Layer != layer)
             {
-              string pMsg = string.Format("The AACS file is not on layer {0}. {1}", (object) layer, (object) file.PathInImage);
-              this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, pMsg);
+              string pMsg = string.Format("The AACS file is not on layer {0}. {1}", layer, file.PathInImage);
+              this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this, pMsg);
               this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
               return false;
             }

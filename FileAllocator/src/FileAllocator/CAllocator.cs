@@ -35,17 +35,17 @@ namespace FileAllocator
     public CAllocator(ErrorDelegate pED, WarningDelegate pWD)
       : base(pED, pWD)
     {
-      this.m_pLayerBreak = (CLayerBreak) null;
-      this.m_pScUnit = (CSeamlessConUnit) null;
+      this.m_pLayerBreak = null;
+      this.m_pScUnit = null;
       this.m_nMirrorBeforeID = 0U;
       this.m_nMirrorLBN = 0U;
       this.m_driveType = MuxDriveType.SonyBD;
-      this.m_pAllocThread = (CAllocateThread) null;
-      this.m_cpInfo = (CCPInfo) null;
-      this.m_contentHashTable = (CContentHashTable) null;
+      this.m_pAllocThread = null;
+      this.m_cpInfo = null;
+      this.m_contentHashTable = null;
       this.m_bBackUpFileAdjustDone = false;
       this.m_bLayerBreakDone = false;
-      this.m_pError = (CErrorDetail) null;
+      this.m_pError = null;
       this.m_pVolume = new CVolumeManager();
       this.m_pPhysicalGroup = new ArrayList();
       this.m_nMaxLayerEcc = 0U;
@@ -80,7 +80,7 @@ namespace FileAllocator
       // A metadata size of zero is treated as a failure, because every file address depends on it.
       if (0U == this.m_pVolume.CalcMetaDataSectors())
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_METADATA_LENGTH_CALCULATION_FAIL, (object) this);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_METADATA_LENGTH_CALCULATION_FAIL, this);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
@@ -124,8 +124,8 @@ namespace FileAllocator
         CAllocationFile allocationFile = this.m_pVolume.SearchFile(nFileId[index]);
         if (allocationFile == null)
         {
-          string pMsg = string.Format("Undefined FileID({0}) in <Logical_dir_struct>.", (object) nFileId[index]);
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
+          string pMsg = string.Format("Undefined FileID({0}) in <Logical_dir_struct>.", nFileId[index]);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
@@ -134,7 +134,7 @@ namespace FileAllocator
         allocationFile.GroupType = byAllocationType;
         pGroup.AddFile(allocationFile);
       }
-      this.m_pPhysicalGroup.Add((object) pGroup);
+      this.m_pPhysicalGroup.Add(pGroup);
       return true;
     }
 
@@ -150,14 +150,14 @@ namespace FileAllocator
       CAllocationFile file = this.m_pVolume.SearchFile(nLayerBreak_FileId);
       if (file == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "break_before_File_ID is not found.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "break_before_File_ID is not found.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       // A layer-over (PTS) break needs a stream file to split.
       if (bLayerOver && !file.IsStreamFile)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Layer break file is not .m2ts");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Layer break file is not .m2ts");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
@@ -178,98 +178,98 @@ namespace FileAllocator
     {
       if (pVolumeId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Volume_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Volume_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pVolumeId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Volume_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Volume_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pVolumeSetId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Volume_Set_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Volume_Set_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pVolumeSetId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Volume_Set_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Volume_Set_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (AppId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Application_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Application_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (AppId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Application_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Application_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       // Both IDs must start with '*' (code 42).
       if ((int) AppId[0] != 42)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "The first character of <Application_ID> is not '*'.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "The first character of <Application_ID> is not '*'.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (ImpId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Implementation_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Implementation_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (ImpId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Implementation_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Implementation_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if ((int) ImpId[0] != 42)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "The first character of <Implementation_ID> is not '*'.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "The first character of <Implementation_ID> is not '*'.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (ImpUse == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Implementation_Use> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Implementation_Use> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (ImpUse.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Implementation_Use> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Implementation_Use> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pLogicalId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Logical_Volume_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Logical_Volume_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pLogicalId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Logical_Volume_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Logical_Volume_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pFileSetId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <File_Set_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <File_Set_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pFileSetId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <File_Set_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <File_Set_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
@@ -280,7 +280,7 @@ namespace FileAllocator
         string pMsg = "The length of <Volume_Set_ID> is necessary for 16 or more.";
         if (this.DoWarning(MuxCommon.MuxStatusCode.STS_WAR_ALLOCATE_CLIPINFO_SIZE, pMsg) != 0)
         {
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_ABORTED, (object) this, pMsg);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_ABORTED, this, pMsg);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
@@ -405,7 +405,7 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateBDCMFFile(string path)
     {
-      if ((int) this.CMFType != 2)
+      if (this.CMFType != 2)
         return true;
       CBDCMFFile cbdcmfFile = new CBDCMFFile(this.m_pED, this.m_pWD);
       cbdcmfFile.SetAllocator(this);
@@ -434,7 +434,7 @@ namespace FileAllocator
       }
       catch (Exception ex)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, (object) this, ex.Message);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, ex.Message);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
       }
       finally
@@ -447,7 +447,7 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateFAIFile(string path)
     {
-      if ((int) this.CMFType != 2)
+      if (this.CMFType != 2)
         return true;
       CBDCMFFAIFile cbdcmffaiFile = new CBDCMFFAIFile(this.m_pED, this.m_pWD);
       cbdcmffaiFile.SetVolumeManager(this.m_pVolume);
@@ -460,9 +460,9 @@ namespace FileAllocator
     public bool CreateUCDFile(string ucdPath, string ucdPath_0, string ucdPath_1, string bdcmf_ucdPath)
     {
       bool flag = true;
-      if ((int) this.CMFType == 1)
+      if (this.CMFType == 1)
         flag = this.CreateUCDFileSonyCMF(ucdPath, ucdPath_0, ucdPath_1);
-      else if ((int) this.CMFType == 2)
+      else if (this.CMFType == 2)
         flag = this.CreateUCDFileBDCMF(bdcmf_ucdPath);
       return flag;
     }
@@ -643,7 +643,7 @@ namespace FileAllocator
       cacheck.Files = this.GetPhysicalFileList();
       if (!cacheck.DoCheck())
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, cacheck.m_errMsg);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this, cacheck.m_errMsg);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ADDRESS_CHECK, this.m_pError.GetErrorList());
         return false;
       }
@@ -658,23 +658,23 @@ namespace FileAllocator
         for (int j = 0; j < pGroup.NumOfFiles; ++j)
         {
           CAllocationFile file = pGroup.GetFile(j);
-          if ((int) file.FileId == (int) nID)
+          if (file.FileId == nID)
             return file;
         }
       }
-      return (CAllocationFile) null;
+      return null;
     }
 
     public ArrayList GetPhysicalFileList()
     {
       if (this.m_pPhysicalGroup == null)
-        return (ArrayList) null;
+        return null;
       ArrayList pList = new ArrayList();
       for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
       {
         CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
         for (int j = 0; j < pGroup.NumOfFiles; ++j)
-          pList.Add((object) pGroup.GetFile(j));
+          pList.Add(pGroup.GetFile(j));
       }
       return pList;
     }
@@ -705,16 +705,16 @@ namespace FileAllocator
       for (int index = 0; index < count; ++index)
       {
         CAllocationFile allocationFile = physicalFileList[index] as CAllocationFile;
-        if ((int) allocationFile.FileId == (int) nFromID)
+        if (allocationFile.FileId == nFromID)
           fromFound = true;
-        else if (fromFound && (int) this.m_pLayerBreak.LayerBreak_FileId == (int) allocationFile.FileId)
+        else if (fromFound && this.m_pLayerBreak.LayerBreak_FileId == allocationFile.FileId)
         {
           if (!this.m_pLayerBreak.LayerOver)
             return true;
-          if ((int) this.m_pLayerBreak.LayerBreak_FileId != (int) nToID)
+          if (this.m_pLayerBreak.LayerBreak_FileId != nToID)
             result = true;
         }
-        if ((int) allocationFile.FileId == (int) nToID)
+        if (allocationFile.FileId == nToID)
           break;
       }
       return result;
@@ -728,8 +728,8 @@ namespace FileAllocator
         CAllocationFile file = pGrp.GetFile(index);
         if (!file.IsStreamFile)
         {
-          string pMsg = string.Format("Things except m2ts were specified for the interleave group. {0}", (object) file.FilePath);
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
+          string pMsg = string.Format("Things except m2ts were specified for the interleave group. {0}", file.FilePath);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
@@ -737,8 +737,8 @@ namespace FileAllocator
         // first file.
         if (this.m_pLayerBreak != null && this.m_pLayerBreak.LayerBreak_FileId == file.FileId && (this.m_pLayerBreak.LayerOver || !this.m_pLayerBreak.LayerOver && index > 0))
         {
-          string pMsg = string.Format("The file in Interleaved Group cannot specify LayerBreak. {0}", (object) file.FilePath);
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
+          string pMsg = string.Format("The file in Interleaved Group cannot specify LayerBreak. {0}", file.FilePath);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
@@ -754,10 +754,10 @@ namespace FileAllocator
         for (int index = 0; index < pGrp.NumOfFiles; ++index)
         {
           CAllocationFile file = pGrp.GetFile(index);
-          if ((int) file.FileId == (int) this.m_pLayerBreak.LayerBreak_FileId && (this.m_pLayerBreak.LayerOver || !this.m_pLayerBreak.LayerOver && index > 0))
+          if (file.FileId == this.m_pLayerBreak.LayerBreak_FileId && (this.m_pLayerBreak.LayerOver || !this.m_pLayerBreak.LayerOver && index > 0))
           {
-            string pMsg = string.Format("The file in Browsable Slide Show group cannot specify LayerBreak. {0}", (object) file.FilePath);
-            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
+            string pMsg = string.Format("The file in Browsable Slide Show group cannot specify LayerBreak. {0}", file.FilePath);
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
           }
@@ -774,7 +774,7 @@ namespace FileAllocator
         CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
         for (int j = 0; j < pGroup.NumOfFiles; ++j)
         {
-          if ((int) pGroup.GetFile(j).FileId == (int) nFileID)
+          if (pGroup.GetFile(j).FileId == nFileID)
           {
             // A normal group can hold the mirror anchor anywhere. Other groups only allow it on
             // their first file.
@@ -783,14 +783,14 @@ namespace FileAllocator
             if (j == 0)
               return true;
             string pMsg = pGroup.AllocationType != (byte) 5 ? "Metadata Mirror cannot be allocated in the Interleave group." : "Metadata Mirror cannot be allocated in the Browsable Slide Show group.";
-            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
           }
         }
       }
       // The anchor ID was not found in any group.
-      this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "mirror_before_File_ID is invalid.");
+      this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "mirror_before_File_ID is invalid.");
       this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
       return false;
     }
@@ -802,12 +802,12 @@ namespace FileAllocator
 
     public CPhysicalAllocationInfo GetPhysicalGroup(uint nFileID)
     {
-      CPhysicalAllocationInfo pFound = (CPhysicalAllocationInfo) null;
+      CPhysicalAllocationInfo pFound = null;
       for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
       {
         CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
         int j;
-        for (j = 0; j < pGroup.NumOfFiles && (int) pGroup.GetFile(j).FileId != (int) nFileID; ++j)
+        for (j = 0; j < pGroup.NumOfFiles && pGroup.GetFile(j).FileId != nFileID; ++j)
           ;
         if (j < pGroup.NumOfFiles)
         {
@@ -1004,7 +1004,7 @@ namespace FileAllocator
       {
         if (0 == this.m_pError.GetLastError())
         {
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         }
         return false;
@@ -1013,7 +1013,7 @@ namespace FileAllocator
       {
         if (!this.m_bLayerBreakDone)
         {
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_LAYER_BREAK_FAIL, (object) this);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_LAYER_BREAK_FAIL, this);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
@@ -1051,7 +1051,7 @@ namespace FileAllocator
           uint maxLayerSize = this.GetSpecMaxLayerSize();
           if (0U == maxLayerSize)
             maxLayerSize = layer0Length;
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_LAYER_SIZE_ERR, (object) this);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_LAYER_SIZE_ERR, this);
           this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE_BALANCE, layer0Length.ToString(), layer1Length.ToString(), maxLayerSize.ToString());
           return false;
         }
@@ -1070,7 +1070,7 @@ namespace FileAllocator
       // AED metadata sizing must succeed before the whole layout is redone.
       if (0U == this.m_pVolume.CalcMetaDataSectorsAED())
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_METADATA_LENGTH_CALCULATION_FAIL, (object) this);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_METADATA_LENGTH_CALCULATION_FAIL, this);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
@@ -1093,7 +1093,7 @@ namespace FileAllocator
       for (int index = 0; index < count; ++index)
       {
         // A file with more than 112 extents switches allocation to the AED pass.
-        if ((int) (physicalFileList[index] as CAllocationFile).NumOfExtents > 112)
+        if ((physicalFileList[index] as CAllocationFile).NumOfExtents > 112)
           return true;
       }
       return false;
@@ -1107,7 +1107,7 @@ namespace FileAllocator
       // The mirror is placed once, before the first group whose first file is the mirror anchor;
       // m_nMirrorLBN being nonzero marks it as already placed. It takes 32 sectors plus the mirror
       // file length.
-      if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && (int) file.FileId == (int) this.m_nMirrorBeforeID)
+      if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && file.FileId == this.m_nMirrorBeforeID)
       {
         nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
         this.m_nMirrorLBN = nLBN;
@@ -1141,7 +1141,7 @@ namespace FileAllocator
       CAllocationFile file = pGrp.GetFile(0);
       this.CalcLayerBreakLBN(file.FileId, ref nLBN, ref byLayer);
       // Same mirror placement rule as for multi-angle groups.
-      if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && (int) file.FileId == (int) this.m_nMirrorBeforeID)
+      if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && file.FileId == this.m_nMirrorBeforeID)
       {
         nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
         this.m_nMirrorLBN = nLBN;
@@ -1246,7 +1246,7 @@ namespace FileAllocator
       // Only a break given by file ID (not a PTS-based layer-over break) is applied here, and only
       // at the first file of the group that owns that ID. Returning false just means no break was
       // placed.
-      if (this.m_pLayerBreak == null || (int) this.m_pLayerBreak.LayerBreak_FileId != (int) nFileID || this.m_pLayerBreak.LayerOver)
+      if (this.m_pLayerBreak == null || this.m_pLayerBreak.LayerBreak_FileId != nFileID || this.m_pLayerBreak.LayerOver)
         return false;
       nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
       // AllocateAD reads this flag after all groups; if the break file was never reached,
@@ -1260,7 +1260,7 @@ namespace FileAllocator
       {
         byLayer = (byte) 1;
         this.m_pLayerBreak.LayerBreakPoint = nLBN;
-        if ((int) this.m_nMirrorBeforeID == (int) nFileID)
+        if (this.m_nMirrorBeforeID == nFileID)
         {
           this.m_nMirrorLBN = nLBN;
           this.m_nMirrorLayerNo = byLayer;
@@ -1314,7 +1314,7 @@ namespace FileAllocator
       }
       catch (Exception ex)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, (object) this, ex.Message);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, ex.Message);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
@@ -1334,7 +1334,7 @@ namespace FileAllocator
       }
       catch (Exception ex)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, (object) this, ex.Message);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, ex.Message);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
@@ -1354,7 +1354,7 @@ namespace FileAllocator
       }
       catch (Exception ex)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, (object) this, ex.Message);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, ex.Message);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
