@@ -60,13 +60,13 @@ namespace FileAllocator
           if (!this.m_pLayerBreak.DoPtsBreak())
             return false;
           nLBN = this.m_pLayerBreak.GetLastLBN();
-          byLayer = (byte) 1;
+          byLayer = 1;
           this.m_bLayerBreakDone = true;
           // Without a given position the mirror takes the room left just before the break point.
           if (!this.m_bMirrorSpec)
           {
             this.m_nMirrorLBN = this.m_pLayerBreak.LayerBreakPoint - 32U - this.m_pVolume.MetadataMirrorFile;
-            this.m_nMirrorLayerNo = (byte) 0;
+            this.m_nMirrorLayerNo = 0;
           }
           continue;
         }
@@ -75,13 +75,13 @@ namespace FileAllocator
         long leftLength = file.FileSize;
         while (leftLength > 0L)
         {
-          uint length = leftLength > (long) nMaxLen ? nMaxLen : (uint) leftLength;
+          uint length = leftLength > nMaxLen ? nMaxLen : (uint) leftLength;
           // A partial last sector takes a whole one: 5000 bytes use 3 sectors.
           uint sectors = (length + 2047U) >> 11;
           if (!file.AddExtent(byLayer, nLBN, length, sectors))
             return false;
           nLBN += sectors;
-          leftLength -= (long) length;
+          leftLength -= length;
         }
       }
       return true;
@@ -111,7 +111,7 @@ namespace FileAllocator
           // that follows on directly is played without a jump.
           uint topLbn = curFile.GetTopLBN();
           uint lastLbn = prevFile.GetLastLBN();
-          if (this.GetPhysicalGroup(curFile.FileId).AllocationType == (byte) 4 || topLbn == lastLbn + 1U)
+          if (this.GetPhysicalGroup(curFile.FileId).AllocationType == 4 || topLbn == lastLbn + 1U)
             continue;
           bool bLayer = this.m_pScUnit.IsLayerOver(prevFile.FileId, curFile.FileId);
           uint nWidth = (uint) Math.Abs((long) topLbn - (long) lastLbn);

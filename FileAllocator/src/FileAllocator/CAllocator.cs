@@ -50,11 +50,11 @@ namespace FileAllocator
       this.m_pPhysicalGroup = new ArrayList();
       this.m_nMaxLayerEcc = 0U;
       this.m_bMirrorSpec = false;
-      this.m_nMirrorLayerNo = (byte) 0;
+      this.m_nMirrorLayerNo = 0;
       this.m_bCommonDateValid = false;
       this.m_pED = pED;
       this.m_pWD = pWD;
-      this.m_cmfType = (ushort) 1;
+      this.m_cmfType = 1;
     }
 
     public void SetError(CErrorDetail pError)
@@ -307,9 +307,9 @@ namespace FileAllocator
       if (flag)
         flag = cpicFile.WriteNumOfLayer(this.m_pVolume.NumOfLayers);
       if (flag)
-        flag = cpicFile.WritePicInfo((byte) 0, (byte) 0, this.m_pVolume.GetLayerFAU((byte) 0), this.m_pVolume.GetLayerLAU((byte) 0));
+        flag = cpicFile.WritePicInfo(0, 0, this.m_pVolume.GetLayerFAU(0), this.m_pVolume.GetLayerLAU(0));
       if (flag && 2U == this.m_pVolume.NumOfLayers)
-        flag = cpicFile.WritePicInfo((byte) 1, (byte) 0, this.m_pVolume.GetLayerFAU((byte) 1), this.m_pVolume.GetLayerLAU((byte) 1));
+        flag = cpicFile.WritePicInfo(1, 0, this.m_pVolume.GetLayerFAU(1), this.m_pVolume.GetLayerLAU(1));
       if (flag)
         flag = cpicFile.Close();
       if (!flag)
@@ -348,7 +348,7 @@ namespace FileAllocator
     {
       // CP tables are written only for CMF type 1 with valid CP info; anything else returns
       // success.
-      if (this.m_cpInfo.IsValid && this.CMFType == (ushort) 1)
+      if (this.m_cpInfo.IsValid && this.CMFType == 1)
       {
         CCPInfoSonyCMF cpInfo = this.m_cpInfo as CCPInfoSonyCMF;
         CCPTableFile cpTableFile = new CCPTableFile(this.m_pED, this.m_pWD);
@@ -378,10 +378,10 @@ namespace FileAllocator
         cpTableFile.RegionCode = cpInfo.RegionCode;
         // The layer-0 table has no offset. The layer-1 table reuses the same writer with an offset
         // equal to the layer-0 length.
-        cpTableFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 0);
+        cpTableFile.SectorCount = this.m_pVolume.GetLayerLength(0);
         cpTableFile.OffsetLSN = 0U;
-        cpTableFile.LayerFAU = this.m_pVolume.GetLayerFAU((byte) 0);
-        cpTableFile.LayerNo = (byte) 0;
+        cpTableFile.LayerFAU = this.m_pVolume.GetLayerFAU(0);
+        cpTableFile.LayerNo = 0;
         cpTableFile.LayerCount = this.m_pLayerBreak == null ? (byte) 1 : (byte) 2;
         cpTableFile.LayerSize = cpInfo.LayerSize;
         if (!cpTableFile.CreateFile())
@@ -389,10 +389,10 @@ namespace FileAllocator
         if (this.m_pLayerBreak != null)
         {
           cpTableFile.SetPath(cpInfo.CpTblPath1);
-          cpTableFile.LayerNo = (byte) 1;
-          cpTableFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 1);
-          cpTableFile.OffsetLSN = this.m_pVolume.GetLayerLength((byte) 0);
-          cpTableFile.LayerFAU = this.m_pVolume.GetLayerFAU((byte) 1);
+          cpTableFile.LayerNo = 1;
+          cpTableFile.SectorCount = this.m_pVolume.GetLayerLength(1);
+          cpTableFile.OffsetLSN = this.m_pVolume.GetLayerLength(0);
+          cpTableFile.LayerFAU = this.m_pVolume.GetLayerFAU(1);
           if (!cpTableFile.CreateFile())
             return false;
         }
@@ -413,15 +413,15 @@ namespace FileAllocator
       cbdcmfFile.SetDriveType(this.m_driveType);
       if (this.m_pLayerBreak != null)
       {
-        cbdcmfFile.SetOffsetLSN(this.m_pVolume.GetLayerLength((byte) 0));
-        cbdcmfFile.SetLayerFAU(this.m_pVolume.GetLayerFAU((byte) 1));
+        cbdcmfFile.SetOffsetLSN(this.m_pVolume.GetLayerLength(0));
+        cbdcmfFile.SetLayerFAU(this.m_pVolume.GetLayerFAU(1));
       }
       else
       {
         cbdcmfFile.SetOffsetLSN(0U);
-        cbdcmfFile.SetLayerFAU(this.m_pVolume.GetLayerFAU((byte) 0));
+        cbdcmfFile.SetLayerFAU(this.m_pVolume.GetLayerFAU(0));
       }
-      cbdcmfFile.SetSectorCount(this.m_pVolume.GetLayerLength((byte) 0));
+      cbdcmfFile.SetSectorCount(this.m_pVolume.GetLayerLength(0));
       cbdcmfFile.SetFileList(this.GetPhysicalFileList());
       try
       {
@@ -486,7 +486,7 @@ namespace FileAllocator
       cucdFile.SetError(this.m_pError);
       cucdFile.AllocateThread = this.m_pAllocThread;
       cucdFile.DriveType = this.m_driveType;
-      cucdFile.CMFType = (byte) 1;
+      cucdFile.CMFType = 1;
       if (this.m_cpInfo.IsValid)
         cucdFile.BusEncryptionEnabled = this.m_cpInfo.BusEncryptionEnabled;
       if (this.m_pLayerBreak != null)
@@ -503,18 +503,18 @@ namespace FileAllocator
         cucdFile.LayerBreakIsPTS = false;
         cucdFile.LayerBreakLBN = 0U;
       }
-      cucdFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 0);
+      cucdFile.SectorCount = this.m_pVolume.GetLayerLength(0);
       cucdFile.Files = this.GetPhysicalFileList();
-      cucdFile.LayerNo = (byte) 0;
+      cucdFile.LayerNo = 0;
       cucdFile.OffsetLSN = 0U;
       if (!cucdFile.CreateFile())
         return false;
       if (this.m_pLayerBreak != null)
       {
         cucdFile.SetPath(ucdPath_1);
-        cucdFile.LayerNo = (byte) 1;
-        cucdFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 1);
-        cucdFile.OffsetLSN = this.m_pVolume.GetLayerLength((byte) 0);
+        cucdFile.LayerNo = 1;
+        cucdFile.SectorCount = this.m_pVolume.GetLayerLength(1);
+        cucdFile.OffsetLSN = this.m_pVolume.GetLayerLength(0);
         if (!cucdFile.CreateFile())
           return false;
       }
@@ -528,20 +528,20 @@ namespace FileAllocator
       cucdFile.SetError(this.m_pError);
       cucdFile.AllocateThread = this.m_pAllocThread;
       cucdFile.DriveType = this.m_driveType;
-      cucdFile.CMFType = (byte) 2;
+      cucdFile.CMFType = 2;
       if (this.m_cpInfo.IsValid)
         cucdFile.BusEncryptionEnabled = this.m_cpInfo.BusEncryptionEnabled;
       cucdFile.SetPath(bdcmf_ucdPath);
       cucdFile.LayerBreakFileID = 0U;
       cucdFile.LayerBreakIsPTS = false;
       cucdFile.LayerBreakLBN = 0U;
-      cucdFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 0);
+      cucdFile.SectorCount = this.m_pVolume.GetLayerLength(0);
       // BDCMF writes a single UCD covering both layers: the sector count is the sum of both layer
       // lengths.
       if (this.m_pLayerBreak != null)
-        cucdFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 1) + cucdFile.SectorCount;
+        cucdFile.SectorCount = this.m_pVolume.GetLayerLength(1) + cucdFile.SectorCount;
       cucdFile.Files = this.GetPhysicalFileList();
-      cucdFile.LayerNo = (byte) 0;
+      cucdFile.LayerNo = 0;
       cucdFile.OffsetLSN = 0U;
       return cucdFile.CreateFile();
     }
@@ -564,7 +564,7 @@ namespace FileAllocator
       {
         CPhysicalAllocationInfo pGrp = this.m_pPhysicalGroup[index] as CPhysicalAllocationInfo;
         // Only interleaved (type 4) groups are reworked. The first failure stops the loop.
-        if (pGrp.AllocationType == (byte) 4)
+        if (pGrp.AllocationType == 4)
         {
           flag = this.InterleaveGroup(pGrp);
           if (!flag)
@@ -607,12 +607,12 @@ namespace FileAllocator
       // message.
       if (maxLayerSize == 0U)
         return true;
-      uint layerLength = this.m_pVolume.GetLayerLength((byte) 0);
+      uint layerLength = this.m_pVolume.GetLayerLength(0);
       if (layerLength > maxLayerSize)
       {
         uint layer1Length = 0;
         if (this.m_pLayerBreak != null)
-          layer1Length = this.m_pVolume.GetLayerLength((byte) 1);
+          layer1Length = this.m_pVolume.GetLayerLength(1);
         this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE, layerLength.ToString(), layer1Length.ToString(), maxLayerSize.ToString());
         return false;
       }
@@ -778,11 +778,11 @@ namespace FileAllocator
           {
             // A normal group can hold the mirror anchor anywhere. Other groups only allow it on
             // their first file.
-            if (pGroup.AllocationType == (byte) 1)
+            if (pGroup.AllocationType == 1)
               return true;
             if (j == 0)
               return true;
-            string pMsg = pGroup.AllocationType != (byte) 5 ? "Metadata Mirror cannot be allocated in the Interleave group." : "Metadata Mirror cannot be allocated in the Browsable Slide Show group.";
+            string pMsg = pGroup.AllocationType != 5 ? "Metadata Mirror cannot be allocated in the Interleave group." : "Metadata Mirror cannot be allocated in the Browsable Slide Show group.";
             this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
@@ -987,15 +987,15 @@ namespace FileAllocator
       for (int index = 0; index < this.m_pPhysicalGroup.Count; ++index)
       {
         CPhysicalAllocationInfo pGrp = this.m_pPhysicalGroup[index] as CPhysicalAllocationInfo;
-        if (pGrp.AllocationType == (byte) 1 || pGrp.AllocationType == (byte) 5)
+        if (pGrp.AllocationType == 1 || pGrp.AllocationType == 5)
         {
-          if (pGrp.AllocationType == (byte) 5 && !this.IsBsOK(pGrp))
+          if (pGrp.AllocationType == 5 && !this.IsBsOK(pGrp))
             return false;
           flag = this.AllocateNormal(pGrp, ref nLBN, ref byLayer);
         }
-        else if (pGrp.AllocationType == (byte) 3)
+        else if (pGrp.AllocationType == 3)
           flag = this.AllocateMultiAngle(pGrp, ref nLBN, ref byLayer);
-        else if (pGrp.AllocationType == (byte) 4)
+        else if (pGrp.AllocationType == 4)
           flag = this.AllocateMultiStory(pGrp, ref nLBN, ref byLayer);
         if (!flag)
           break;
@@ -1017,7 +1017,7 @@ namespace FileAllocator
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
-        if (this.MirrorLayerNo == (byte) 0)
+        if (this.MirrorLayerNo == 0)
         {
           uint fileStartLbn = this.m_pVolume.GetFileStartLBN();
           // Mirror on layer 0 with a break: layer-0 file space runs from the file start up to the
@@ -1041,8 +1041,8 @@ namespace FileAllocator
           this.m_pVolume.Files1 = nLBN - this.m_pLayerBreak.LayerBreakPoint - this.m_pVolume.MetadataMirrorFile - 32U;
           this.m_pVolume.Files1 = this.m_pVolume.AdjustEccBlock(this.m_pVolume.Files1, false);
         }
-        uint layer0Length = this.m_pVolume.GetLayerLength((byte) 0);
-        uint layer1Length = this.m_pVolume.GetLayerLength((byte) 1);
+        uint layer0Length = this.m_pVolume.GetLayerLength(0);
+        uint layer1Length = this.m_pVolume.GetLayerLength(1);
         // Layer 0 must be at least as long as layer 1; a longer second layer is reported as a
         // balance error. When no maximum ECC count is set, the first layer's own length stands in
         // for the limit in the message.
@@ -1258,7 +1258,7 @@ namespace FileAllocator
       // follows it.
       if (this.m_bMirrorSpec)
       {
-        byLayer = (byte) 1;
+        byLayer = 1;
         this.m_pLayerBreak.LayerBreakPoint = nLBN;
         if (this.m_nMirrorBeforeID == nFileID)
         {
@@ -1274,7 +1274,7 @@ namespace FileAllocator
         this.m_nMirrorLayerNo = byLayer;
         nLBN += 32U;
         nLBN += this.m_pVolume.MetadataMirrorFile;
-        byLayer = (byte) 1;
+        byLayer = 1;
         // Example: nLBN rounds to 1000 and the mirror file is 200 sectors, so the mirror starts at
         // 1000 and the break point is 1000 + 32 + 200 = 1232.
         this.m_pLayerBreak.LayerBreakPoint = nLBN;
