@@ -248,12 +248,12 @@ namespace FileAllocator
 				return this.RecRate;
 			}
 
-			CIMF_m2ts cIMF01 = new CIMF_m2ts(this.ImfFolder);
-			IMFData_MSTSInfo cIMF01Info = new IMFData_MSTSInfo();
-			if (!cIMF01.ReadData(ref cIMF01Info))
+			CIMF_m2ts pImf = new CIMF_m2ts(this.ImfFolder);
+			IMFData_MSTSInfo mstsInfo = new IMFData_MSTSInfo();
+			if (!pImf.ReadData(ref mstsInfo))
 				return 0;
 
-			this.RecRate = cIMF01Info.uiTSRecRate;
+			this.RecRate = mstsInfo.uiTSRecRate;
 			return this.RecRate;
 		}
 

@@ -484,10 +484,10 @@ namespace FileAllocator
                 {
                     CExtent ex = file.GetExtent(i);
 
-                    Boolean l = (i == extentCount - 1);
+                    Boolean last = (i == extentCount - 1);
 
                     this.m_exts.Add(
-                        this.CreateExtentItem(file, ex, l));
+                        this.CreateExtentItem(file, ex, last));
                 }
             }
         }

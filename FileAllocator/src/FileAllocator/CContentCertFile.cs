@@ -370,14 +370,14 @@ namespace FileAllocator
         private bool WriteContentHashTableDigest()
         {
             UInt32 i, n;
-            UInt16 numOfCliop;
+            UInt16 numOfClipFiles;
             byte[] bContentHashTableDigest = new byte[8];
             bContentHashTableDigest.Initialize();
 
-            if (m_layerNo == 0) { numOfCliop = m_NumOfClipFiles_0; }
-            else                { numOfCliop = m_NumOfClipFiles_1; }
+            if (m_layerNo == 0) { numOfClipFiles = m_NumOfClipFiles_0; }
+            else                { numOfClipFiles = m_NumOfClipFiles_1; }
 
-            n = numOfCliop;
+            n = numOfClipFiles;
 
             for (i=0; i<n; i++) {
                 if (Write(bContentHashTableDigest) == false) { return false; }
