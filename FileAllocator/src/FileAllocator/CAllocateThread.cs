@@ -775,7 +775,7 @@ namespace FileAllocator
 			// the first row is read.
 			if ( m_pFsDescriptor.Metadata_mirror.Count <= 0 )
 				return true;
-			uint mirrorBeforeID = (uint)m_pFsDescriptor.Metadata_mirror[0].mirror_before_File_ID;
+			uint mirrorBeforeID = m_pFsDescriptor.Metadata_mirror[0].mirror_before_File_ID;
 			if ( !m_pAllocator.IsMirrorBeforeOK( mirrorBeforeID ) ) 
 				return false;
 			m_pAllocator.IsMirrorSpec = true;

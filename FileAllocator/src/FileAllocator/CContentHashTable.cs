@@ -604,11 +604,11 @@ namespace FileAllocator
             return (uint)(FileSize / 196608);
         }
         /// <summary>
-        /// Only stream files of a type other than 1 carry hash units.
+        /// Only stream files (not directories) carry hash units.
         /// </summary>
         private bool IsCPFile(CBaseFile pFile)
         {
-            if (pFile.FileType == 1)
+            if (pFile.FileType == (byte)CBaseFile.FILE_CHARACTERISTICS.FILE_CHAR_DIRECTORY)
             {
                 return false;
             }
