@@ -334,10 +334,10 @@ namespace FileAllocator
 		private bool CreateUCDFile()
 		{
 			String strAddr = CStaff.GetUCDPath( m_pFsDescriptor, -1 );
+			String strAddr0;
 			String strAddr1;
-			String strAddr2;
-			strAddr1 = CStaff.GetUCDPath( m_pFsDescriptor, 0 );
-			strAddr2 = CStaff.GetUCDPath( m_pFsDescriptor, 1 );
+			strAddr0 = CStaff.GetUCDPath( m_pFsDescriptor, 0 );
+			strAddr1 = CStaff.GetUCDPath( m_pFsDescriptor, 1 );
 			// The progress number changes only when the needed output paths are non-empty. With a
 			// layer break both per-layer paths must be set; otherwise the single path must be set.
 			// CreateUCDFile is called in every case.
@@ -345,7 +345,7 @@ namespace FileAllocator
 			{
 				if ( m_pFsDescriptor.Layer_break.Count != 0 )
 				{
-					if ( strAddr1.Length != 0 && strAddr2.Length != 0 )
+					if ( strAddr0.Length != 0 && strAddr1.Length != 0 )
 						m_pNotice.SetProgNo(3);// 2層目
 				}
 				else
@@ -362,8 +362,8 @@ namespace FileAllocator
 			// The combined path is passed both as the first and as the last argument.
 			return m_pAllocator.CreateUCDFile(
 				strAddr,
+				strAddr0,
 				strAddr1,
-				strAddr2,
 				strAddr
 			);
 		}
@@ -375,22 +375,22 @@ namespace FileAllocator
 			// Clears the error path so an error raised while writing the control XML does not
 			// carry a path left over from an earlier step.
 			m_pError.SetErrorPath( null );
-			string strMirrorAddr = m_pFsDescriptor.FS_OutputFilename[0].IMAGE;
-			string strMirrorMdcAddr = m_pFsDescriptor.FS_OutputFilename[0].MDC_IMAGE;
-			string strUdfAddr1 = m_pFsDescriptor.FS_OutputFilename[0].IMAGE_0;
-			string strMdcAddr1 = m_pFsDescriptor.FS_OutputFilename[0].MDC_IMAGE_0;
-			string strUdfAddr2 = m_pFsDescriptor.FS_OutputFilename[0].IMAGE_1;
-			string strMdcAddr2 = m_pFsDescriptor.FS_OutputFilename[0].MDC_IMAGE_1;
+			string strImage = m_pFsDescriptor.FS_OutputFilename[0].IMAGE;
+			string strMdcImage = m_pFsDescriptor.FS_OutputFilename[0].MDC_IMAGE;
+			string strImage0 = m_pFsDescriptor.FS_OutputFilename[0].IMAGE_0;
+			string strMdcImage0 = m_pFsDescriptor.FS_OutputFilename[0].MDC_IMAGE_0;
+			string strImage1 = m_pFsDescriptor.FS_OutputFilename[0].IMAGE_1;
+			string strMdcImage1 = m_pFsDescriptor.FS_OutputFilename[0].MDC_IMAGE_1;
 			// 2層ボリュームの場合
 			if ( m_pFsDescriptor.Layer_break.Count != 0 )
 			{
-				strUdfAddr1 = m_pFsDescriptor.FS_OutputFilename[0].IMAGE_0;
-				strMdcAddr1 = m_pFsDescriptor.FS_OutputFilename[0].MDC_IMAGE_0;
-				strUdfAddr2 = m_pFsDescriptor.FS_OutputFilename[0].IMAGE_1;
-				strMdcAddr2 = m_pFsDescriptor.FS_OutputFilename[0].MDC_IMAGE_1;
+				strImage0 = m_pFsDescriptor.FS_OutputFilename[0].IMAGE_0;
+				strMdcImage0 = m_pFsDescriptor.FS_OutputFilename[0].MDC_IMAGE_0;
+				strImage1 = m_pFsDescriptor.FS_OutputFilename[0].IMAGE_1;
+				strMdcImage1 = m_pFsDescriptor.FS_OutputFilename[0].MDC_IMAGE_1;
 			}
 
-			return m_pAllocator.CreateUdfXml( m_pUdfXml, strMirrorAddr, strMirrorMdcAddr, strUdfAddr1, strMdcAddr1, strUdfAddr2, strMdcAddr2 );
+			return m_pAllocator.CreateUdfXml( m_pUdfXml, strImage, strMdcImage, strImage0, strMdcImage0, strImage1, strMdcImage1 );
 		}
 
 
