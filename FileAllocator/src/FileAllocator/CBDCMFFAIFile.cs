@@ -115,19 +115,19 @@ namespace FileAllocator
 		protected bool WriteHash(string path, byte[] hash)
 		{
 			// ファイルオープン(書込み用)
-			CBinFile fai = new CBinFile(m_pED, m_pWD);
-			fai.SetError(m_pError);
-			fai.SetPath(path);
+			CBinFile hashFile = new CBinFile(m_pED, m_pWD);
+			hashFile.SetError(m_pError);
+			hashFile.SetPath(path);
 
 			// OpenOrCreate does not shorten an existing file, so bytes past the new hash may
 			// remain from an earlier, longer file.
-			if (!fai.OpenWrite(System.IO.FileMode.OpenOrCreate, false))
+			if (!hashFile.OpenWrite(System.IO.FileMode.OpenOrCreate, false))
 			{
 				return false;
 			}
 			// ファイルにハッシュ値を書込み
-			bool ret = fai.Write(hash);
-			fai.Close();
+			bool ret = hashFile.Write(hash);
+			hashFile.Close();
 
 			return ret;
 		}
