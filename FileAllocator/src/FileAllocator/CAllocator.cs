@@ -1306,11 +1306,9 @@ namespace FileAllocator
       // Missing target folders are created first; a failure is already logged there.
       if (!Directory.Exists(directoryName) && !this.CreateFolder(directoryName))
         return false;
-      bool flag;
       try
       {
         File.Copy(src, dst, true);
-        flag = true;
       }
       catch (Exception ex)
       {
@@ -1318,7 +1316,7 @@ namespace FileAllocator
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
-      return flag;
+      return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1326,11 +1324,9 @@ namespace FileAllocator
     {
       if (Directory.Exists(folder))
         return true;
-      bool flag;
       try
       {
         Directory.CreateDirectory(folder);
-        flag = true;
       }
       catch (Exception ex)
       {
@@ -1338,7 +1334,7 @@ namespace FileAllocator
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
-      return flag;
+      return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1346,11 +1342,9 @@ namespace FileAllocator
     {
       if (!Directory.Exists(folder))
         return true;
-      bool flag;
       try
       {
         Directory.Delete(folder, true);
-        flag = true;
       }
       catch (Exception ex)
       {
@@ -1358,7 +1352,7 @@ namespace FileAllocator
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
-      return flag;
+      return true;
     }
   }
 }
