@@ -607,13 +607,13 @@ namespace FileAllocator
       // message.
       if (maxLayerSize == 0U)
         return true;
-      uint layerLength = this.m_pVolume.GetLayerLength(0);
-      if (layerLength > maxLayerSize)
+      uint layer0Length = this.m_pVolume.GetLayerLength(0);
+      if (layer0Length > maxLayerSize)
       {
         uint layer1Length = 0;
         if (this.m_pLayerBreak != null)
           layer1Length = this.m_pVolume.GetLayerLength(1);
-        this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE, layerLength.ToString(), layer1Length.ToString(), maxLayerSize.ToString());
+        this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE, layer0Length.ToString(), layer1Length.ToString(), maxLayerSize.ToString());
         return false;
       }
       return true;
@@ -639,11 +639,11 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     public bool AddressCheck()
     {
-      CAddressChecker cacheck = new CAddressChecker();
-      cacheck.Files = this.GetPhysicalFileList();
-      if (!cacheck.DoCheck())
+      CAddressChecker pChecker = new CAddressChecker();
+      pChecker.Files = this.GetPhysicalFileList();
+      if (!pChecker.DoCheck())
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this, cacheck.m_errMsg);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this, pChecker.m_errMsg);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ADDRESS_CHECK, this.m_pError.GetErrorList());
         return false;
       }
