@@ -35,26 +35,26 @@ namespace FileAllocator
     public CAllocator(ErrorDelegate pED, WarningDelegate pWD)
       : base(pED, pWD)
     {
-      this.m_pLayerBreak = (CLayerBreak) null;
-      this.m_pScUnit = (CSeamlessConUnit) null;
+      this.m_pLayerBreak = null;
+      this.m_pScUnit = null;
       this.m_nMirrorBeforeID = 0U;
       this.m_nMirrorLBN = 0U;
       this.m_driveType = MuxDriveType.SonyBD;
-      this.m_pAllocThread = (CAllocateThread) null;
-      this.m_cpInfo = (CCPInfo) null;
-      this.m_contentHashTable = (CContentHashTable) null;
+      this.m_pAllocThread = null;
+      this.m_cpInfo = null;
+      this.m_contentHashTable = null;
       this.m_bBackUpFileAdjustDone = false;
       this.m_bLayerBreakDone = false;
-      this.m_pError = (CErrorDetail) null;
+      this.m_pError = null;
       this.m_pVolume = new CVolumeManager();
       this.m_pPhysicalGroup = new ArrayList();
       this.m_nMaxLayerEcc = 0U;
       this.m_bMirrorSpec = false;
-      this.m_nMirrorLayerNo = (byte) 0;
+      this.m_nMirrorLayerNo = 0;
       this.m_bCommonDateValid = false;
       this.m_pED = pED;
       this.m_pWD = pWD;
-      this.m_cmfType = (ushort) 1;
+      this.m_cmfType = 1;
     }
 
     public void SetError(CErrorDetail pError)
@@ -80,7 +80,7 @@ namespace FileAllocator
       // A metadata size of zero is treated as a failure, because every file address depends on it.
       if (0U == this.m_pVolume.CalcMetaDataSectors())
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_METADATA_LENGTH_CALCULATION_FAIL, (object) this);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_METADATA_LENGTH_CALCULATION_FAIL, this);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
@@ -116,25 +116,25 @@ namespace FileAllocator
       // (normal), 3 (multi-angle), 4 (interleaved) and 5 (browsable slide show).
       if (nCount <= 0)
         return false;
-      CPhysicalAllocationInfo obj = new CPhysicalAllocationInfo(byAllocationType);
-      if (obj == null)
+      CPhysicalAllocationInfo pGroup = new CPhysicalAllocationInfo(byAllocationType);
+      if (pGroup == null)
         return false;
       for (int index = 0; index < nCount; ++index)
       {
         CAllocationFile allocationFile = this.m_pVolume.SearchFile(nFileId[index]);
         if (allocationFile == null)
         {
-          string pMsg = string.Format("Undefined FileID({0}) in <Logical_dir_struct>.", (object) nFileId[index]);
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
+          string pMsg = string.Format("Undefined FileID({0}) in <Logical_dir_struct>.", nFileId[index]);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
         // The group type is stamped on each file. A file added to two groups keeps the type of the
         // last one.
         allocationFile.GroupType = byAllocationType;
-        obj.AddFile(allocationFile);
+        pGroup.AddFile(allocationFile);
       }
-      this.m_pPhysicalGroup.Add((object) obj);
+      this.m_pPhysicalGroup.Add(pGroup);
       return true;
     }
 
@@ -150,14 +150,14 @@ namespace FileAllocator
       CAllocationFile file = this.m_pVolume.SearchFile(nLayerBreak_FileId);
       if (file == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "break_before_File_ID is not found.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "break_before_File_ID is not found.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       // A layer-over (PTS) break needs a stream file to split.
       if (bLayerOver && !file.IsStreamFile)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Layer break file is not .m2ts");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Layer break file is not .m2ts");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
@@ -178,98 +178,98 @@ namespace FileAllocator
     {
       if (pVolumeId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Volume_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Volume_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pVolumeId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Volume_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Volume_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pVolumeSetId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Volume_Set_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Volume_Set_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pVolumeSetId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Volume_Set_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Volume_Set_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (AppId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Application_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Application_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (AppId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Application_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Application_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       // Both IDs must start with '*' (code 42).
       if ((int) AppId[0] != 42)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "The first character of <Application_ID> is not '*'.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "The first character of <Application_ID> is not '*'.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (ImpId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Implementation_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Implementation_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (ImpId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Implementation_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Implementation_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if ((int) ImpId[0] != 42)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "The first character of <Implementation_ID> is not '*'.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "The first character of <Implementation_ID> is not '*'.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (ImpUse == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Implementation_Use> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Implementation_Use> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (ImpUse.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Implementation_Use> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Implementation_Use> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pLogicalId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Logical_Volume_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Logical_Volume_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pLogicalId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <Logical_Volume_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <Logical_Volume_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pFileSetId == null)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <File_Set_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <File_Set_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
       if (pFileSetId.Length == 0)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "Length of <File_Set_ID> is invalid.");
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "Length of <File_Set_ID> is invalid.");
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
@@ -280,7 +280,7 @@ namespace FileAllocator
         string pMsg = "The length of <Volume_Set_ID> is necessary for 16 or more.";
         if (this.DoWarning(MuxCommon.MuxStatusCode.STS_WAR_ALLOCATE_CLIPINFO_SIZE, pMsg) != 0)
         {
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_ABORTED, (object) this, pMsg);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_ABORTED, this, pMsg);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
@@ -307,9 +307,9 @@ namespace FileAllocator
       if (flag)
         flag = cpicFile.WriteNumOfLayer(this.m_pVolume.NumOfLayers);
       if (flag)
-        flag = cpicFile.WritePicInfo((byte) 0, (byte) 0, this.m_pVolume.GetLayerFAU((byte) 0), this.m_pVolume.GetLayerLAU((byte) 0));
+        flag = cpicFile.WritePicInfo(0, 0, this.m_pVolume.GetLayerFAU(0), this.m_pVolume.GetLayerLAU(0));
       if (flag && 2U == this.m_pVolume.NumOfLayers)
-        flag = cpicFile.WritePicInfo((byte) 1, (byte) 0, this.m_pVolume.GetLayerFAU((byte) 1), this.m_pVolume.GetLayerLAU((byte) 1));
+        flag = cpicFile.WritePicInfo(1, 0, this.m_pVolume.GetLayerFAU(1), this.m_pVolume.GetLayerLAU(1));
       if (flag)
         flag = cpicFile.Close();
       if (!flag)
@@ -338,9 +338,9 @@ namespace FileAllocator
     public uint CalcFileAddrMapFileSize()
     {
       // The base of 2 covers the file-count header; the helper adds the size of each entry.
-      uint num = 2U;
-      FileAllocatorUtility.AddMapSize(ref num, this.m_pVolume, this.m_pVolume.GetLogicalRootDirectory());
-      return num;
+      uint nSize = 2U;
+      FileAllocatorUtility.AddMapSize(ref nSize, this.m_pVolume, this.m_pVolume.GetLogicalRootDirectory());
+      return nSize;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -348,7 +348,7 @@ namespace FileAllocator
     {
       // CP tables are written only for CMF type 1 with valid CP info; anything else returns
       // success.
-      if (this.m_cpInfo.IsValid && this.CMFType == (ushort) 1)
+      if (this.m_cpInfo.IsValid && this.CMFType == 1)
       {
         CCPInfoSonyCMF cpInfo = this.m_cpInfo as CCPInfoSonyCMF;
         CCPTableFile cpTableFile = new CCPTableFile(this.m_pED, this.m_pWD);
@@ -378,10 +378,10 @@ namespace FileAllocator
         cpTableFile.RegionCode = cpInfo.RegionCode;
         // The layer-0 table has no offset. The layer-1 table reuses the same writer with an offset
         // equal to the layer-0 length.
-        cpTableFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 0);
+        cpTableFile.SectorCount = this.m_pVolume.GetLayerLength(0);
         cpTableFile.OffsetLSN = 0U;
-        cpTableFile.LayerFAU = this.m_pVolume.GetLayerFAU((byte) 0);
-        cpTableFile.LayerNo = (byte) 0;
+        cpTableFile.LayerFAU = this.m_pVolume.GetLayerFAU(0);
+        cpTableFile.LayerNo = 0;
         cpTableFile.LayerCount = this.m_pLayerBreak == null ? (byte) 1 : (byte) 2;
         cpTableFile.LayerSize = cpInfo.LayerSize;
         if (!cpTableFile.CreateFile())
@@ -389,10 +389,10 @@ namespace FileAllocator
         if (this.m_pLayerBreak != null)
         {
           cpTableFile.SetPath(cpInfo.CpTblPath1);
-          cpTableFile.LayerNo = (byte) 1;
-          cpTableFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 1);
-          cpTableFile.OffsetLSN = this.m_pVolume.GetLayerLength((byte) 0);
-          cpTableFile.LayerFAU = this.m_pVolume.GetLayerFAU((byte) 1);
+          cpTableFile.LayerNo = 1;
+          cpTableFile.SectorCount = this.m_pVolume.GetLayerLength(1);
+          cpTableFile.OffsetLSN = this.m_pVolume.GetLayerLength(0);
+          cpTableFile.LayerFAU = this.m_pVolume.GetLayerFAU(1);
           if (!cpTableFile.CreateFile())
             return false;
         }
@@ -405,7 +405,7 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateBDCMFFile(string path)
     {
-      if ((int) this.CMFType != 2)
+      if (this.CMFType != 2)
         return true;
       CBDCMFFile cbdcmfFile = new CBDCMFFile(this.m_pED, this.m_pWD);
       cbdcmfFile.SetAllocator(this);
@@ -413,28 +413,28 @@ namespace FileAllocator
       cbdcmfFile.SetDriveType(this.m_driveType);
       if (this.m_pLayerBreak != null)
       {
-        cbdcmfFile.SetOffsetLSN(this.m_pVolume.GetLayerLength((byte) 0));
-        cbdcmfFile.SetLayerFAU(this.m_pVolume.GetLayerFAU((byte) 1));
+        cbdcmfFile.SetOffsetLSN(this.m_pVolume.GetLayerLength(0));
+        cbdcmfFile.SetLayerFAU(this.m_pVolume.GetLayerFAU(1));
       }
       else
       {
         cbdcmfFile.SetOffsetLSN(0U);
-        cbdcmfFile.SetLayerFAU(this.m_pVolume.GetLayerFAU((byte) 0));
+        cbdcmfFile.SetLayerFAU(this.m_pVolume.GetLayerFAU(0));
       }
-      cbdcmfFile.SetSectorCount(this.m_pVolume.GetLayerLength((byte) 0));
+      cbdcmfFile.SetSectorCount(this.m_pVolume.GetLayerLength(0));
       cbdcmfFile.SetFileList(this.GetPhysicalFileList());
       try
       {
         // Close also runs in finally, so on the success path it is called twice.
-        bool flag2 = cbdcmfFile.Open(path, true);
-        if (flag2)
-          flag2 = cbdcmfFile.Update();
+        bool bRet = cbdcmfFile.Open(path, true);
+        if (bRet)
+          bRet = cbdcmfFile.Update();
         cbdcmfFile.Close();
-        return flag2;
+        return bRet;
       }
       catch (Exception ex)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, (object) this, ex.Message);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, ex.Message);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
       }
       finally
@@ -447,7 +447,7 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateFAIFile(string path)
     {
-      if ((int) this.CMFType != 2)
+      if (this.CMFType != 2)
         return true;
       CBDCMFFAIFile cbdcmffaiFile = new CBDCMFFAIFile(this.m_pED, this.m_pWD);
       cbdcmffaiFile.SetVolumeManager(this.m_pVolume);
@@ -460,9 +460,9 @@ namespace FileAllocator
     public bool CreateUCDFile(string ucdPath, string ucdPath_0, string ucdPath_1, string bdcmf_ucdPath)
     {
       bool flag = true;
-      if ((int) this.CMFType == 1)
+      if (this.CMFType == 1)
         flag = this.CreateUCDFileSonyCMF(ucdPath, ucdPath_0, ucdPath_1);
-      else if ((int) this.CMFType == 2)
+      else if (this.CMFType == 2)
         flag = this.CreateUCDFileBDCMF(bdcmf_ucdPath);
       return flag;
     }
@@ -486,7 +486,7 @@ namespace FileAllocator
       cucdFile.SetError(this.m_pError);
       cucdFile.AllocateThread = this.m_pAllocThread;
       cucdFile.DriveType = this.m_driveType;
-      cucdFile.CMFType = (byte) 1;
+      cucdFile.CMFType = 1;
       if (this.m_cpInfo.IsValid)
         cucdFile.BusEncryptionEnabled = this.m_cpInfo.BusEncryptionEnabled;
       if (this.m_pLayerBreak != null)
@@ -503,18 +503,18 @@ namespace FileAllocator
         cucdFile.LayerBreakIsPTS = false;
         cucdFile.LayerBreakLBN = 0U;
       }
-      cucdFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 0);
+      cucdFile.SectorCount = this.m_pVolume.GetLayerLength(0);
       cucdFile.Files = this.GetPhysicalFileList();
-      cucdFile.LayerNo = (byte) 0;
+      cucdFile.LayerNo = 0;
       cucdFile.OffsetLSN = 0U;
       if (!cucdFile.CreateFile())
         return false;
       if (this.m_pLayerBreak != null)
       {
         cucdFile.SetPath(ucdPath_1);
-        cucdFile.LayerNo = (byte) 1;
-        cucdFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 1);
-        cucdFile.OffsetLSN = this.m_pVolume.GetLayerLength((byte) 0);
+        cucdFile.LayerNo = 1;
+        cucdFile.SectorCount = this.m_pVolume.GetLayerLength(1);
+        cucdFile.OffsetLSN = this.m_pVolume.GetLayerLength(0);
         if (!cucdFile.CreateFile())
           return false;
       }
@@ -528,20 +528,20 @@ namespace FileAllocator
       cucdFile.SetError(this.m_pError);
       cucdFile.AllocateThread = this.m_pAllocThread;
       cucdFile.DriveType = this.m_driveType;
-      cucdFile.CMFType = (byte) 2;
+      cucdFile.CMFType = 2;
       if (this.m_cpInfo.IsValid)
         cucdFile.BusEncryptionEnabled = this.m_cpInfo.BusEncryptionEnabled;
       cucdFile.SetPath(bdcmf_ucdPath);
       cucdFile.LayerBreakFileID = 0U;
       cucdFile.LayerBreakIsPTS = false;
       cucdFile.LayerBreakLBN = 0U;
-      cucdFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 0);
+      cucdFile.SectorCount = this.m_pVolume.GetLayerLength(0);
       // BDCMF writes a single UCD covering both layers: the sector count is the sum of both layer
       // lengths.
       if (this.m_pLayerBreak != null)
-        cucdFile.SectorCount = this.m_pVolume.GetLayerLength((byte) 1) + cucdFile.SectorCount;
+        cucdFile.SectorCount = this.m_pVolume.GetLayerLength(1) + cucdFile.SectorCount;
       cucdFile.Files = this.GetPhysicalFileList();
-      cucdFile.LayerNo = (byte) 0;
+      cucdFile.LayerNo = 0;
       cucdFile.OffsetLSN = 0U;
       return cucdFile.CreateFile();
     }
@@ -564,7 +564,7 @@ namespace FileAllocator
       {
         CPhysicalAllocationInfo pGrp = this.m_pPhysicalGroup[index] as CPhysicalAllocationInfo;
         // Only interleaved (type 4) groups are reworked. The first failure stops the loop.
-        if (pGrp.AllocationType == (byte) 4)
+        if (pGrp.AllocationType == 4)
         {
           flag = this.InterleaveGroup(pGrp);
           if (!flag)
@@ -607,13 +607,13 @@ namespace FileAllocator
       // message.
       if (maxLayerSize == 0U)
         return true;
-      uint layerLength = this.m_pVolume.GetLayerLength((byte) 0);
-      if (layerLength > maxLayerSize)
+      uint layer0Length = this.m_pVolume.GetLayerLength(0);
+      if (layer0Length > maxLayerSize)
       {
-        uint num = 0;
+        uint layer1Length = 0;
         if (this.m_pLayerBreak != null)
-          num = this.m_pVolume.GetLayerLength((byte) 1);
-        this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE, layerLength.ToString(), num.ToString(), maxLayerSize.ToString());
+          layer1Length = this.m_pVolume.GetLayerLength(1);
+        this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE, layer0Length.ToString(), layer1Length.ToString(), maxLayerSize.ToString());
         return false;
       }
       return true;
@@ -639,11 +639,11 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     public bool AddressCheck()
     {
-      CAddressChecker cacheck = new CAddressChecker();
-      cacheck.Files = this.GetPhysicalFileList();
-      if (!cacheck.DoCheck())
+      CAddressChecker pChecker = new CAddressChecker();
+      pChecker.Files = this.GetPhysicalFileList();
+      if (!pChecker.DoCheck())
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, cacheck.m_errMsg);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this, pChecker.m_errMsg);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ADDRESS_CHECK, this.m_pError.GetErrorList());
         return false;
       }
@@ -652,45 +652,45 @@ namespace FileAllocator
 
     public CAllocationFile FindFile(uint nID)
     {
-      for (int index1 = 0; index1 < this.m_pPhysicalGroup.Count; ++index1)
+      for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
       {
-        CPhysicalAllocationInfo pimAlloc = this.m_pPhysicalGroup[index1] as CPhysicalAllocationInfo;
-        for (int index2 = 0; index2 < pimAlloc.NumOfFiles; ++index2)
+        CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
+        for (int j = 0; j < pGroup.NumOfFiles; ++j)
         {
-          CAllocationFile file = pimAlloc.GetFile(index2);
-          if ((int) file.FileId == (int) nID)
+          CAllocationFile file = pGroup.GetFile(j);
+          if (file.FileId == nID)
             return file;
         }
       }
-      return (CAllocationFile) null;
+      return null;
     }
 
     public ArrayList GetPhysicalFileList()
     {
       if (this.m_pPhysicalGroup == null)
-        return (ArrayList) null;
-      ArrayList arrayList = new ArrayList();
-      for (int index1 = 0; index1 < this.m_pPhysicalGroup.Count; ++index1)
+        return null;
+      ArrayList pList = new ArrayList();
+      for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
       {
-        CPhysicalAllocationInfo allocationInfo = this.m_pPhysicalGroup[index1] as CPhysicalAllocationInfo;
-        for (int index2 = 0; index2 < allocationInfo.NumOfFiles; ++index2)
-          arrayList.Add((object) allocationInfo.GetFile(index2));
+        CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
+        for (int j = 0; j < pGroup.NumOfFiles; ++j)
+          pList.Add(pGroup.GetFile(j));
       }
-      return arrayList;
+      return pList;
     }
 
     public int GetClipFileCount()
     {
-      int num1 = 0;
+      int nCount = 0;
       ArrayList physicalFileList = this.GetPhysicalFileList();
       if (physicalFileList == null)
         return 0;
       for (int index = 0; index < physicalFileList.Count; ++index)
       {
         if ((physicalFileList[index] as CAllocationFile).IsStreamFile)
-          ++num1;
+          ++nCount;
       }
-      return num1;
+      return nCount;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -705,16 +705,16 @@ namespace FileAllocator
       for (int index = 0; index < count; ++index)
       {
         CAllocationFile allocationFile = physicalFileList[index] as CAllocationFile;
-        if ((int) allocationFile.FileId == (int) nFromID)
+        if (allocationFile.FileId == nFromID)
           fromFound = true;
-        else if (fromFound && (int) this.m_pLayerBreak.LayerBreak_FileId == (int) allocationFile.FileId)
+        else if (fromFound && this.m_pLayerBreak.LayerBreak_FileId == allocationFile.FileId)
         {
           if (!this.m_pLayerBreak.LayerOver)
             return true;
-          if ((int) this.m_pLayerBreak.LayerBreak_FileId != (int) nToID)
+          if (this.m_pLayerBreak.LayerBreak_FileId != nToID)
             result = true;
         }
-        if ((int) allocationFile.FileId == (int) nToID)
+        if (allocationFile.FileId == nToID)
           break;
       }
       return result;
@@ -728,8 +728,8 @@ namespace FileAllocator
         CAllocationFile file = pGrp.GetFile(index);
         if (!file.IsStreamFile)
         {
-          string pMsg = string.Format("Things except m2ts were specified for the interleave group. {0}", (object) file.FilePath);
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
+          string pMsg = string.Format("Things except m2ts were specified for the interleave group. {0}", file.FilePath);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
@@ -737,8 +737,8 @@ namespace FileAllocator
         // first file.
         if (this.m_pLayerBreak != null && this.m_pLayerBreak.LayerBreak_FileId == file.FileId && (this.m_pLayerBreak.LayerOver || !this.m_pLayerBreak.LayerOver && index > 0))
         {
-          string pMsg = string.Format("The file in Interleaved Group cannot specify LayerBreak. {0}", (object) file.FilePath);
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
+          string pMsg = string.Format("The file in Interleaved Group cannot specify LayerBreak. {0}", file.FilePath);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
@@ -754,10 +754,10 @@ namespace FileAllocator
         for (int index = 0; index < pGrp.NumOfFiles; ++index)
         {
           CAllocationFile file = pGrp.GetFile(index);
-          if ((int) file.FileId == (int) this.m_pLayerBreak.LayerBreak_FileId && (this.m_pLayerBreak.LayerOver || !this.m_pLayerBreak.LayerOver && index > 0))
+          if (file.FileId == this.m_pLayerBreak.LayerBreak_FileId && (this.m_pLayerBreak.LayerOver || !this.m_pLayerBreak.LayerOver && index > 0))
           {
-            string pMsg = string.Format("The file in Browsable Slide Show group cannot specify LayerBreak. {0}", (object) file.FilePath);
-            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
+            string pMsg = string.Format("The file in Browsable Slide Show group cannot specify LayerBreak. {0}", file.FilePath);
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
           }
@@ -769,28 +769,28 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     public bool IsMirrorBeforeOK(uint nFileID)
     {
-      for (int index1 = 0; index1 < this.m_pPhysicalGroup.Count; ++index1)
+      for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
       {
-        CPhysicalAllocationInfo pimAlloc = this.m_pPhysicalGroup[index1] as CPhysicalAllocationInfo;
-        for (int index2 = 0; index2 < pimAlloc.NumOfFiles; ++index2)
+        CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
+        for (int j = 0; j < pGroup.NumOfFiles; ++j)
         {
-          if ((int) pimAlloc.GetFile(index2).FileId == (int) nFileID)
+          if (pGroup.GetFile(j).FileId == nFileID)
           {
             // A normal group can hold the mirror anchor anywhere. Other groups only allow it on
             // their first file.
-            if (pimAlloc.AllocationType == (byte) 1)
+            if (pGroup.AllocationType == 1)
               return true;
-            if (index2 == 0)
+            if (j == 0)
               return true;
-            string pMsg = pimAlloc.AllocationType != (byte) 5 ? "Metadata Mirror cannot be allocated in the Interleave group." : "Metadata Mirror cannot be allocated in the Browsable Slide Show group.";
-            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, pMsg);
+            string pMsg = pGroup.AllocationType != 5 ? "Metadata Mirror cannot be allocated in the Interleave group." : "Metadata Mirror cannot be allocated in the Browsable Slide Show group.";
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, pMsg);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
           }
         }
       }
       // The anchor ID was not found in any group.
-      this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, (object) this, "mirror_before_File_ID is invalid.");
+      this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_FS_XML_ANALYZE_FAIL, this, "mirror_before_File_ID is invalid.");
       this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
       return false;
     }
@@ -802,20 +802,20 @@ namespace FileAllocator
 
     public CPhysicalAllocationInfo GetPhysicalGroup(uint nFileID)
     {
-      CPhysicalAllocationInfo allocationInfo1 = (CPhysicalAllocationInfo) null;
-      for (int index1 = 0; index1 < this.m_pPhysicalGroup.Count; ++index1)
+      CPhysicalAllocationInfo pFound = null;
+      for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
       {
-        CPhysicalAllocationInfo allocationInfo2 = this.m_pPhysicalGroup[index1] as CPhysicalAllocationInfo;
-        int index2;
-        for (index2 = 0; index2 < allocationInfo2.NumOfFiles && (int) allocationInfo2.GetFile(index2).FileId != (int) nFileID; ++index2)
+        CPhysicalAllocationInfo pGroup = this.m_pPhysicalGroup[i] as CPhysicalAllocationInfo;
+        int j;
+        for (j = 0; j < pGroup.NumOfFiles && pGroup.GetFile(j).FileId != nFileID; ++j)
           ;
-        if (index2 < allocationInfo2.NumOfFiles)
+        if (j < pGroup.NumOfFiles)
         {
-          allocationInfo1 = allocationInfo2;
+          pFound = pGroup;
           break;
         }
       }
-      return allocationInfo1;
+      return pFound;
     }
 
     public void SetDriveType(MuxDriveType type)
@@ -987,15 +987,15 @@ namespace FileAllocator
       for (int index = 0; index < this.m_pPhysicalGroup.Count; ++index)
       {
         CPhysicalAllocationInfo pGrp = this.m_pPhysicalGroup[index] as CPhysicalAllocationInfo;
-        if (pGrp.AllocationType == (byte) 1 || pGrp.AllocationType == (byte) 5)
+        if (pGrp.AllocationType == 1 || pGrp.AllocationType == 5)
         {
-          if (pGrp.AllocationType == (byte) 5 && !this.IsBsOK(pGrp))
+          if (pGrp.AllocationType == 5 && !this.IsBsOK(pGrp))
             return false;
           flag = this.AllocateNormal(pGrp, ref nLBN, ref byLayer);
         }
-        else if (pGrp.AllocationType == (byte) 3)
+        else if (pGrp.AllocationType == 3)
           flag = this.AllocateMultiAngle(pGrp, ref nLBN, ref byLayer);
-        else if (pGrp.AllocationType == (byte) 4)
+        else if (pGrp.AllocationType == 4)
           flag = this.AllocateMultiStory(pGrp, ref nLBN, ref byLayer);
         if (!flag)
           break;
@@ -1004,7 +1004,7 @@ namespace FileAllocator
       {
         if (0 == this.m_pError.GetLastError())
         {
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         }
         return false;
@@ -1013,11 +1013,11 @@ namespace FileAllocator
       {
         if (!this.m_bLayerBreakDone)
         {
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_LAYER_BREAK_FAIL, (object) this);
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_LAYER_BREAK_FAIL, this);
           this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
           return false;
         }
-        if (this.MirrorLayerNo == (byte) 0)
+        if (this.MirrorLayerNo == 0)
         {
           uint fileStartLbn = this.m_pVolume.GetFileStartLBN();
           // Mirror on layer 0 with a break: layer-0 file space runs from the file start up to the
@@ -1041,18 +1041,18 @@ namespace FileAllocator
           this.m_pVolume.Files1 = nLBN - this.m_pLayerBreak.LayerBreakPoint - this.m_pVolume.MetadataMirrorFile - 32U;
           this.m_pVolume.Files1 = this.m_pVolume.AdjustEccBlock(this.m_pVolume.Files1, false);
         }
-        uint layerLength1 = this.m_pVolume.GetLayerLength((byte) 0);
-        uint layerLength2 = this.m_pVolume.GetLayerLength((byte) 1);
+        uint layer0Length = this.m_pVolume.GetLayerLength(0);
+        uint layer1Length = this.m_pVolume.GetLayerLength(1);
         // Layer 0 must be at least as long as layer 1; a longer second layer is reported as a
         // balance error. When no maximum ECC count is set, the first layer's own length stands in
         // for the limit in the message.
-        if (layerLength1 < layerLength2)
+        if (layer0Length < layer1Length)
         {
           uint maxLayerSize = this.GetSpecMaxLayerSize();
           if (0U == maxLayerSize)
-            maxLayerSize = layerLength1;
-          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_LAYER_SIZE_ERR, (object) this);
-          this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE_BALANCE, layerLength1.ToString(), layerLength2.ToString(), maxLayerSize.ToString());
+            maxLayerSize = layer0Length;
+          this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_LAYER_SIZE_ERR, this);
+          this.ThrowMuxErr(MuxCommon.MuxStatusCode.STS_ERR_LAYERSIZE_BALANCE, layer0Length.ToString(), layer1Length.ToString(), maxLayerSize.ToString());
           return false;
         }
       }
@@ -1070,7 +1070,7 @@ namespace FileAllocator
       // AED metadata sizing must succeed before the whole layout is redone.
       if (0U == this.m_pVolume.CalcMetaDataSectorsAED())
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_METADATA_LENGTH_CALCULATION_FAIL, (object) this);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_METADATA_LENGTH_CALCULATION_FAIL, this);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
@@ -1093,7 +1093,7 @@ namespace FileAllocator
       for (int index = 0; index < count; ++index)
       {
         // A file with more than 112 extents switches allocation to the AED pass.
-        if ((int) (physicalFileList[index] as CAllocationFile).NumOfExtents > 112)
+        if ((physicalFileList[index] as CAllocationFile).NumOfExtents > 112)
           return true;
       }
       return false;
@@ -1107,20 +1107,17 @@ namespace FileAllocator
       // The mirror is placed once, before the first group whose first file is the mirror anchor;
       // m_nMirrorLBN being nonzero marks it as already placed. It takes 32 sectors plus the mirror
       // file length.
-      if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && (int) file.FileId == (int) this.m_nMirrorBeforeID)
+      if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && file.FileId == this.m_nMirrorBeforeID)
       {
-        uint num = this.m_pVolume.AdjustEccBlock(nLBN, false);
-        nLBN = num;
-        this.m_nMirrorLBN = num;
+        nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
+        this.m_nMirrorLBN = nLBN;
         this.m_nMirrorLayerNo = byLayer;
         nLBN += 32U;
-        uint num1 = nLBN;
-        nLBN = this.m_pVolume.MetadataMirrorFile + num1;
+        nLBN += this.m_pVolume.MetadataMirrorFile;
       }
       // The group start is rounded with the second flag set, unlike the mirror position above.
-      uint num2 = this.m_pVolume.AdjustEccBlock(nLBN, true);
-      nLBN = num2;
-      CMultiAngleManager cmultiAngleManager = new CMultiAngleManager(num2, byLayer, this.m_pED, this.m_pWD);
+      nLBN = this.m_pVolume.AdjustEccBlock(nLBN, true);
+      CMultiAngleManager cmultiAngleManager = new CMultiAngleManager(nLBN, byLayer, this.m_pED, this.m_pWD);
       cmultiAngleManager.SetError(this.m_pError);
       cmultiAngleManager.SetAllocator(this);
       // This checks that the group holds only stream files and carries no layer break, and it runs
@@ -1144,19 +1141,16 @@ namespace FileAllocator
       CAllocationFile file = pGrp.GetFile(0);
       this.CalcLayerBreakLBN(file.FileId, ref nLBN, ref byLayer);
       // Same mirror placement rule as for multi-angle groups.
-      if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && (int) file.FileId == (int) this.m_nMirrorBeforeID)
+      if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && file.FileId == this.m_nMirrorBeforeID)
       {
-        uint num = this.m_pVolume.AdjustEccBlock(nLBN, false);
-        nLBN = num;
-        this.m_nMirrorLBN = num;
+        nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
+        this.m_nMirrorLBN = nLBN;
         this.m_nMirrorLayerNo = byLayer;
         nLBN += 32U;
-        uint num1 = nLBN;
-        nLBN = this.m_pVolume.MetadataMirrorFile + num1;
+        nLBN += this.m_pVolume.MetadataMirrorFile;
       }
-      uint num2 = this.m_pVolume.AdjustEccBlock(nLBN, true);
-      nLBN = num2;
-      CMultiStoryManager cmultiStoryManager = new CMultiStoryManager(num2, byLayer, this.m_pED, this.m_pWD);
+      nLBN = this.m_pVolume.AdjustEccBlock(nLBN, true);
+      CMultiStoryManager cmultiStoryManager = new CMultiStoryManager(nLBN, byLayer, this.m_pED, this.m_pWD);
       cmultiStoryManager.SetError(this.m_pError);
       cmultiStoryManager.SetSeamlessConUnit(this.m_pScUnit);
       cmultiStoryManager.SetAllocator(this);
@@ -1178,28 +1172,28 @@ namespace FileAllocator
     [return: MarshalAs(UnmanagedType.U1)]
     private bool WriteFileAddrress(CFileAddrMap pFileAddr, CAllocationDirectory pParent)
     {
-      for (int index = 0; index < pParent.NumOfFilesAndDirectories; ++index)
+      for (int i = 0; i < pParent.NumOfFilesAndDirectories; ++i)
       {
-        CAllocationFile physical = pParent.GetDirectoryOrFile(index) as CAllocationFile;
-        if (physical != null)
+        CAllocationFile pFile = pParent.GetDirectoryOrFile(i) as CAllocationFile;
+        if (pFile != null)
         {
-          string pFilePath = this.m_pVolume.GetLogicalFilePath(physical);
-          if (!pFileAddr.WriteFileHeader(pFilePath.Length, pFilePath, physical.NumOfExtents))
+          string pFilePath = this.m_pVolume.GetLogicalFilePath(pFile);
+          if (!pFileAddr.WriteFileHeader(pFilePath.Length, pFilePath, pFile.NumOfExtents))
             return false;
-          for (int index1 = 0; index1 < physical.NumOfExtents; ++index1)
+          for (int j = 0; j < pFile.NumOfExtents; ++j)
           {
-            CExtent extent = physical.GetExtent(index1);
-            uint num = this.m_pVolume.ConvertLBNToLSN(extent.LBN);
+            CExtent extent = pFile.GetExtent(j);
+            uint nLSN = this.m_pVolume.ConvertLBNToLSN(extent.LBN);
             // Each extent is written as an inclusive LSN range. For example, LSN 500 with 10
             // sectors gives 500 to 509.
-            if (!pFileAddr.WriteUnit(num, num + extent.ExtentSector - 1U))
+            if (!pFileAddr.WriteUnit(nLSN, nLSN + extent.ExtentSector - 1U))
               return false;
           }
         }
         else
         {
-          CAllocationDirectory pParent1 = pParent.GetDirectoryOrFile(index) as CAllocationDirectory;
-          if (pParent1 != null && !this.WriteFileAddrress(pFileAddr, pParent1))
+          CAllocationDirectory pDir = pParent.GetDirectoryOrFile(i) as CAllocationDirectory;
+          if (pDir != null && !this.WriteFileAddrress(pFileAddr, pDir))
             return false;
         }
       }
@@ -1208,13 +1202,13 @@ namespace FileAllocator
 
     private void WritePhysicalStructToUdfXml(udf_image pUdf, udf_image.physical_dir_structRow pExtentStruct, CAllocationDirectory pParent)
     {
-      for (int index = 0; index < pParent.NumOfFilesAndDirectories; ++index)
+      for (int i = 0; i < pParent.NumOfFilesAndDirectories; ++i)
       {
-        CAllocationFile physical = pParent.GetDirectoryOrFile(index) as CAllocationFile;
-        if (physical != null)
+        CAllocationFile pFile = pParent.GetDirectoryOrFile(i) as CAllocationFile;
+        if (pFile != null)
         {
-          udf_image.fileRow fileRow = pUdf.file.AddfileRow(physical.FileId, physical.FilePath, pExtentStruct);
-          if (physical.NumOfExtents == 0)
+          udf_image.fileRow fileRow = pUdf.file.AddfileRow(pFile.FileId, pFile.FilePath, pExtentStruct);
+          if (pFile.NumOfExtents == 0)
           {
             // An empty file still gets one zero extent row, so every file has at least one extent
             // entry.
@@ -1222,18 +1216,18 @@ namespace FileAllocator
           }
           else
           {
-            for (int index1 = 0; index1 < physical.NumOfExtents; ++index1)
+            for (int j = 0; j < pFile.NumOfExtents; ++j)
             {
-              CExtent extent = physical.GetExtent(index1);
+              CExtent extent = pFile.GetExtent(j);
               pUdf.file_extent.Addfile_extentRow(extent.LBN, extent.ExtentLength, fileRow);
             }
           }
         }
         else
         {
-          CAllocationDirectory pParent1 = pParent.GetDirectoryOrFile(index) as CAllocationDirectory;
-          if (pParent1 != null)
-            this.WritePhysicalStructToUdfXml(pUdf, pExtentStruct, pParent1);
+          CAllocationDirectory pDir = pParent.GetDirectoryOrFile(i) as CAllocationDirectory;
+          if (pDir != null)
+            this.WritePhysicalStructToUdfXml(pUdf, pExtentStruct, pDir);
         }
       }
     }
@@ -1252,7 +1246,7 @@ namespace FileAllocator
       // Only a break given by file ID (not a PTS-based layer-over break) is applied here, and only
       // at the first file of the group that owns that ID. Returning false just means no break was
       // placed.
-      if (this.m_pLayerBreak == null || (int) this.m_pLayerBreak.LayerBreak_FileId != (int) nFileID || this.m_pLayerBreak.LayerOver)
+      if (this.m_pLayerBreak == null || this.m_pLayerBreak.LayerBreak_FileId != nFileID || this.m_pLayerBreak.LayerOver)
         return false;
       nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
       // AllocateAD reads this flag after all groups; if the break file was never reached,
@@ -1264,15 +1258,14 @@ namespace FileAllocator
       // follows it.
       if (this.m_bMirrorSpec)
       {
-        byLayer = (byte) 1;
+        byLayer = 1;
         this.m_pLayerBreak.LayerBreakPoint = nLBN;
-        if ((int) this.m_nMirrorBeforeID == (int) nFileID)
+        if (this.m_nMirrorBeforeID == nFileID)
         {
           this.m_nMirrorLBN = nLBN;
           this.m_nMirrorLayerNo = byLayer;
           nLBN += 32U;
-          uint num = nLBN;
-          nLBN = this.m_pVolume.MetadataMirrorFile + num;
+          nLBN += this.m_pVolume.MetadataMirrorFile;
         }
       }
       else
@@ -1280,9 +1273,8 @@ namespace FileAllocator
         this.m_nMirrorLBN = nLBN;
         this.m_nMirrorLayerNo = byLayer;
         nLBN += 32U;
-        uint num = nLBN;
-        nLBN = this.m_pVolume.MetadataMirrorFile + num;
-        byLayer = (byte) 1;
+        nLBN += this.m_pVolume.MetadataMirrorFile;
+        byLayer = 1;
         // Example: nLBN rounds to 1000 and the mirror file is 200 sectors, so the mirror starts at
         // 1000 and the break point is 1000 + 32 + 200 = 1232.
         this.m_pLayerBreak.LayerBreakPoint = nLBN;
@@ -1292,19 +1284,19 @@ namespace FileAllocator
 
     private int DoWarning(MuxCommon.MuxStatusCode code, string pMsg)
     {
-      string[] strArray = new string[6];
-      for (int index = 0; index < strArray.Length; ++index)
-        strArray[index] = "";
-      string str = "";
+      string[] pInfo = new string[6];
+      for (int i = 0; i < pInfo.Length; ++i)
+        pInfo[i] = "";
+      string pMethod = "";
       StackTrace stackTrace = new StackTrace();
       // Frame 1 is the caller, whose method name goes into the warning.
       if (stackTrace.FrameCount >= 2)
-        str = stackTrace.GetFrame(1).GetMethod().Name;
-      strArray[0] = "FS Component";
-      strArray[1] = "CAllocator";
-      strArray[2] = str;
-      strArray[5] = pMsg;
-      return this.InternalWarning(code, strArray);
+        pMethod = stackTrace.GetFrame(1).GetMethod().Name;
+      pInfo[0] = "FS Component";
+      pInfo[1] = "CAllocator";
+      pInfo[2] = pMethod;
+      pInfo[5] = pMsg;
+      return this.InternalWarning(code, pInfo);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1314,19 +1306,17 @@ namespace FileAllocator
       // Missing target folders are created first; a failure is already logged there.
       if (!Directory.Exists(directoryName) && !this.CreateFolder(directoryName))
         return false;
-      bool flag;
       try
       {
         File.Copy(src, dst, true);
-        flag = true;
       }
       catch (Exception ex)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, (object) this, ex.Message);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, ex.Message);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
-      return flag;
+      return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1334,19 +1324,17 @@ namespace FileAllocator
     {
       if (Directory.Exists(folder))
         return true;
-      bool flag;
       try
       {
         Directory.CreateDirectory(folder);
-        flag = true;
       }
       catch (Exception ex)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, (object) this, ex.Message);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, ex.Message);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
-      return flag;
+      return true;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -1354,19 +1342,17 @@ namespace FileAllocator
     {
       if (!Directory.Exists(folder))
         return true;
-      bool flag;
       try
       {
         Directory.Delete(folder, true);
-        flag = true;
       }
       catch (Exception ex)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, (object) this, ex.Message);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_EXCEPTION, this, ex.Message);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
         return false;
       }
-      return flag;
+      return true;
     }
   }
 }

@@ -27,7 +27,7 @@ namespace FileAllocator
       }
       catch (Exception ex)
       {
-        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_UDF_XML_CREATE_FAIL, (object) this, ex.Message);
+        this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_UDF_XML_CREATE_FAIL, this, ex.Message);
         this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_CREATE_FILE, this.m_pError.GetErrorList(), -1f, pUdfXml);
         return false;
       }
@@ -43,7 +43,7 @@ namespace FileAllocator
         // A break before this file moves on to layer 1 (and places a mirror not given elsewhere).
         this.CalcLayerBreakLBN(file.FileId, ref nLBN, ref byLayer);
         // A given mirror goes before its file, as in the other group kinds.
-        if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && (int) file.FileId == (int) this.m_nMirrorBeforeID)
+        if (this.m_bMirrorSpec && 0U == this.m_nMirrorLBN && file.FileId == this.m_nMirrorBeforeID)
         {
           nLBN = this.m_pVolume.AdjustEccBlock(nLBN, false);
           this.m_nMirrorLBN = nLBN;
@@ -54,19 +54,19 @@ namespace FileAllocator
         if (file.IsStreamFile)
           nLBN = this.m_pVolume.AdjustEccBlock(nLBN, true);
         // A PTS break splits this clip over both layers; what follows it is on layer 1.
-        if (this.m_pLayerBreak != null && this.m_pLayerBreak.LayerOver && (int) this.m_pLayerBreak.LayerBreak_FileId == (int) file.FileId)
+        if (this.m_pLayerBreak != null && this.m_pLayerBreak.LayerOver && this.m_pLayerBreak.LayerBreak_FileId == file.FileId)
         {
           this.m_pLayerBreak.SetStartLBN(nLBN);
           if (!this.m_pLayerBreak.DoPtsBreak())
             return false;
           nLBN = this.m_pLayerBreak.GetLastLBN();
-          byLayer = (byte) 1;
+          byLayer = 1;
           this.m_bLayerBreakDone = true;
           // Without a given position the mirror takes the room left just before the break point.
           if (!this.m_bMirrorSpec)
           {
             this.m_nMirrorLBN = this.m_pLayerBreak.LayerBreakPoint - 32U - this.m_pVolume.MetadataMirrorFile;
-            this.m_nMirrorLayerNo = (byte) 0;
+            this.m_nMirrorLayerNo = 0;
           }
           continue;
         }
@@ -75,13 +75,13 @@ namespace FileAllocator
         long leftLength = file.FileSize;
         while (leftLength > 0L)
         {
-          uint length = leftLength > (long) nMaxLen ? nMaxLen : (uint) leftLength;
+          uint length = leftLength > nMaxLen ? nMaxLen : (uint) leftLength;
           // A partial last sector takes a whole one: 5000 bytes use 3 sectors.
           uint sectors = (length + 2047U) >> 11;
           if (!file.AddExtent(byLayer, nLBN, length, sectors))
             return false;
           nLBN += sectors;
-          leftLength -= (long) length;
+          leftLength -= length;
         }
       }
       return true;
@@ -101,35 +101,35 @@ namespace FileAllocator
       // Nothing to check without seamless connections.
       if (this.m_pScUnit == null || this.m_pScUnit.GetPrevIDCount() == 0)
         return true;
-      for (int index1 = 0; index1 < this.m_pScUnit.GetPrevIDCount(); ++index1)
+      for (int i = 0; i < this.m_pScUnit.GetPrevIDCount(); ++i)
       {
-        CAllocationFile file1 = this.FindFile(this.m_pScUnit.GetPrevID(index1));
-        for (int index2 = 0; index2 < this.m_pScUnit.GetCurIDCount(index1); ++index2)
+        CAllocationFile prevFile = this.FindFile(this.m_pScUnit.GetPrevID(i));
+        for (int j = 0; j < this.m_pScUnit.GetCurIDCount(i); ++j)
         {
-          CAllocationFile file2 = this.FindFile(this.m_pScUnit.GetCurID(index1, index2));
+          CAllocationFile curFile = this.FindFile(this.m_pScUnit.GetCurID(i, j));
           // A jump into an interleaved group was checked when the group was interleaved; a file
           // that follows on directly is played without a jump.
-          uint topLbn = file2.GetTopLBN();
-          uint lastLbn = file1.GetLastLBN();
-          if (this.GetPhysicalGroup(file2.FileId).AllocationType == (byte) 4 || topLbn == lastLbn + 1U)
+          uint topLbn = curFile.GetTopLBN();
+          uint lastLbn = prevFile.GetLastLBN();
+          if (this.GetPhysicalGroup(curFile.FileId).AllocationType == 4 || topLbn == lastLbn + 1U)
             continue;
-          bool bLayer = this.m_pScUnit.IsLayerOver(file1.FileId, file2.FileId);
+          bool bLayer = this.m_pScUnit.IsLayerOver(prevFile.FileId, curFile.FileId);
           uint nWidth = (uint) Math.Abs((long) topLbn - (long) lastLbn);
-          string pMsg = string.Format("{0} to {1}", (object) file1.FileName, (object) file2.FileName);
+          string pMsg = string.Format("{0} to {1}", prevFile.FileName, curFile.FileName);
           // The same jump limits as inside an interleaved group (CMultiStoryManager).
           uint nJump = this.m_driveType != MuxDriveType.MUX_DRIVE_BD9 ? (bLayer ? 40000U : 640000U) : (bLayer ? 8000U : 128000U);
           if (nWidth >= nJump)
           {
-            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_SEAMLESS_JUMP_DISTANCE, (object) this, pMsg);
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_SEAMLESS_JUMP_DISTANCE, this, pMsg);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
           }
-          CSeamlessExtentSize cseamlessExtentSize = new CSeamlessExtentSize(file1, nWidth, bLayer, this.m_driveType);
+          CSeamlessExtentSize extentSize = new CSeamlessExtentSize(prevFile, nWidth, bLayer, this.m_driveType);
           CExtentInfo info = new CExtentInfo();
-          info.Copy(file1);
-          if (cseamlessExtentSize.CheckSize(info, file1.GetLastExtentSize(true)) != 0)
+          info.Copy(prevFile);
+          if (extentSize.CheckSize(info, prevFile.GetLastExtentSize(true)) != 0)
           {
-            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, pMsg + ": " + cseamlessExtentSize.m_errorStr);
+            this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this, pMsg + ": " + extentSize.m_errorStr);
             this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
             return false;
           }
@@ -151,17 +151,17 @@ namespace FileAllocator
       for (int layer = 0; layer < 2; ++layer)
       {
         string[] names = { CCPInfo.CHTFileName(layer), CCPInfo.ContentCertFileName(layer) };
-        for (int index = 0; index < 4; ++index)
+        for (int i = 0; i < 4; ++i)
         {
-          CAllocationFile file = FileAllocatorUtility.FindAACSFile(files, names[index / 2], index % 2 == 1);
+          CAllocationFile file = FileAllocatorUtility.FindAACSFile(files, names[i / 2], i % 2 == 1);
           if (file == null)
             continue;
-          for (int index1 = 0; index1 < file.NumOfExtents; ++index1)
+          for (int j = 0; j < file.NumOfExtents; ++j)
           {
-            if ((int) file.GetExtent(index1).Layer != layer)
+            if (file.GetExtent(j).Layer != layer)
             {
-              string pMsg = string.Format("The AACS file is not on layer {0}. {1}", (object) layer, (object) file.PathInImage);
-              this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, (object) this, pMsg);
+              string pMsg = string.Format("The AACS file is not on layer {0}. {1}", layer, file.PathInImage);
+              this.m_pError.SetErrorList(CErrorDetail.FileAllocatorErrorCode.STS_ALLOCATE_FAIL, this, pMsg);
               this.SetErrorInfo(MuxCommon.MuxStatusCode.STS_FAIL_ALLOCATE_XML, this.m_pError.GetErrorList());
               return false;
             }
@@ -185,14 +185,14 @@ namespace FileAllocator
         CAllocationFile file = files[index] as CAllocationFile;
         if (!file.IsAACSFile || string.Compare(file.FileExt, ".cer") != 0)
           continue;
-        CContentCertFile ccontentCertFile = new CContentCertFile(this.m_pED, this.m_pWD);
-        ccontentCertFile.SetError(this.m_pError);
-        ccontentCertFile.SetPath(file.FilePath);
-        ccontentCertFile.ContentHashTable = this.m_contentHashTable;
-        ccontentCertFile.Files = files;
-        ccontentCertFile.AllocFile = file;
-        ccontentCertFile.BusEncryptionEnabled = this.m_cpInfo.BusEncryptionEnabled;
-        if (!ccontentCertFile.Update())
+        CContentCertFile certFile = new CContentCertFile(this.m_pED, this.m_pWD);
+        certFile.SetError(this.m_pError);
+        certFile.SetPath(file.FilePath);
+        certFile.ContentHashTable = this.m_contentHashTable;
+        certFile.Files = files;
+        certFile.AllocFile = file;
+        certFile.BusEncryptionEnabled = this.m_cpInfo.BusEncryptionEnabled;
+        if (!certFile.Update())
           return false;
       }
       return true;
