@@ -164,16 +164,16 @@ namespace DBComp.dBparse
 		private uint calcSize_SequenceInfo (ref CParseClipDescriptor.SequenceInfo pSequenceInfo)
 		{
 			uint cur = 48;
-			CParseClipDescriptor.ATC_sequence ps_loop_ATC_sequence__CS_i = null;
+			CParseClipDescriptor.ATC_sequence atcSequence = null;
 			for (uint i = 0; (i < pSequenceInfo.number_of_ATC_sequences); i = (i + 1)) {
-				ps_loop_ATC_sequence__CS_i = (pSequenceInfo.loop_ATC_sequence[((int)(i))] 
+				atcSequence = (pSequenceInfo.loop_ATC_sequence[((int)(i))] 
 							as CParseClipDescriptor.ATC_sequence);
 				// Each ATC sequence adds 48 bits (SPN_ATC_start and the count/offset word), and
 				// each STC sequence adds 112 bits: a 2-byte PID, a 4-byte SPN and 8 bytes of start
 				// and end times.
 				cur = (cur + 48);
 				cur = (cur 
-							+ (ps_loop_ATC_sequence__CS_i.number_of_STC_sequences * 112u));
+							+ (atcSequence.number_of_STC_sequences * 112u));
 			}
 			
 			if ((pSequenceInfo.length == 0)) {
@@ -191,49 +191,49 @@ namespace DBComp.dBparse
 		private uint calcSize_ProgramInfo (ref CParseClipDescriptor.ProgramInfo pProgramInfo)
 		{
 			uint cur = 48;
-			CParseClipDescriptor.Program_sequence ps_loop_program_sequences__CS_i = null;
-			CParseClipDescriptor.Stream_in_ps ps_loop_stream_in_ps__CS_j = null;
-			uint CS_s;
+			CParseClipDescriptor.Program_sequence programSequence = null;
+			CParseClipDescriptor.Stream_in_ps streamInPs = null;
+			uint codingInfoSize;
 			cur = (cur 
 						+ (pProgramInfo.number_of_program_sequences * 64u));
 			for (uint i = 0; (i < pProgramInfo.number_of_program_sequences); i = (i + 1)) {
-				ps_loop_program_sequences__CS_i = (pProgramInfo.loop_program_sequences[((int)(i))] 
+				programSequence = (pProgramInfo.loop_program_sequences[((int)(i))] 
 							as CParseClipDescriptor.Program_sequence);
 				// Each stream adds 32 bits for the PID and the coding-info header word, plus 160
 				// bits for the coding-info body.
 				cur = (cur 
-							+ (ps_loop_program_sequences__CS_i.number_of_streams_in_ps * 32u));
-				for (uint j = 0; (j < ps_loop_program_sequences__CS_i.number_of_streams_in_ps); j = (j + 1)) {
-					ps_loop_stream_in_ps__CS_j = (ps_loop_program_sequences__CS_i.loop_stream_in_ps[((int)(j))] 
+							+ (programSequence.number_of_streams_in_ps * 32u));
+				for (uint j = 0; (j < programSequence.number_of_streams_in_ps); j = (j + 1)) {
+					streamInPs = (programSequence.loop_stream_in_ps[((int)(j))] 
 								as CParseClipDescriptor.Stream_in_ps);
 					// Every branch gives 160 bits, so the size does not depend on the stream type.
-					if ((ps_loop_stream_in_ps__CS_j.streamCodingInfo.pVideo != null)) {
-						CS_s = 160;
+					if ((streamInPs.streamCodingInfo.pVideo != null)) {
+						codingInfoSize = 160;
 					}
 					else {
-						if ((ps_loop_stream_in_ps__CS_j.streamCodingInfo.pAudio != null)) {
-							CS_s = 160;
+						if ((streamInPs.streamCodingInfo.pAudio != null)) {
+							codingInfoSize = 160;
 						}
 						else {
-							if ((ps_loop_stream_in_ps__CS_j.streamCodingInfo.pPG != null)) {
-								CS_s = 160;
+							if ((streamInPs.streamCodingInfo.pPG != null)) {
+								codingInfoSize = 160;
 							}
 							else {
-								if ((ps_loop_stream_in_ps__CS_j.streamCodingInfo.pIG != null)) {
-									CS_s = 160;
+								if ((streamInPs.streamCodingInfo.pIG != null)) {
+									codingInfoSize = 160;
 								}
 								else {
-									CS_s = 160;
+									codingInfoSize = 160;
 								}
 							}
 						}
 					}
 					
-					cur = (cur + CS_s);
+					cur = (cur + codingInfoSize);
 					// The default coding-info length is (160 + 16 - 8) >> 3 = 21 bytes.
-					if ((ps_loop_stream_in_ps__CS_j.streamCodingInfo.length == 0)) {
-						ps_loop_stream_in_ps__CS_j.streamCodingInfo.length = 
-								((byte)((((CS_s + 16) 
+					if ((streamInPs.streamCodingInfo.length == 0)) {
+						streamInPs.streamCodingInfo.length = 
+								((byte)((((codingInfoSize + 16) 
 											- 8) >> 3)));
 					}
 				}
@@ -254,36 +254,36 @@ namespace DBComp.dBparse
 		private uint calcSize_CPI (ref CParseClipDescriptor.CPI pCPI)
 		{
 			uint cur = 32;
-			CParseClipDescriptor.EP_map CS_ep_map = null;
-			uint CS_j;
-			CParseClipDescriptor.EP_map_for_one_stream_PID_entry ps_loop_EP_map_for_one_stream_PID__CS_i = null;
+			CParseClipDescriptor.EP_map epMap = null;
+			uint j;
+			CParseClipDescriptor.EP_map_for_one_stream_PID_entry mapEntry = null;
 			if ((pCPI.cpi_data != null)) {
-				CS_ep_map = pCPI.cpi_data.ep_map;
+				epMap = pCPI.cpi_data.ep_map;
 				// Adds 32 bits for the CPI type word and the EP map header word. Each stream PID
 				// entry then takes 96 bits: an 8-byte packed word and a 4-byte start address.
 				cur = (cur + 32);
 				cur = (cur 
-							+ (CS_ep_map.number_of_stream_PID_entries * 96u));
+							+ (epMap.number_of_stream_PID_entries * 96u));
 				cur = (cur 
-							+ get_loopPaddingWordSize(CS_ep_map.loop_Padding_word));
+							+ get_loopPaddingWordSize(epMap.loop_Padding_word));
 				// Adds 32 bits per entry for the EP_fine_table_start_address written at the head
 				// of each per-PID map.
 				cur = (cur 
-							+ (CS_ep_map.number_of_stream_PID_entries * 32u));
-				for (CS_j = 0; (CS_j < CS_ep_map.number_of_stream_PID_entries); CS_j = (CS_j + 1)) {
-					ps_loop_EP_map_for_one_stream_PID__CS_i = (CS_ep_map.loop_EP_map_for_one_stream_PID[((int)(CS_j))] 
+							+ (epMap.number_of_stream_PID_entries * 32u));
+				for (j = 0; (j < epMap.number_of_stream_PID_entries); j = (j + 1)) {
+					mapEntry = (epMap.loop_EP_map_for_one_stream_PID[((int)(j))] 
 								as CParseClipDescriptor.EP_map_for_one_stream_PID_entry);
 					// Coarse entries are 64 bits and fine entries 32 bits each, plus the padding
 					// words between the two tables, matching write_EP_map_for_one_stream_PID.
 					cur = (cur 
-								+ ((uint)((ps_loop_EP_map_for_one_stream_PID__CS_i.ep_map_for_one_stream_PID.loop_EP_coarse_entries.Count 
+								+ ((uint)((mapEntry.ep_map_for_one_stream_PID.loop_EP_coarse_entries.Count 
 								* 64) 
-								+ (ps_loop_EP_map_for_one_stream_PID__CS_i.ep_map_for_one_stream_PID.loop_EP_fine_entries.Count 
+								+ (mapEntry.ep_map_for_one_stream_PID.loop_EP_fine_entries.Count 
 								* 32))));
 					cur = (cur 
-								+ get_loopPaddingWordSize(ps_loop_EP_map_for_one_stream_PID__CS_i.ep_map_for_one_stream_PID.loop_Padding_word));
+								+ get_loopPaddingWordSize(mapEntry.ep_map_for_one_stream_PID.loop_Padding_word));
 					cur = (cur 
-								+ get_loopPaddingWordSize(ps_loop_EP_map_for_one_stream_PID__CS_i.loop_Padding_word));
+								+ get_loopPaddingWordSize(mapEntry.loop_Padding_word));
 				}
 			}
 			
@@ -330,30 +330,30 @@ namespace DBComp.dBparse
 		private void write_ClipInfo (ref CParseClipDescriptor.ClipInfo pClipInfo)
 		{
 			bool is_ATC_delta = true;
-			ulong CS_temp;
-			uint CS_temp_3;
-			ushort CS_temp_2;
-			CParseClipDescriptor.ATC_delta_entry ps_loop_ATC_delta_entries__CS_i = null;
-			ushort CS_j;
+			ulong oneQWord;
+			uint oneDWord;
+			ushort oneWord;
+			CParseClipDescriptor.ATC_delta_entry atcDelta = null;
+			ushort j;
 			// Packs length into the top 32 bits, then the reserved field at bit 16,
 			// clip_stream_type at bit 8 and application_type in the low byte.
-			CS_temp = ((((((ulong)(pClipInfo.length)) 
+			oneQWord = ((((((ulong)(pClipInfo.length)) 
 						<< 32) 
 						| (((ulong)(pClipInfo.reserved_for_future_use_1)) 
 						<< 16)) 
 						| (((ulong)(pClipInfo.clip_stream_type)) 
 						<< 8)) 
 						| pClipInfo.application_type);
-			set_integer(CS_temp);
+			set_integer(oneQWord);
 			// Bit 0 carries the ATC delta flag and the reserved bits sit above it.
-			CS_temp_3 = (pClipInfo.reserved_for_future_use_2 << 1);
-			CS_temp_3 = (CS_temp_3 | ((pClipInfo.is_ATC_delta == is_ATC_delta)
+			oneDWord = (pClipInfo.reserved_for_future_use_2 << 1);
+			oneDWord = (oneDWord | ((pClipInfo.is_ATC_delta == is_ATC_delta)
 							 ? 1u : 0u));
-			set_integer(CS_temp_3);
-			CS_temp = (((ulong)(pClipInfo.TS_recording_rate)) 
+			set_integer(oneDWord);
+			oneQWord = (((ulong)(pClipInfo.TS_recording_rate)) 
 						<< 32);
-			CS_temp = (CS_temp | pClipInfo.number_of_source_packets);
-			set_integer(CS_temp);
+			oneQWord = (oneQWord | pClipInfo.number_of_source_packets);
+			set_integer(oneQWord);
 			set_reservedForFutureUse(pClipInfo.reserved_for_future_use_3, 128);
 			set_integer(pClipInfo.TS_type_info_block.length);
 			set_byte(pClipInfo.TS_type_info_block.validity_flags);
@@ -363,116 +363,116 @@ namespace DBComp.dBparse
 			// The ATC delta and font file loops are written under the same conditions
 			// calcSize_ClipInfo used, so the computed length stays in step with the bytes written.
 			if ((pClipInfo.is_ATC_delta == is_ATC_delta)) {
-				CS_temp_2 = pClipInfo.atc_delta_info.reserved_for_future_use;
+				oneWord = pClipInfo.atc_delta_info.reserved_for_future_use;
 				// The reserved byte is shifted up and the count fills the low byte of the 16-bit
 				// word.
-				CS_temp_2 = ((ushort)(CS_temp_2 << 8));
-				CS_temp_2 = ((ushort)(CS_temp_2 | pClipInfo.atc_delta_info.number_of_ATC_delta_entries));
-				set_integer(CS_temp_2);
-				for (CS_j = 0; (CS_j 
-						< pClipInfo.atc_delta_info.number_of_ATC_delta_entries); CS_j = ((ushort)(CS_j + 1))) {
-					ps_loop_ATC_delta_entries__CS_i = (pClipInfo.atc_delta_info.loop_ATC_delta_entries[((int)(CS_j))] 
+				oneWord = ((ushort)(oneWord << 8));
+				oneWord = ((ushort)(oneWord | pClipInfo.atc_delta_info.number_of_ATC_delta_entries));
+				set_integer(oneWord);
+				for (j = 0; (j 
+						< pClipInfo.atc_delta_info.number_of_ATC_delta_entries); j = ((ushort)(j + 1))) {
+					atcDelta = (pClipInfo.atc_delta_info.loop_ATC_delta_entries[((int)(j))] 
 								as CParseClipDescriptor.ATC_delta_entry);
-					set_integer(ps_loop_ATC_delta_entries__CS_i.ATC_delta);
-					set_string(ps_loop_ATC_delta_entries__CS_i.following_Clip_Information_file_name, 
+					set_integer(atcDelta.ATC_delta);
+					set_string(atcDelta.following_Clip_Information_file_name, 
 								5);
-					set_string(ps_loop_ATC_delta_entries__CS_i.clip_codec_identifier, 4);
-					set_reservedForFutureUse(ps_loop_ATC_delta_entries__CS_i.reserved_for_future_use);
+					set_string(atcDelta.clip_codec_identifier, 4);
+					set_reservedForFutureUse(atcDelta.reserved_for_future_use);
 				}
 			}
 			
 			if ((pClipInfo.application_type == 6)) {
-				CS_temp_2 = pClipInfo.application_type_textST.reserved_for_future_use;
-				CS_temp_2 = ((ushort)(CS_temp_2 << 8));
-				CS_temp_2 = ((ushort)(CS_temp_2 | pClipInfo.application_type_textST.number_of_font_files));
-				set_integer(CS_temp_2);
-				for (CS_j = 0; (CS_j 
-						< pClipInfo.application_type_textST.number_of_font_files); CS_j = ((ushort)(CS_j + 1))) {
-					CParseClipDescriptor.Font_file_data CS_font_file_data;
-					CS_font_file_data = (pClipInfo.application_type_textST.loop_font_file_name[((int)(CS_j))] 
+				oneWord = pClipInfo.application_type_textST.reserved_for_future_use;
+				oneWord = ((ushort)(oneWord << 8));
+				oneWord = ((ushort)(oneWord | pClipInfo.application_type_textST.number_of_font_files));
+				set_integer(oneWord);
+				for (j = 0; (j 
+						< pClipInfo.application_type_textST.number_of_font_files); j = ((ushort)(j + 1))) {
+					CParseClipDescriptor.Font_file_data fontFile;
+					fontFile = (pClipInfo.application_type_textST.loop_font_file_name[((int)(j))] 
 								as CParseClipDescriptor.Font_file_data);
-					set_string(CS_font_file_data.font_file_name, 5);
-					set_reservedForFutureUse(CS_font_file_data.reserved_for_future_use);
+					set_string(fontFile.font_file_name, 5);
+					set_reservedForFutureUse(fontFile.reserved_for_future_use);
 				}
 			}
 		}
 		
 		private void write_SequenceInfo (ref CParseClipDescriptor.SequenceInfo pSequenceInfo)
 		{
-			CParseClipDescriptor.ATC_sequence ps_loop_ATC_sequence__CS_i = null;
-			CParseClipDescriptor.STC_sequence ps_loop_STC_sequence__CS_j = null;
+			CParseClipDescriptor.ATC_sequence atcSequence = null;
+			CParseClipDescriptor.STC_sequence stcSequence = null;
 			set_integer(pSequenceInfo.length);
-			ushort CS_j;
-			ushort CS_i;
-			ushort CS_temp_2 = pSequenceInfo.reserved_for_word_align;
-			CS_temp_2 = ((ushort)(CS_temp_2 << 8));
-			CS_temp_2 = ((ushort)(CS_temp_2 | pSequenceInfo.number_of_ATC_sequences));
-			set_integer(CS_temp_2);
-			for (CS_i = 0; (CS_i < pSequenceInfo.number_of_ATC_sequences); CS_i = ((ushort)(CS_i + 1))) {
-				ps_loop_ATC_sequence__CS_i = (pSequenceInfo.loop_ATC_sequence[((int)(CS_i))] 
+			ushort j;
+			ushort i;
+			ushort oneWord = pSequenceInfo.reserved_for_word_align;
+			oneWord = ((ushort)(oneWord << 8));
+			oneWord = ((ushort)(oneWord | pSequenceInfo.number_of_ATC_sequences));
+			set_integer(oneWord);
+			for (i = 0; (i < pSequenceInfo.number_of_ATC_sequences); i = ((ushort)(i + 1))) {
+				atcSequence = (pSequenceInfo.loop_ATC_sequence[((int)(i))] 
 							as CParseClipDescriptor.ATC_sequence);
-				set_integer(ps_loop_ATC_sequence__CS_i.SPN_ATC_start);
-				CS_temp_2 = ps_loop_ATC_sequence__CS_i.number_of_STC_sequences;
-				CS_temp_2 = ((ushort)(CS_temp_2 << 8));
+				set_integer(atcSequence.SPN_ATC_start);
+				oneWord = atcSequence.number_of_STC_sequences;
+				oneWord = ((ushort)(oneWord << 8));
 				// The high byte holds the STC sequence count and the low byte holds offset_STC_id.
-				CS_temp_2 = ((ushort)(CS_temp_2 | ps_loop_ATC_sequence__CS_i.offset_STC_id));
-				set_integer(CS_temp_2);
-				for (CS_j = 0; (CS_j 
-						< ps_loop_ATC_sequence__CS_i.number_of_STC_sequences); CS_j = ((ushort)(CS_j + 1))) {
-					ps_loop_STC_sequence__CS_j = (ps_loop_ATC_sequence__CS_i.loop_STC_sequence[((int)(CS_j))] 
+				oneWord = ((ushort)(oneWord | atcSequence.offset_STC_id));
+				set_integer(oneWord);
+				for (j = 0; (j 
+						< atcSequence.number_of_STC_sequences); j = ((ushort)(j + 1))) {
+					stcSequence = (atcSequence.loop_STC_sequence[((int)(j))] 
 								as CParseClipDescriptor.STC_sequence);
-					set_integer(ps_loop_STC_sequence__CS_j.PCR_PID);
-					set_integer(ps_loop_STC_sequence__CS_j.SPN_STC_start);
+					set_integer(stcSequence.PCR_PID);
+					set_integer(stcSequence.SPN_STC_start);
 					// The start time fills the upper 32 bits and the end time the lower 32.
-					ulong CS_temp = (((ulong)(ps_loop_STC_sequence__CS_j.presentation_start_time)) 
+					ulong oneQWord = (((ulong)(stcSequence.presentation_start_time)) 
 								<< 32);
-					CS_temp = (CS_temp | ps_loop_STC_sequence__CS_j.presentation_end_time);
-					set_integer(CS_temp);
+					oneQWord = (oneQWord | stcSequence.presentation_end_time);
+					set_integer(oneQWord);
 				}
 			}
 		}
 		
 		private void write_ProgramInfo (ref CParseClipDescriptor.ProgramInfo pProgramInfo)
 		{
-			CParseClipDescriptor.Program_sequence ps_loop_program_sequences__CS_i = null;
-			CParseClipDescriptor.Stream_in_ps ps_loop_stream_in_ps__CS_j = null;
+			CParseClipDescriptor.Program_sequence programSequence = null;
+			CParseClipDescriptor.Stream_in_ps streamInPs = null;
 			set_integer(pProgramInfo.length);
-			ushort CS_i;
-			ushort CS_j;
-			uint CS_temp;
-			ushort CS_temp_2 = ((ushort)(((pProgramInfo.reserved_for_word_align 
+			ushort i;
+			ushort j;
+			uint oneDWord;
+			ushort oneWord = ((ushort)(((pProgramInfo.reserved_for_word_align 
 						<< 8) 
 						| pProgramInfo.number_of_program_sequences)));
-			set_integer(CS_temp_2);
-			for (CS_i = 0; (CS_i < pProgramInfo.number_of_program_sequences); CS_i = ((ushort)(CS_i + 1))) {
-				ps_loop_program_sequences__CS_i = (pProgramInfo.loop_program_sequences[((int)(CS_i))] 
+			set_integer(oneWord);
+			for (i = 0; (i < pProgramInfo.number_of_program_sequences); i = ((ushort)(i + 1))) {
+				programSequence = (pProgramInfo.loop_program_sequences[((int)(i))] 
 							as CParseClipDescriptor.Program_sequence);
-				set_integer(ps_loop_program_sequences__CS_i.SPN_program_sequence_start);
+				set_integer(programSequence.SPN_program_sequence_start);
 				// Packs the program map PID into the upper 16 bits, the stream count at bit 8 and
 				// the reserved byte at the bottom.
-				CS_temp = ((uint)(((ps_loop_program_sequences__CS_i.program_map_PID 
+				oneDWord = ((uint)(((programSequence.program_map_PID 
 							<< 16) 
-							| (ps_loop_program_sequences__CS_i.number_of_streams_in_ps 
+							| (programSequence.number_of_streams_in_ps 
 							<< 8)) 
-							| ps_loop_program_sequences__CS_i.reserved_for_future_use));
-				set_integer(CS_temp);
-				for (CS_j = 0; (CS_j 
-						< ps_loop_program_sequences__CS_i.number_of_streams_in_ps); CS_j = ((ushort)(CS_j + 1))) {
-					ps_loop_stream_in_ps__CS_j = (ps_loop_program_sequences__CS_i.loop_stream_in_ps[((int)(CS_j))] 
+							| programSequence.reserved_for_future_use));
+				set_integer(oneDWord);
+				for (j = 0; (j 
+						< programSequence.number_of_streams_in_ps); j = ((ushort)(j + 1))) {
+					streamInPs = (programSequence.loop_stream_in_ps[((int)(j))] 
 								as CParseClipDescriptor.Stream_in_ps);
-					set_integer(ps_loop_stream_in_ps__CS_j.stream_PID);
-					write_StreamCodingInfo(ref ps_loop_stream_in_ps__CS_j.streamCodingInfo);
+					set_integer(streamInPs.stream_PID);
+					write_StreamCodingInfo(ref streamInPs.streamCodingInfo);
 				}
 			}
 		}
 		
 		private void write_CPI (ref CParseClipDescriptor.CPI pCPI)
 		{
-			uint CS_i;
-			CParseClipDescriptor.EP_map CS_ep_map = null;
-			CParseClipDescriptor.Stream_PID_entry ps_loop_stream_PID_entries__CS_j = null;
-			ushort CS_temp;
-			CParseClipDescriptor.EP_map_for_one_stream_PID_entry ps_loop_EP_map_for_one_stream_PID__CS_i = null;
+			uint i;
+			CParseClipDescriptor.EP_map epMap = null;
+			CParseClipDescriptor.Stream_PID_entry pidEntry = null;
+			ushort oneWord;
+			CParseClipDescriptor.EP_map_for_one_stream_PID_entry mapEntry = null;
 			// The length is always written; a zero length means no CPI body follows, as
 			// calcSize_CPI leaves it for a clip without cpi_data.
 			set_integer(pCPI.length);
@@ -480,44 +480,44 @@ namespace DBComp.dBparse
 			}
 			else {
 				// CPI_type occupies the low 4 bits and the reserved value sits above it.
-				CS_temp = ((ushort)(((pCPI.cpi_data.reserved_for_word_align 
+				oneWord = ((ushort)(((pCPI.cpi_data.reserved_for_word_align 
 								<< 4) 
 								| (pCPI.cpi_data.CPI_type 
 								& 15))));
-				set_integer(CS_temp);
-				CS_ep_map = pCPI.cpi_data.ep_map;
-				CS_temp = ((ushort)(((CS_ep_map.reserved_for_word_align 
+				set_integer(oneWord);
+				epMap = pCPI.cpi_data.ep_map;
+				oneWord = ((ushort)(((epMap.reserved_for_word_align 
 								<< 8) 
-								| CS_ep_map.number_of_stream_PID_entries)));
-				set_integer(CS_temp);
-				for (CS_i = 0; (CS_i < CS_ep_map.number_of_stream_PID_entries); CS_i = (CS_i + 1)) {
-					ps_loop_stream_PID_entries__CS_j = (CS_ep_map.loop_stream_PID_entries[((int)(CS_i))] 
+								| epMap.number_of_stream_PID_entries)));
+				set_integer(oneWord);
+				for (i = 0; (i < epMap.number_of_stream_PID_entries); i = (i + 1)) {
+					pidEntry = (epMap.loop_stream_PID_entries[((int)(i))] 
 								as CParseClipDescriptor.Stream_PID_entry);
 					// Layout: 16-bit PID at bit 48, reserved at bit 38, 4-bit EP_stream_type at
 					// bit 34, 16-bit coarse count at bit 18, and an 18-bit fine count (mask 262143
 					// = 2^18 - 1).
-					ulong CS_temp_2 = (((((((ulong)(ps_loop_stream_PID_entries__CS_j.stream_PID)) 
+					ulong oneQWord = (((((((ulong)(pidEntry.stream_PID)) 
 								<< 48) 
-								| (((ulong)(ps_loop_stream_PID_entries__CS_j.reserved_for_word_align)) 
+								| (((ulong)(pidEntry.reserved_for_word_align)) 
 								<< 38)) 
-								| (((ulong)(ps_loop_stream_PID_entries__CS_j.EP_stream_type)) 
+								| (((ulong)(pidEntry.EP_stream_type)) 
 								<< 34)) 
-								| (((ulong)(ps_loop_stream_PID_entries__CS_j.number_of_EP_coarse_entries)) 
+								| (((ulong)(pidEntry.number_of_EP_coarse_entries)) 
 								<< 18)) 
-								| (ps_loop_stream_PID_entries__CS_j.number_of_EP_fine_entries 
+								| (pidEntry.number_of_EP_fine_entries 
 								& 262143));
-					set_integer(CS_temp_2);
-					set_integer(ps_loop_stream_PID_entries__CS_j.EP_map_for_one_stream_PID_start_address);
+					set_integer(oneQWord);
+					set_integer(pidEntry.EP_map_for_one_stream_PID_start_address);
 				}
 				
 				// All entry headers come before any per-PID map, so each
 				// EP_map_for_one_stream_PID_start_address must point past this header table.
-				set_loopPaddingWord(CS_ep_map.loop_Padding_word);
-				for (CS_i = 0; (CS_i < CS_ep_map.number_of_stream_PID_entries); CS_i = (CS_i + 1)) {
-					ps_loop_EP_map_for_one_stream_PID__CS_i = (CS_ep_map.loop_EP_map_for_one_stream_PID[((int)(CS_i))] 
+				set_loopPaddingWord(epMap.loop_Padding_word);
+				for (i = 0; (i < epMap.number_of_stream_PID_entries); i = (i + 1)) {
+					mapEntry = (epMap.loop_EP_map_for_one_stream_PID[((int)(i))] 
 								as CParseClipDescriptor.EP_map_for_one_stream_PID_entry);
-					write_EP_map_for_one_stream_PID(ref ps_loop_EP_map_for_one_stream_PID__CS_i.ep_map_for_one_stream_PID);
-					set_loopPaddingWord(ps_loop_EP_map_for_one_stream_PID__CS_i.loop_Padding_word);
+					write_EP_map_for_one_stream_PID(ref mapEntry.ep_map_for_one_stream_PID);
+					set_loopPaddingWord(mapEntry.loop_Padding_word);
 				}
 			}
 		}
@@ -530,19 +530,19 @@ namespace DBComp.dBparse
 		private void write_StreamCodingInfo (ref CParseClipDescriptor.StreamCodingInfo pStreamCodingInfo)
 		{
 			bool cc_flag = true;
-			byte CS_temp_2;
-			uint CS_temp;
+			byte oneByte;
+			uint oneDWord;
 			// The high byte holds the coding-info length and the low byte the stream_coding_type.
-			ushort CS_temp_3 = ((ushort)(((pStreamCodingInfo.length 
+			ushort oneWord = ((ushort)(((pStreamCodingInfo.length 
 							<< 8) 
 							| pStreamCodingInfo.stream_coding_type)));
-			set_integer(CS_temp_3);
+			set_integer(oneWord);
 			// Only the first non-null variant is written, checked in the order video, audio, PG,
 			// IG. If all are null, pTextST is used.
 			if ((pStreamCodingInfo.pVideo != null)) {
 				// Layout: video_format, frame_rate and aspect_ratio as 4-bit fields from bit 28
 				// down, 2 reserved bits at 18, cc_flag at bit 17, and 17 reserved bits below it.
-				CS_temp = ((uint)(
+				oneDWord = ((uint)(
 						((((((pStreamCodingInfo.pVideo.video_format 
 							& 15) 
 							<< 28) 
@@ -561,7 +561,7 @@ namespace DBComp.dBparse
 							<< 17)) 
 							| (pStreamCodingInfo.pVideo.reserved_for_future_use_2 
 							& 131071)));
-				set_integer(CS_temp);
+				set_integer(oneDWord);
 				write_ISRC(ref pStreamCodingInfo.pVideo.isrc);
 				set_reservedForFutureUse(pStreamCodingInfo.pVideo.reserved_for_future_use_3);
 			}
@@ -569,11 +569,11 @@ namespace DBComp.dBparse
 				if ((pStreamCodingInfo.pAudio != null)) {
 					// Audio presentation type is the high nibble and sampling frequency the low
 					// nibble.
-					CS_temp_2 = ((byte)(((pStreamCodingInfo.pAudio.audio_presentation_type 
+					oneByte = ((byte)(((pStreamCodingInfo.pAudio.audio_presentation_type 
 								<< 4) 
 								| (pStreamCodingInfo.pAudio.sampling_frequency 
 								& 15))));
-					set_byte(CS_temp_2);
+					set_byte(oneByte);
 					set_string(pStreamCodingInfo.pAudio.audio_language_code, 3);
 					write_ISRC(ref pStreamCodingInfo.pAudio.isrc);
 					set_reservedForFutureUse(pStreamCodingInfo.pAudio.reserved_for_future_use);
@@ -616,47 +616,47 @@ namespace DBComp.dBparse
 		
 		private void write_EP_map_for_one_stream_PID (ref CParseClipDescriptor.EP_map_for_one_stream_PID pEntry)
 		{
-			uint CS_i;
-			CParseClipDescriptor.EP_coarse_entry ps_loop_EP_coarse_entries__CS_temp__CS_i = null;
-			CParseClipDescriptor.EP_fine_entry ps_loop_EP_fine_entries__CS_temp__CS_i = null;
+			uint i;
+			CParseClipDescriptor.EP_coarse_entry coarse = null;
+			CParseClipDescriptor.EP_fine_entry fine = null;
 			set_integer(pEntry.EP_fine_table_start_address);
-			for (CS_i = 0; (CS_i < pEntry.loop_EP_coarse_entries.Count); CS_i = (CS_i + 1)) {
-				ps_loop_EP_coarse_entries__CS_temp__CS_i = (pEntry.loop_EP_coarse_entries[((int)(CS_i))] 
+			for (i = 0; (i < pEntry.loop_EP_coarse_entries.Count); i = (i + 1)) {
+				coarse = (pEntry.loop_EP_coarse_entries[((int)(i))] 
 							as CParseClipDescriptor.EP_coarse_entry);
 				// ref_to_EP_fine_id starts at bit 46, a 14-bit PTS (mask 16383) sits at bit 32,
 				// and the SPN fills the low 32 bits.
-				ulong CS_temp = (((((ulong)(ps_loop_EP_coarse_entries__CS_temp__CS_i.ref_to_EP_fine_id)) 
+				ulong oneQWord = (((((ulong)(coarse.ref_to_EP_fine_id)) 
 							<< 46) 
-							| ((ps_loop_EP_coarse_entries__CS_temp__CS_i.PTS_EP_coarse 
+							| ((coarse.PTS_EP_coarse 
 							& 16383ul) 
 							<< 32)) 
-							| (ps_loop_EP_coarse_entries__CS_temp__CS_i.SPN_EP_coarse 
+							| (coarse.SPN_EP_coarse 
 							& 4294967295));
-				set_integer(CS_temp);
+				set_integer(oneQWord);
 			}
 			
 			// The padding words come between the coarse and fine tables, so
 			// EP_fine_table_start_address must account for them.
 			set_loopPaddingWord(pEntry.loop_Padding_word);
-			for (CS_i = 0; (CS_i < pEntry.loop_EP_fine_entries.Count); CS_i = (CS_i + 1)) {
-				ps_loop_EP_fine_entries__CS_temp__CS_i = (pEntry.loop_EP_fine_entries[((int)(CS_i))] 
+			for (i = 0; (i < pEntry.loop_EP_fine_entries.Count); i = (i + 1)) {
+				fine = (pEntry.loop_EP_fine_entries[((int)(i))] 
 							as CParseClipDescriptor.EP_fine_entry);
-				uint CS_temp_2;
+				uint oneDWord;
 				// Layout: angle change flag at bit 31, 3-bit end offset at 28, 11-bit PTS (mask
 				// 2047) at 17, and a 17-bit SPN (mask 131071) at the bottom.
-				CS_temp_2 = ((uint)(
-						((((ps_loop_EP_fine_entries__CS_temp__CS_i.is_angle_change_point 
+				oneDWord = ((uint)(
+						((((fine.is_angle_change_point 
 							? 1 : 0) 
 							<< 31) 
-							| ((ps_loop_EP_fine_entries__CS_temp__CS_i.I_end_position_offset 
+							| ((fine.I_end_position_offset 
 							& 7) 
 							<< 28)) 
-							| ((ps_loop_EP_fine_entries__CS_temp__CS_i.PTS_EP_fine 
+							| ((fine.PTS_EP_fine 
 							& 2047) 
 							<< 17))));
-				CS_temp_2 = (CS_temp_2 | (ps_loop_EP_fine_entries__CS_temp__CS_i.SPN_EP_fine 
+				oneDWord = (oneDWord | (fine.SPN_EP_fine 
 						& 131071));
-				set_integer(CS_temp_2);
+				set_integer(oneDWord);
 			}
 		}
 		
@@ -666,39 +666,39 @@ namespace DBComp.dBparse
 		/// </summary>
 		private uint getDBSize (ref CParseClipDescriptor.DBData pDBData)
 		{
-			uint CS_s = 0;
+			uint uiSize = 0;
 			// The first 44 bytes are the 40-byte header plus the ClipInfo length field.
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + 12);
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + pDBData.clipInfo.length);
-			CS_s = (CS_s + ((uint)(pDBData.loop_Padding_word_1.Count * 2)));
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + pDBData.sequenceInfo.length);
-			CS_s = (CS_s + ((uint)(pDBData.loop_Padding_word_2.Count * 2)));
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + pDBData.programInfo.length);
-			CS_s = (CS_s + ((uint)(pDBData.loop_Padding_word_3.Count * 2)));
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + pDBData.cpi.length);
-			CS_s = (CS_s + ((uint)(pDBData.loop_Padding_word_4.Count * 2)));
-			CS_s = (CS_s + 4);
-			CS_s = (CS_s + pDBData.clipMark.length);
-			CS_s = (CS_s + ((uint)(pDBData.loop_Padding_word_5.Count * 2)));
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + 12);
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + pDBData.clipInfo.length);
+			uiSize = (uiSize + ((uint)(pDBData.loop_Padding_word_1.Count * 2)));
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + pDBData.sequenceInfo.length);
+			uiSize = (uiSize + ((uint)(pDBData.loop_Padding_word_2.Count * 2)));
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + pDBData.programInfo.length);
+			uiSize = (uiSize + ((uint)(pDBData.loop_Padding_word_3.Count * 2)));
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + pDBData.cpi.length);
+			uiSize = (uiSize + ((uint)(pDBData.loop_Padding_word_4.Count * 2)));
+			uiSize = (uiSize + 4);
+			uiSize = (uiSize + pDBData.clipMark.length);
+			uiSize = (uiSize + ((uint)(pDBData.loop_Padding_word_5.Count * 2)));
 			// Extension data is counted when it is present, as write() writes it then.
 			if ((null != pDBData.pExtension_data)) {
-				CS_s = (CS_s + 4);
-				CS_s = (CS_s + pDBData.pExtension_data.GetDBData().length);
+				uiSize = (uiSize + 4);
+				uiSize = (uiSize + pDBData.pExtension_data.GetDBData().length);
 			}
 			
-			CS_s = (CS_s + ((uint)(pDBData.loop_Padding_word_6.Count * 2)));
-			return CS_s;
+			uiSize = (uiSize + ((uint)(pDBData.loop_Padding_word_6.Count * 2)));
+			return uiSize;
 		}
 		
 		public void __dtor() {
