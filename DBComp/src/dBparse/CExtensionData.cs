@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using System.Runtime.CompilerServices;
-using System.Runtime.InteropServices;
 using System.Xml;
 
 namespace DBComp.dBparse;
@@ -353,8 +351,6 @@ internal class CExtensionData : CParseBase
         return pMD;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
-
     public bool Generate(CGenerateBase pGBase)
     {
         PipMetaData dataBlock = null;
@@ -414,7 +410,6 @@ internal class CExtensionData : CParseBase
         return result;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool writeLpcmMix(CGenerateBase pGBase, lpcm_down_mix_coefficient pLml)
     {
         bool flag = true;
@@ -427,24 +422,24 @@ internal class CExtensionData : CParseBase
             pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].ref_to_stream_index);
             // The phase word packs ch1..ch8 to the left into bits 15..8 and ch1..ch8 to the right
             // into bits 7..0. Since flag is always true, "& flag" leaves each value unchanged.
-            ushort num = 0;
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch1_to_left & flag ? 1 : 0) << 15));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch2_to_left & flag ? 1 : 0) << 14));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch3_to_left & flag ? 1 : 0) << 13));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch4_to_left & flag ? 1 : 0) << 12));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch5_to_left & flag ? 1 : 0) << 11));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch6_to_left & flag ? 1 : 0) << 10));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch7_to_left & flag ? 1 : 0) << 9));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch8_to_left & flag ? 1 : 0) << 8));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch1_to_right & flag ? 1 : 0) << 7));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch2_to_right & flag ? 1 : 0) << 6));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch3_to_right & flag ? 1 : 0) << 5));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch4_to_right & flag ? 1 : 0) << 4));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch5_to_right & flag ? 1 : 0) << 3));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch6_to_right & flag ? 1 : 0) << 2));
-            num = (ushort)(num | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch7_to_right & flag ? 1 : 0) << 1));
-            num = (ushort)(num | (pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch8_to_right & flag ? 1 : 0));
-            pGBase.set_integer(num);
+            ushort phaseWord = 0;
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch1_to_left & flag ? 1 : 0) << 15));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch2_to_left & flag ? 1 : 0) << 14));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch3_to_left & flag ? 1 : 0) << 13));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch4_to_left & flag ? 1 : 0) << 12));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch5_to_left & flag ? 1 : 0) << 11));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch6_to_left & flag ? 1 : 0) << 10));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch7_to_left & flag ? 1 : 0) << 9));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch8_to_left & flag ? 1 : 0) << 8));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch1_to_right & flag ? 1 : 0) << 7));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch2_to_right & flag ? 1 : 0) << 6));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch3_to_right & flag ? 1 : 0) << 5));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch4_to_right & flag ? 1 : 0) << 4));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch5_to_right & flag ? 1 : 0) << 3));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch6_to_right & flag ? 1 : 0) << 2));
+            phaseWord = (ushort)(phaseWord | ((pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch7_to_right & flag ? 1 : 0) << 1));
+            phaseWord = (ushort)(phaseWord | (pLml.HDMV_LPCM_down_mix_coefficient[i].mixing_phase_for_ch8_to_right & flag ? 1 : 0));
+            pGBase.set_integer(phaseWord);
             pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch1_to_left);
             pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch2_to_left);
             pGBase.set_byte(pLml.HDMV_LPCM_down_mix_coefficient[i].down_mix_coefficient_for_ch3_to_left);
@@ -465,64 +460,62 @@ internal class CExtensionData : CParseBase
         return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool setOptionalVal()
     {
-        uint num = 0u;
-        uint num2 = 0u;
-        uint num3 = 0u;
+        uint sectionLength = 0u;
+        uint blockAddress = 0u;
+        uint blockLength = 0u;
         PipMetaData dataBlock = null;
         lpcm_down_mix_coefficient lpcm_down_mix_coefficient = null;
         // This 4 is the data_block_start_address field. The section's own length field is not
         // counted here.
-        num += 4;
-        num += 3;
-        num++;
+        sectionLength += 4;
+        sectionLength += 3;
+        sectionLength++;
         // Each table entry is 12 bytes and each padding word is 2 bytes.
-        num += m_ExData.number_of_ext_data_entries * 12u;
-        num += (uint)(m_ExData.loop_Padding_word.Count * 2);
+        sectionLength += m_ExData.number_of_ext_data_entries * 12u;
+        sectionLength += (uint)(m_ExData.loop_Padding_word.Count * 2);
         // Adding 4 turns the size of the header into an offset measured from the start of the
         // length field. For example, 1 entry with no padding gives 4 + 3 + 1 + 12 = 20, so the
         // first block starts at 24.
-        m_ExData.data_block_start_address = num + 4;
-        num2 = m_ExData.data_block_start_address;
+        m_ExData.data_block_start_address = sectionLength + 4;
+        blockAddress = m_ExData.data_block_start_address;
         // This loop runs over data_blocks.Length, while Generate uses number_of_ext_data_entries.
         // ext_data_entry needs at least as many elements as data_blocks.
         for (int i = 0; i < m_ExData.data_blocks.Length; i++)
         {
-            m_ExData.ext_data_entry[i].ext_data_start_address = num2;
+            m_ExData.ext_data_entry[i].ext_data_start_address = blockAddress;
             if (m_ExData.data_blocks[i].GetType() == typeof(PipMetaData))
             {
                 dataBlock = m_ExData.data_blocks[i] as PipMetaData;
-                dataBlock.length = getPipMetadetaLength((PipMetaData)dataBlock);
+                dataBlock.length = getPipMetadataLength(dataBlock);
                 // The stored block length excludes the block's own 4-byte length field. The
                 // section total and the entry length both include it.
-                num += dataBlock.length + 4;
-                num3 = dataBlock.length + 4;
+                sectionLength += dataBlock.length + 4;
+                blockLength = dataBlock.length + 4;
             }
             else if (m_ExData.data_blocks[i].GetType() == typeof(lpcm_down_mix_coefficient))
             {
                 lpcm_down_mix_coefficient = m_ExData.data_blocks[i] as lpcm_down_mix_coefficient;
                 lpcm_down_mix_coefficient.length = getLpcmMixLength(lpcm_down_mix_coefficient);
-                num += lpcm_down_mix_coefficient.length + 4;
-                num3 = lpcm_down_mix_coefficient.length + 4;
+                sectionLength += lpcm_down_mix_coefficient.length + 4;
+                blockLength = lpcm_down_mix_coefficient.length + 4;
                 // This counts the same alignment byte that Generate emits. It moves the next
                 // block's address and the section length, but it is not part of ext_data_length.
                 if (lpcm_down_mix_coefficient.number_of_HDMV_LPCM_down_mix_coefficient_entries % 2 == 1)
                 {
-                    num++;
+                    sectionLength++;
                 }
             }
-            // num excludes the section's length field, so adding 4 gives the next block's offset
+            // sectionLength excludes the section's length field, so adding 4 gives the next block's offset
             // in the same frame as data_block_start_address.
-            num2 = num + 4;
-            m_ExData.ext_data_entry[i].ext_data_length = num3;
+            blockAddress = sectionLength + 4;
+            m_ExData.ext_data_entry[i].ext_data_length = blockLength;
         }
-        m_ExData.length = num;
+        m_ExData.length = sectionLength;
         return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool writePipMetaData(CGenerateBase pGBase, PipMetaData pMD)
     {
         bool result = true;
@@ -535,28 +528,28 @@ internal class CExtensionData : CParseBase
             pGBase.set_integer(metadataBlockHeader.ref_to_PlayItem_id);
             pGBase.set_byte(metadataBlockHeader.ref_to_secondary_video_stream_id);
             // The one-byte reserved field written here keeps the header at the 14 bytes assumed by
-            // getPipMetadetaLength.
+            // getPipMetadataLength.
             pGBase.set_reservedForFutureUse(metadataBlockHeader.reserved_for_future_use_1);
-            ushort num = 0;
+            ushort oneWord = 0;
             // Bits 15-12 hold pip_timeline_type (4 bits), bit 11 is_luma_key, bit 10
             // trick_playing_flag, and bits 9-0 reserved_for_word_align. Higher bits of each value
             // are masked off.
-            num = (ushort)((uint)((metadataBlockHeader.pip_timeline_type << 12) & 0xF000u) | (uint)(((metadataBlockHeader.flags.is_luma_key ? 1u : 0u) << 11) & 0x800u) | (uint)(((metadataBlockHeader.flags.trick_playing_flag ? 1u : 0u) << 10) & 0x400u) | (metadataBlockHeader.reserved_for_word_align & 0x3FFu));
-            pGBase.set_integer(num);
+            oneWord = (ushort)((uint)((metadataBlockHeader.pip_timeline_type << 12) & 0xF000u) | (uint)(((metadataBlockHeader.flags.is_luma_key ? 1u : 0u) << 11) & 0x800u) | (uint)(((metadataBlockHeader.flags.trick_playing_flag ? 1u : 0u) << 10) & 0x400u) | (metadataBlockHeader.reserved_for_word_align & 0x3FFu));
+            pGBase.set_integer(oneWord);
             // Both branches write 2 bytes, so the header size does not depend on the flag.
             // Select_luma_key must be an IsLumaKey1 when is_luma_key is set and an IsLumaKey0
             // otherwise. A mismatched type makes the "as" cast yield null and the field access
             // throw.
             if (metadataBlockHeader.flags.is_luma_key == result)
             {
-                IsLumaKey1 isLumaKey = metadataBlockHeader.Select_luma_key as IsLumaKey1;
-                pGBase.set_byte(isLumaKey.reserved_for_future_use);
-                pGBase.set_byte(isLumaKey.upper_limit_luma_key);
+                IsLumaKey1 isLumaKey1 = metadataBlockHeader.Select_luma_key as IsLumaKey1;
+                pGBase.set_byte(isLumaKey1.reserved_for_future_use);
+                pGBase.set_byte(isLumaKey1.upper_limit_luma_key);
             }
             else
             {
-                IsLumaKey0 isLumaKey2 = metadataBlockHeader.Select_luma_key as IsLumaKey0;
-                pGBase.set_integer(isLumaKey2.reserved_for_future_use);
+                IsLumaKey0 isLumaKey0 = metadataBlockHeader.Select_luma_key as IsLumaKey0;
+                pGBase.set_integer(isLumaKey0.reserved_for_future_use);
             }
             pGBase.set_integer(metadataBlockHeader.reserved_for_future_use_2);
             pGBase.set_integer(metadataBlockHeader.metadata_block_data_start_address);
@@ -571,16 +564,16 @@ internal class CExtensionData : CParseBase
             for (int k = 0; k < metadata_block_data.number_of_pip_metadata_entries; k++)
             {
                 pGBase.set_integer(metadata_block_data.pip_metadata[k].pip_metadata_time_stamp);
-                uint num2 = 0u;
+                uint oneDWord = 0u;
                 ref PipCompositionMetadata pip_composition_metadata = ref metadata_block_data.pip_metadata[k].pip_composition_metadata;
                 // Horizontal position takes bits 31-20 and vertical position bits 19-8 (12 bits
                 // each), scale takes bits 7-4 and reserved bits 3-0. For example, h = 0x064, v =
                 // 0x032, scale = 1 packs to 0x06403210.
-                num2 = (uint)((pip_composition_metadata.pip_horizontal_position << 20) & -1048576L);
-                num2 = (uint)((int)num2 | ((pip_composition_metadata.pip_vertical_position << 8) & 0xFFF00));
-                num2 = (uint)((int)num2 | ((pip_composition_metadata.pip_scale << 4) & 0xF0));
-                num2 = (uint)((int)num2 | (pip_composition_metadata.reserved_for_future_use & 0xFu));
-                pGBase.set_integer(num2);
+                oneDWord = (uint)((pip_composition_metadata.pip_horizontal_position << 20) & -1048576L);
+                oneDWord = (uint)((int)oneDWord | ((pip_composition_metadata.pip_vertical_position << 8) & 0xFFF00));
+                oneDWord = (uint)((int)oneDWord | ((pip_composition_metadata.pip_scale << 4) & 0xF0));
+                oneDWord = (uint)((int)oneDWord | (pip_composition_metadata.reserved_for_future_use & 0xFu));
+                pGBase.set_integer(oneDWord);
             }
             pGBase.set_loopPaddingWord(pMD.metadata_block[j].loop_Padding_word);
         }
@@ -591,27 +584,26 @@ internal class CExtensionData : CParseBase
     /// Returns the PiP block length excluding its own 4-byte length field. It also stores each
     /// metadata block's start address as a side effect, so it must run before writePipMetaData.
     /// </summary>
-    private uint getPipMetadetaLength(PipMetaData pPipMetaData)
+    private uint getPipMetadataLength(PipMetaData pPipMetaData)
     {
-        uint num = 0u;
+        uint blockLength = 0u;
         MetadataBlock metadataBlock = null;
-        num += 2;
+        blockLength += 2;
         // Each header is 14 bytes: 2 + 1 + 1 + 2 + 2 + 2 + 4.
-        num += pPipMetaData.number_of_metadata_block_entries * 14u;
-        num += (uint)(pPipMetaData.loop_Padding_word.Count * 2);
+        blockLength += pPipMetaData.number_of_metadata_block_entries * 14u;
+        blockLength += (uint)(pPipMetaData.loop_Padding_word.Count * 2);
         for (int i = 0; i < pPipMetaData.number_of_metadata_block_entries; i++)
         {
             // The offset counts from the start of this block's length field, hence the + 4. For
             // example, 1 header with no padding gives 2 + 14 = 16, so the address is 20.
-            pPipMetaData.metadata_block_header[i].metadata_block_data_start_address = num + 4;
+            pPipMetaData.metadata_block_header[i].metadata_block_data_start_address = blockLength + 4;
             metadataBlock = pPipMetaData.metadata_block[i];
-            num += 2;
+            blockLength += 2;
             // Each PiP entry is 8 bytes: a 4-byte timestamp plus a 4-byte packed composition word.
             // The block's count field adds 2 bytes.
-            num += metadataBlock.metadata_block_data.number_of_pip_metadata_entries * 8u;
-            num += (uint)(pPipMetaData.metadata_block[i].loop_Padding_word.Count * 2);
+            blockLength += metadataBlock.metadata_block_data.number_of_pip_metadata_entries * 8u;
+            blockLength += (uint)(pPipMetaData.metadata_block[i].loop_Padding_word.Count * 2);
         }
-        uint result = num;
-        return result;
+        return blockLength;
     }
 }
