@@ -12,8 +12,7 @@ namespace DBComp
 
 		public virtual bool IsAborted()
 		{
-			bool rc = m_isAbort;
-			return rc;
+			return m_isAbort;
 		}
 
 		public virtual void Abort()

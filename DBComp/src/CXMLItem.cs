@@ -38,8 +38,7 @@ class CXMLItem : CMuxBase
 	
 	public string GetString()
 	{
-		string pString = this.m_pString;
-		return	pString;
+		return	this.m_pString;
 	}
 
 	/// <summary>
@@ -50,7 +49,6 @@ class CXMLItem : CMuxBase
 	{
 		Exception	excptn;
 		MuxStatusCode	err;
-		MuxApplicationException excptn1 = null;
 
 		excptn = null;
 
@@ -64,8 +62,7 @@ class CXMLItem : CMuxBase
 			}
 			catch(MuxApplicationException e)
 			{
-				excptn1 = e;
-				throw excptn1;				// send to next laver
+				throw e;				// send to next laver
 			}
 			catch(Exception e)
 			{

@@ -153,7 +153,6 @@ namespace DBComp
 		public void ProcThreadMain ()
 		{
 			Boolean rc = true;
-			MuxApplicationException procErr = null;
 			CwdxParse pwdxParse = null;
 			try 
 			{
@@ -165,8 +164,7 @@ namespace DBComp
 			}
 			catch(MuxApplicationException merr)
 			{
-				procErr = merr;
-				SetErrorInfo(procErr);
+				SetErrorInfo(merr);
 			}
 		}
 		
@@ -256,7 +254,7 @@ namespace DBComp
 					
 					for(int iMK = 0; iMK < actPlayListMarkArray.Length; iMK ++)
 					{
-						MuxCommon.PL_MarkInfo pMark = actPlayListMarkArray[iMK] as MuxCommon.PL_MarkInfo;
+						MuxCommon.PL_MarkInfo pMark = actPlayListMarkArray[iMK];
 						int playItemId = actPlayListMarkArray[iMK].ref_to_PlayItem_id;
 						if(iPL_MARK != playItemId)
 						{
@@ -519,7 +517,7 @@ namespace DBComp
 				
 					// If the thread has not ended within the timeout, it is aborted. The reference
 					// is cleared in both cases, so a later Pause or Resume does nothing.
-					if ( ! m_pProcThread.Join((int)millisecondsTimeout) )
+					if ( ! m_pProcThread.Join(millisecondsTimeout) )
 					{
 						m_pProcThread.Abort();
 					}

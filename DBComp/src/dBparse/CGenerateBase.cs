@@ -38,7 +38,6 @@ namespace DBComp.dBparse
 		{
 			Exception		excptn;
 			MuxStatusCode	err;
-			MuxApplicationException	excptn1 = null;
 	
 			excptn = null;
 	
@@ -51,8 +50,7 @@ namespace DBComp.dBparse
 			}
 			catch(MuxApplicationException e)
 			{
-				excptn1 = e;
-				throw excptn1;				// send to next laver
+				throw e;				// send to next laver
 			}
 			catch(Exception e)
 			{

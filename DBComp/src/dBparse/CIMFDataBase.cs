@@ -47,7 +47,6 @@ namespace DBComp.dBparse
 		{
 			Exception exc = null;
 			MuxCommon.MuxStatusCode scode;
-			MuxApplicationException procErr = null;
 			try
 			{
 				if (m_fileType != FileType.FileType_cpilist)//非テキスト
@@ -63,8 +62,7 @@ namespace DBComp.dBparse
 			}
 			catch(MuxApplicationException merr)
 			{
-				procErr = merr;
-				throw procErr;
+				throw merr;
 			}
 			catch( Exception es )
 			{
@@ -124,7 +122,6 @@ namespace DBComp.dBparse
 			ushort  uiReadSize = m_uiRecordSize;
 			ushort  uiBuffSizeLeft = (ushort)(m_uiBuffDataSize - m_uiCurrBuffP);
 			ushort  uiCopySize = 0;
-			ushort  uiRetSize;
 
 			while( true )
 			{
@@ -155,9 +152,7 @@ namespace DBComp.dBparse
 
 			}
 
-			uiRetSize = (ushort)((uint)m_uiRecordSize - (uint)uiReadSize);
-
-			return uiRetSize;
+			return (ushort)((uint)m_uiRecordSize - (uint)uiReadSize);
 		}
 
 		/// <summary>
@@ -239,7 +234,6 @@ namespace DBComp.dBparse
 		{
 			Exception exc = null;
 			MuxCommon.MuxStatusCode scode;
-			MuxApplicationException procErr = null;
 			// The file is read once and the result cached. Later calls copy the cache without
 			// touching the file, and a failed read leaves the cache unset so the next call
 			// retries.
@@ -268,8 +262,7 @@ namespace DBComp.dBparse
 				}
 				catch(MuxApplicationException merr)
 				{
-					procErr = merr;
-					throw procErr;
+					throw merr;
 				}
 				catch( Exception es )
 				{
@@ -353,7 +346,6 @@ namespace DBComp.dBparse
 		{
 			Exception exc = null;
 			MuxCommon.MuxStatusCode scode;
-			MuxApplicationException procErr = null;
 			try
 			{
 				Open();
@@ -368,8 +360,7 @@ namespace DBComp.dBparse
 			}
 			catch(MuxApplicationException merr)
 			{
-				procErr = merr;
-				throw procErr;
+				throw merr;
 			}
 			catch( Exception es )
 			{
@@ -472,8 +463,7 @@ namespace DBComp.dBparse
 			//stream_coding_type
 			int FIND_STREAM_TYPE = 1;
 			//cpi filename
-			int FIND_ERR = 2;
-			MuxApplicationException procErr = null;
+			int FIND_CPI_FILE_NAME = 2;
 
 			temp_i = 0;
 
@@ -493,8 +483,7 @@ namespace DBComp.dBparse
 			}
 			catch(MuxApplicationException merr)
 			{
-				procErr = merr;
-				throw procErr;
+				throw merr;
 			}
 			catch( Exception es )
 			{
@@ -562,7 +551,7 @@ namespace DBComp.dBparse
 							else if( n == FIND_STREAM_TYPE )
 							{
 								pData.byStream_coding_type =  System.Convert.ToByte(str.Substring(t, r),16);
-								n = FIND_ERR;
+								n = FIND_CPI_FILE_NAME;
 							}
 						}
 						catch( Exception es )

@@ -38,7 +38,6 @@ using MuxCommon;
 	{
 		Exception	excptn;
 		MuxStatusCode	err;
-		MuxApplicationException	mae = null;
 
 		excptn = null;
 
@@ -46,7 +45,7 @@ using MuxCommon;
 		{
 			// readRecord's byte count is compared with the record size so that a partial record is
 			// never decoded.
-			int retReadRecord = (int)readRecord();
+			int retReadRecord = readRecord();
 
 			/* Check Record-Size */
 			if (retReadRecord != m_uiRecordSize)
@@ -61,9 +60,8 @@ using MuxCommon;
 		}
 		catch(MuxApplicationException e)
 		{
-			mae = e;	
 			closeDB();				// include resource release
-			throw mae;				// send to next laver
+			throw e;				// send to next laver
 		}
 		catch(Exception e)
 		{
@@ -115,7 +113,6 @@ using MuxCommon;
 		Exception	excptn;
 		MuxStatusCode	err;
 		uint	uiRet;
-		MuxApplicationException	mae = null;
 
 		excptn = null;
 
@@ -175,9 +172,8 @@ using MuxCommon;
 		}
 		catch(MuxApplicationException e)
 		{
-			mae = e;	
 			closeDB();				// include resource release
-			throw mae;				// send to next laver
+			throw e;				// send to next laver
 		}
 		catch(Exception e)
 		{
