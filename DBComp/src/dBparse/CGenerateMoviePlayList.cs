@@ -123,7 +123,7 @@ namespace DBComp.dBparse
 
 			for (uint I=0;I < pPlayItem.stn_table.number_of_primary_video_stream_entries;I++)
 			{
-				pStream = pPlayItem.stn_table.loop_primary_video_stream[(int)I] as CParseMoviePlayList.Stream;
+				pStream = pPlayItem.stn_table.loop_primary_video_stream[(int)I];
 				length_STNTable += 80;
 				// Each stream entry is counted as a fixed 80 bits, 1 length byte plus 9 bytes,
 				// whatever the entry type; write_Stream emits 9 bytes after the length byte for
@@ -139,7 +139,7 @@ namespace DBComp.dBparse
 
 			for (uint I=0;I<pPlayItem.stn_table.number_of_primary_audio_stream_entries;I++)
 			{
-				pStream_audio =pPlayItem.stn_table.loop_primary_audio_stream[(int)I] as CParseMoviePlayList.Stream;
+				pStream_audio =pPlayItem.stn_table.loop_primary_audio_stream[(int)I];
 				length_STNTable += 80;
 				if (pStream_audio.stream_entry.length == 0) pStream_audio.stream_entry.length = 9;
 
@@ -153,7 +153,7 @@ namespace DBComp.dBparse
 			// the loop covers the sum of both counts, and write_STN_table must match it.
 			for (uint I=0;I<pPlayItem.stn_table.number_of_PG_textST_stream_entries + pPlayItem.stn_table.number_of_PiP_PG_textST_stream_entries_plus;I++)
 			{
-				pStream_textST =pPlayItem.stn_table.loop_PG_textST_stream[(int)I] as CParseMoviePlayList.Stream;
+				pStream_textST =pPlayItem.stn_table.loop_PG_textST_stream[(int)I];
 				length_STNTable += 80;
 				if (pStream_textST.stream_entry.length == 0) pStream_textST.stream_entry.length = 9;
 
@@ -164,7 +164,7 @@ namespace DBComp.dBparse
 				
 			for (uint I=0;I<pPlayItem.stn_table.number_of_IG_stream_entries;I++)
 			{
-				pStream_IG = pPlayItem.stn_table.loop_IG_stream[(int)I] as CParseMoviePlayList.Stream;
+				pStream_IG = pPlayItem.stn_table.loop_IG_stream[(int)I];
 				length_STNTable += 80;
 				if (pStream_IG.stream_entry.length == 0) pStream_IG.stream_entry.length = 9;
 
@@ -200,7 +200,7 @@ namespace DBComp.dBparse
 
 			for (uint I=0; I<pPlayItem.stn_table.number_of_secondary_video_stream_entries;I++)
 			{
-				pSStream_video = pPlayItem.stn_table.loop_secondary_video_stream[(int)I] as CParseMoviePlayList.Secondary_Video_Stream;
+				pSStream_video = pPlayItem.stn_table.loop_secondary_video_stream[(int)I];
 				length_STNTable += 80;
 				if (pSStream_video.stream_entry.length == 0) pSStream_video.stream_entry.length = 9;
 
@@ -244,7 +244,7 @@ namespace DBComp.dBparse
 
 			for (uint I=0;I<pSubPath.number_of_SubPlayItems;I++)
 			{
-				length_SubPath += calcSize_SubPlayItem(pSubPath.loop_SubPlayItem[(int)I]as CParseMoviePlayList.SubPlayItem);
+				length_SubPath += calcSize_SubPlayItem(pSubPath.loop_SubPlayItem[(int)I]);
 			}
 
 			if (pSubPath.length == 0)
@@ -330,7 +330,7 @@ namespace DBComp.dBparse
 				set_byte(pSubPath.number_of_SubPlayItems);
 
 				for (int L = 0;L < pSubPath.number_of_SubPlayItems; L++)
-					write_SubPlayItem(pSubPath.loop_SubPlayItem[L] as CParseMoviePlayList.SubPlayItem);
+					write_SubPlayItem(pSubPath.loop_SubPlayItem[L]);
 
 			}
 		}
@@ -513,31 +513,31 @@ namespace DBComp.dBparse
 
 			for (I = 0; I < pTable.number_of_primary_video_stream_entries; I++)
 			{
-				pStream = pTable.loop_primary_video_stream[I] as CParseMoviePlayList.Stream;
+				pStream = pTable.loop_primary_video_stream[I];
 				write_Stream(pStream);
 			}
 
 			for (I=0;I<pTable.number_of_primary_audio_stream_entries;I++)
 			{
-				pStream_audio = pTable.loop_primary_audio_stream[I] as CParseMoviePlayList.Stream;
+				pStream_audio = pTable.loop_primary_audio_stream[I];
 				write_Stream(pStream_audio);
 			}
 
 			for (I=0;I < pTable.number_of_PG_textST_stream_entries + pTable.number_of_PiP_PG_textST_stream_entries_plus ;I++)
 			{
-				pStream_textST = pTable.loop_PG_textST_stream[I] as CParseMoviePlayList.Stream;
+				pStream_textST = pTable.loop_PG_textST_stream[I];
 				write_Stream(pStream_textST);
 			}
  
 			for (I=0;I<pTable.number_of_IG_stream_entries;I++)
 			{
-				pStream_IG = pTable.loop_IG_stream[I] as CParseMoviePlayList.Stream;
+				pStream_IG = pTable.loop_IG_stream[I];
 				write_Stream(pStream_IG);
 			}
 
 			for (I = 0;I < pTable.number_of_secondary_audio_stream_entries;I++)
 			{
-				pStream_S_audio = pTable.loop_secondary_audio_stream[I] as CParseMoviePlayList.Secondary_Audio_Stream;
+				pStream_S_audio = pTable.loop_secondary_audio_stream[I];
 				write_Stream(pStream_S_audio);
 				set_byte(pStream_S_audio.comb_primary_audio.number_of_primary_audio_ref_entries);
 				set_byte(pStream_S_audio.comb_primary_audio.reserved_for_word_align);
@@ -551,7 +551,7 @@ namespace DBComp.dBparse
 
 			for (I = 0; I < pTable.number_of_secondary_video_stream_entries;I++)
 			{
-				pStream_S_video = pTable.loop_secondary_video_stream[I] as CParseMoviePlayList.Secondary_Video_Stream;
+				pStream_S_video = pTable.loop_secondary_video_stream[I];
 				write_Stream(pStream_S_video);
 				set_byte(pStream_S_video.comb_secondary_audio.number_of_secondary_audio_ref_entries);
 				set_byte(pStream_S_video.comb_secondary_audio.reserved_for_word_align);
@@ -613,16 +613,16 @@ namespace DBComp.dBparse
 			// wins if several are set.
 			if (pStream.stream_attributes.pVideo != null)
 			{
-				uint unsigned = (uint)(((uint)pStream.stream_attributes.pVideo.video_format << 28) |
+				uint oneDWord = (uint)(((uint)pStream.stream_attributes.pVideo.video_format << 28) |
 				((uint)pStream.stream_attributes.pVideo.frame_rate << 24) |
 				(pStream.stream_attributes.pVideo.reserved_for_future_use & 0x0fff));
 
-				set_integer(unsigned);
+				set_integer(oneDWord);
 			}
 			else if (pStream.stream_attributes.pAudio != null)
 			{
-				byte unsigned = (byte)((pStream.stream_attributes.pAudio.audio_presentation_type << 4) | (pStream.stream_attributes.pAudio.sampling_frequency & 0x0f));
-				set_byte(unsigned);
+				byte oneByte = (byte)((pStream.stream_attributes.pAudio.audio_presentation_type << 4) | (pStream.stream_attributes.pAudio.sampling_frequency & 0x0f));
+				set_byte(oneByte);
 				set_string(pStream.stream_attributes.pAudio.audio_language_code,3);
 			}	
 			else if (pStream.stream_attributes.pPG != null)
@@ -653,11 +653,11 @@ namespace DBComp.dBparse
 
 			// Reserved bits above bit 5, a 4-bit connection condition at bits 1 to 4, the
 			// multi-clip flag at bit 0.
-			uint unsigned = (uint)((pSubPlayItem.reserved_for_future_use << 5) |
+			uint oneDWord = (uint)((pSubPlayItem.reserved_for_future_use << 5) |
 				((pSubPlayItem.sp_connection_condition & 0xf) << 1) |
 				(pSubPlayItem.is_multi_Clip_entries & True ? 1 : 0));
 
-			set_integer(unsigned);
+			set_integer(oneDWord);
 
 
 			set_byte(pSubPlayItem.ref_to_STC_id);
@@ -711,17 +711,17 @@ namespace DBComp.dBparse
 			//AppInfo プレイリスト
 			db_size +=  4;
 			db_size +=	pDBData.appInfoPlayList.length;
-			db_size += (uint)((int)pDBData.loop_Padding_word_1.Count * 2);
+			db_size += (uint)(pDBData.loop_Padding_word_1.Count * 2);
 
 			//プレイリストの大きさ(32bit)
 			db_size += 4;
 			db_size +=  pDBData.playList.length;
-			db_size += (uint)((int)pDBData.loop_Padding_word_2.Count * 2);
+			db_size += (uint)(pDBData.loop_Padding_word_2.Count * 2);
 
 			//プレイリストマークの大きさ(32bit)
 			db_size +=  4;
 			db_size +=  pDBData.playListMark.length;
-			db_size += (uint)((int)pDBData.loop_Padding_word_3.Count * 2) ;
+			db_size += (uint)(pDBData.loop_Padding_word_3.Count * 2) ;
 
 			// The extension is counted when it is present, as write writes it then.
 			if (pDBData.pExtension_data != null)
@@ -731,7 +731,7 @@ namespace DBComp.dBparse
 				db_size += pDBData.pExtension_data.GetDBData().length;
 			}
 
-			db_size += (uint)((int)pDBData.loop_Padding_word_4.Count * 2);
+			db_size += (uint)(pDBData.loop_Padding_word_4.Count * 2);
 
 			if (db_size > 614400)
 				return false;

@@ -184,7 +184,7 @@ namespace DBComp.dBparse
             table.number_of_PG_textST_stream_entries -= table.number_of_PiP_PG_textST_stream_entries_plus;
             table.loop_IG_stream = parse_Streams(pNode, "IG_stream", ref table.number_of_IG_stream_entries);
 
-            pNodes = get_Nodes(pNode, "secondary_audio_stream", 255);
+            pNodes = get_Nodes(pNode, "secondary_audio_stream", byte.MaxValue);
             table.loop_secondary_audio_stream = new Secondary_Audio_Stream[pNodes.Count];
             for (int i = 0; i < pNodes.Count; i++)
             {
@@ -196,7 +196,7 @@ namespace DBComp.dBparse
             }
             table.number_of_secondary_audio_stream_entries = (byte)pNodes.Count;
 
-            pNodes = get_Nodes(pNode, "secondary_video_stream", 255);
+            pNodes = get_Nodes(pNode, "secondary_video_stream", byte.MaxValue);
             table.loop_secondary_video_stream = new Secondary_Video_Stream[pNodes.Count];
             for (int i = 0; i < pNodes.Count; i++)
             {
@@ -217,7 +217,7 @@ namespace DBComp.dBparse
 
         private Stream[] parse_Streams(XmlNode pNode, string pTagName, ref byte byCount)
         {
-            ArrayList pNodes = get_Nodes(pNode, pTagName, 255);
+            ArrayList pNodes = get_Nodes(pNode, pTagName, byte.MaxValue);
             Stream[] streams = new Stream[pNodes.Count];
 
             for (int i = 0; i < pNodes.Count; i++)
@@ -317,7 +317,7 @@ namespace DBComp.dBparse
         /// </summary>
         private byte[] parse_id_refs(XmlNode pNode, string pTagName, ref byte byCount)
         {
-            ArrayList pNodes = get_Nodes(pNode, pTagName, 255);
+            ArrayList pNodes = get_Nodes(pNode, pTagName, byte.MaxValue);
             byte[] refs = new byte[pNodes.Count];
 
             for (int i = 0; i < pNodes.Count; i++)
@@ -331,7 +331,7 @@ namespace DBComp.dBparse
         private SubPath parse_SubPath(XmlNode pNode)
         {
             SubPath path = new SubPath();
-            ArrayList pNodes = get_Nodes(pNode, "SubPlayItem", 255);
+            ArrayList pNodes = get_Nodes(pNode, "SubPlayItem", byte.MaxValue);
 
             get_Value(pNode, "length", m_pXMLItem.GetUInt32, ref path.length);
             get_Value(pNode, "reserved_for_future_use_1", m_pXMLItem.GetReservedForFutureUse, ref path.reserved_for_future_use_1);
