@@ -182,14 +182,12 @@ namespace DBComp.dBparse
 		{
 			// The live collection from dbComp is returned, not a copy, so changes made by callers
 			// are seen by every other user.
-			ArrayList arraySTime0ClipName = dbComp.m_ArraySTime0ClipName;
-			return arraySTime0ClipName;
+			return dbComp.m_ArraySTime0ClipName;
 		}
 
 		public CalPlayList[] GetEpMapPlayLists()
 		{
-			CalPlayList[] EpMapPlayLists = dbComp.m_EpMapPlayLists;
-			return EpMapPlayLists;
+			return dbComp.m_EpMapPlayLists;
 		}
 
 		/// <summary>
@@ -202,8 +200,7 @@ namespace DBComp.dBparse
 
 		public Hashtable GetPL_MarkLists()
 		{
-			Hashtable PL_MarkLists = dbComp.m_PL_MarkLists;
-			return PL_MarkLists;
+			return dbComp.m_PL_MarkLists;
 		}
 
 		/* =========================================================================[+]
