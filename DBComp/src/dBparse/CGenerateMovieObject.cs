@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using MuxCommon;
 
 namespace DBComp.dBparse
@@ -150,7 +149,6 @@ namespace DBComp.dBparse
 		/// </summary>
 		/// <param name="pDBData">チェックするDBData構造体への参照</param>
 		/// <returns>True:正常終了 false:異常終了</returns>
-		[return: MarshalAs(UnmanagedType.U1)]
 		private bool checkDBSize(ref CParseMovieObject.DBData pDBData)
 		{
 			int dbsize = 0;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Xml;
-using Microsoft.VisualC;
 using MuxCommon;
 
 namespace DBComp.dBparse
@@ -395,7 +394,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// UO_mask_table
         /// </summary>
-        [MiscellaneousBits(1)]
         public struct UO_mask_table
         {
             /// <summary>
@@ -545,7 +543,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// AppInfoPlayList
         /// </summary>
-        [MiscellaneousBits(1)]
         public class AppInfoPlayList
         {
             /// <summary>
@@ -593,7 +590,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Stream_entry
         /// </summary>
-        [MiscellaneousBits(1)]
         public struct Stream_entry
         {
             /// <summary>
@@ -645,7 +641,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Stream_attribute_video
         /// </summary>
-        [MiscellaneousBits(1)]
         public class Stream_attribute_video
         {
             /// <summary>
@@ -665,7 +660,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Stream_attribute_audio
         /// </summary>
-        [MiscellaneousBits(1)]
         public class Stream_attribute_audio
         {
             /// <summary>
@@ -685,7 +679,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Stream_attribute_PG
         /// </summary>
-        [MiscellaneousBits(1)]
         public class Stream_attribute_PG
         {
             /// <summary>
@@ -701,7 +694,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Stream_attribute_textST
         /// </summary>
-        [MiscellaneousBits(1)]
         public class Stream_attribute_textST
         {
             /// <summary>
@@ -717,7 +709,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Stream_attribute_IG
         /// </summary>
-        [MiscellaneousBits(1)]
         public class Stream_attribute_IG
         {
             /// <summary>
@@ -733,7 +724,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Stream_attributes
         /// </summary>
-        [MiscellaneousBits(1)]
         public struct Stream_attributes
         {
             /// <summary>
@@ -769,7 +759,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Stream
         /// </summary>
-        [MiscellaneousBits(1)]
         public class Stream
         {
             /// <summary>
@@ -785,7 +774,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Secondary_Audio_Stream
         /// </summary>
-        [MiscellaneousBits(1)]
         public class Secondary_Audio_Stream : Stream
         {
             /// <summary>
@@ -797,7 +785,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// comb_info_Secondary_audio_Primary_audio
         /// </summary>
-        [MiscellaneousBits(1)]
         public struct comb_info_Secondary_audio_Primary_audio
         {
             /// <summary>
@@ -819,7 +806,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Secondary_Video_Stream
         /// </summary>
-        [MiscellaneousBits(1)]
         public class Secondary_Video_Stream : Stream
         {
             /// <summary>
@@ -839,7 +825,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// comb_info_Secondary_video_Secondary_audio
         /// </summary>
-        [MiscellaneousBits(1)]
         public struct comb_info_Secondary_video_Secondary_audio
         {
             /// <summary>
@@ -859,7 +844,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// comb_info_Secondary_video_PiP_PG_textST
         /// </summary>
-        [MiscellaneousBits(1)]
         public struct comb_info_Secondary_video_PiP_PG_textST
         {
             /// <summary>
@@ -880,7 +864,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// STN_table
         /// </summary>
-        [MiscellaneousBits(1)]
         public struct STN_table
         {
             /// <summary>
@@ -963,7 +946,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// PlayItem
         /// </summary>
-        [MiscellaneousBits(1)]
         public class PlayItem
         {
             /// <summary>
@@ -1043,7 +1025,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// PlayItem_Multi_clip_entries
         /// </summary>
-        [MiscellaneousBits(1)]
         public class PlayItem_Multi_clip_entries
         {
             /// <summary>
@@ -1073,7 +1054,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// Clip_entry
         /// </summary>
-        [MiscellaneousBits(1)]
         public class Clip_entry
         {
             /// <summary>
@@ -1093,7 +1073,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// SubPlayItem_Multi_clip_entries
         /// </summary>
-        [MiscellaneousBits(1)]
         public class SubPlayItem_Multi_clip_entries
         {
             /// <summary>
@@ -1116,7 +1095,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// SubPlayItem
         /// </summary>
-        [MiscellaneousBits(1)]
         public class SubPlayItem
         {
             /// <summary>
@@ -1173,7 +1151,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// SubPath
         /// </summary>
-        [MiscellaneousBits(1)]
         public class SubPath
         {
             /// <summary>
@@ -1214,7 +1191,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// PlayList
         /// </summary>
-        [MiscellaneousBits(1)]
         public class PlayList
         {
             /// <summary>
@@ -1248,7 +1224,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// PL_Mark
         /// </summary>
-        [MiscellaneousBits(1)]
         public class PL_Mark
         {
             /// <summary>
@@ -1280,7 +1255,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// PlayListMark
         /// </summary>
-        [MiscellaneousBits(1)]
         public class PlayListMark
         {
             /// <summary>
@@ -1316,7 +1290,6 @@ namespace DBComp.dBparse
         /// <summary>
         /// DBData
         /// </summary>
-        [MiscellaneousBits(1)]
         public struct DBData
         {
             /// <summary>
