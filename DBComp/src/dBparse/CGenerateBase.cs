@@ -205,7 +205,7 @@ namespace DBComp.dBparse
 			this.checkBuffSize((ushort)uiLength);
 
 			/* XMLより取り出した情報の格納 */
-			Array.Copy(buff, 0, m_buff,(int)m_uiCurrBuffP, (int)uiLength);
+			Array.Copy(buff, 0, m_buff,(int)m_uiCurrBuffP, uiLength);
 			
 			m_uiCurrBuffP += (uint)uiLength;
 		}
@@ -247,9 +247,9 @@ namespace DBComp.dBparse
 			}
 			else
 			{
-				for (int iRtn=0; iRtn < uiSize; ++iRtn)
+				for (int i=0; i < uiSize; ++i)
 				{
-					m_buff[m_uiCurrBuffP + iRtn] = (byte)'\0';
+					m_buff[m_uiCurrBuffP + i] = (byte)'\0';
 				}
 				m_uiCurrBuffP += uiSize;
 			}
@@ -271,11 +271,11 @@ namespace DBComp.dBparse
 			}
 			else
 			{
-				for (int iRtn=0; iRtn < 8; ++iRtn)
+				for (int i=0; i < 8; ++i)
 				{
-					m_buff[m_uiCurrBuffP + iRtn] = (byte)'\0';
+					m_buff[m_uiCurrBuffP + i] = (byte)'\0';
 				}
-				m_uiCurrBuffP += (uint)8;
+				m_uiCurrBuffP += 8;
 			}
 		}
 	
@@ -286,7 +286,7 @@ namespace DBComp.dBparse
 		public	void set_reservedForFutureUse(uint uiVal)
 		{
 			/* バッファオーバーフローチェック */
-			checkBuffSize((ushort)4);
+			checkBuffSize(4);
 	
 			/* XMLより取り出した情報の格納 */
 			if (uiVal != 0)
@@ -295,11 +295,11 @@ namespace DBComp.dBparse
 			}
 			else
 			{
-				for (int iRtn = 0; iRtn < 4; ++iRtn)
+				for (int i = 0; i < 4; ++i)
 				{
-					m_buff[m_uiCurrBuffP + iRtn] = (byte)'\0';
+					m_buff[m_uiCurrBuffP + i] = (byte)'\0';
 				}
-				m_uiCurrBuffP += (uint)4;
+				m_uiCurrBuffP += 4;
 			}
 		}
 	
@@ -319,11 +319,11 @@ namespace DBComp.dBparse
 			}
 			else
 			{
-				for (int iRtn = 0; iRtn < 2; ++iRtn)
+				for (int i = 0; i < 2; ++i)
 				{
-					m_buff[m_uiCurrBuffP + iRtn] = (byte)'\0';
+					m_buff[m_uiCurrBuffP + i] = (byte)'\0';
 				}
-				m_uiCurrBuffP += (uint)2;
+				m_uiCurrBuffP += 2;
 			}
 		}
 	
