@@ -56,7 +56,7 @@ class CXMLItem : CMuxBase
 		{
 			try
 			{
-				System.UInt32 uistroValue = System.Convert.ToUInt32(m_pString);
+				System.UInt32 uiValue = System.Convert.ToUInt32(m_pString);
 				/* Get		Text Value	*/
 					ppString = m_pString;
 			}

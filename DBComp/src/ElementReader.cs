@@ -31,8 +31,6 @@ namespace DBComp
 			// Non-element nodes such as comments and whitespace are skipped by recursing. Null is
 			// returned once the list is exhausted.
 			XmlNode nextNode = null;	/* 戻り値用 */
-			
-			nextNode = null;
 
 			/* 条件：要素番号がステップ数を超えないこと */
 			if (counter < xmlNodeList.Count)

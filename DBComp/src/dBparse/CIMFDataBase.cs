@@ -163,7 +163,7 @@ namespace DBComp.dBparse
 		/// </summary>
 		protected ulong get_bit(ulong start_bit, ulong bit_length)
 		{
-			ulong pos = (ulong)((ulong)(m_uiRecordSize - 1) - start_bit / 8);
+			ulong pos = (ulong)(m_uiRecordSize - 1) - start_bit / 8;
 			byte bit = (byte)(1 << (int)(start_bit % 8));
 
 			ulong dataword = 0;
@@ -184,7 +184,7 @@ namespace DBComp.dBparse
 				}
 				else 
 				{
-					bit = (byte)((byte)bit >> 1);
+					bit = (byte)(bit >> 1);
 				}
 				
 				i++;
@@ -535,7 +535,7 @@ namespace DBComp.dBparse
 			{
 				//半角スペースの場合
 				c = (ushort)str[temp_i];
-				if( c == (int)' ' )
+				if( c == ' ' )
 				{
 					if(s == STR_END)
 					{
@@ -563,7 +563,7 @@ namespace DBComp.dBparse
 					}
 					s = STR_START;
 				}
-				else if( c == (int)'\"' || c == 0x8168)
+				else if( c == '\"' || c == 0x8168)
 				{
 					// A closing quote ends parsing right away. A line with no closing quote
 					// returns with the name left null.
