@@ -38,8 +38,7 @@ class CXMLItem : CMuxBase
 	
 	public string GetString()
 	{
-		string pString = this.m_pString;
-		return	pString;
+		return	this.m_pString;
 	}
 
 	/// <summary>
@@ -50,7 +49,6 @@ class CXMLItem : CMuxBase
 	{
 		Exception	excptn;
 		MuxStatusCode	err;
-		MuxApplicationException excptn1 = null;
 
 		excptn = null;
 
@@ -58,14 +56,13 @@ class CXMLItem : CMuxBase
 		{
 			try
 			{
-				System.UInt32 uistroValue = System.Convert.ToUInt32(m_pString);
+				System.UInt32 uiValue = System.Convert.ToUInt32(m_pString);
 				/* Get		Text Value	*/
 					ppString = m_pString;
 			}
 			catch(MuxApplicationException e)
 			{
-				excptn1 = e;
-				throw excptn1;				// send to next laver
+				throw e;				// send to next laver
 			}
 			catch(Exception e)
 			{
