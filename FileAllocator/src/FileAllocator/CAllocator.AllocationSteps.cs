@@ -3,11 +3,9 @@ namespace FileAllocator
   using MuxCommon;
   using System;
   using System.Collections;
-  using System.Runtime.InteropServices;
 
   public partial class CAllocator : CMuxBase
   {
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateUdfXml(string pUdfXml, string pImage, string pMdcImage, string pImage0, string pMdcImage0, string pImage1, string pMdcImage1)
     {
       // udf.xml: the output image names, the volume length in sectors, the layer-break LBN when
@@ -34,7 +32,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool AllocateNormal(CPhysicalAllocationInfo pGroup, ref uint nLBN, ref byte byLayer)
     {
       for (int index = 0; index < pGroup.NumOfFiles; ++index)
@@ -87,7 +84,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool CheckBsSize()
     {
       // No size rule of its own is known for browsable slide show groups; their files are
@@ -95,7 +91,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool CheckSeamlessCond()
     {
       // Nothing to check without seamless connections.
@@ -138,7 +133,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool AACSKeyFileLayerCheck()
     {
       // Without valid CP information or a second layer there are no AACS key files to check.
@@ -171,7 +165,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool UpdateContentCertFile()
     {
       // Without valid CP information there is no content certificate to update.
@@ -199,7 +192,6 @@ namespace FileAllocator
     }
 
     // BD+ 用に、各クリップのIMFフォルダの中身を <pFolder>\<クリップ名（拡張子なし）> へコピーする（前回のフォルダは消す）
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CopyBdpImf(string pFolder)
     {
       if (!this.DeleteFolder(pFolder))

@@ -6,7 +6,6 @@ namespace FileAllocator
   using System.Diagnostics;
   using System.IO;
   using System.Reflection;
-  using System.Runtime.InteropServices;
 
   public partial class CAllocator : CMuxBase
   {
@@ -70,7 +69,6 @@ namespace FileAllocator
       this.m_pAllocThread = pAllocThread;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool Allocate()
     {
       // With no physical groups there is nothing to place, so the call fails without logging an
@@ -109,7 +107,6 @@ namespace FileAllocator
       return this.m_pVolume.AddFile(nDirId, nFileId, pFilename, pFilePath, pImfFolder);
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool AddPhysicalFileGroup(byte byAllocationType, int nCount, uint[] nFileId)
     {
       // The group is stored only when every file ID resolves. Group types are compared as 1
@@ -138,8 +135,7 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
-    public bool SetLayerBreak([MarshalAs(UnmanagedType.U1), In] bool bLayerBreak, [MarshalAs(UnmanagedType.U1), In] bool bLayerOver, [In] uint nLayerBreak_FileId, [In] uint nLayerBreak_StcId, [In] uint nLayerBreak_Pts, [In] uint nRange)
+    public bool SetLayerBreak(bool bLayerBreak, bool bLayerOver, uint nLayerBreak_FileId, uint nLayerBreak_StcId, uint nLayerBreak_Pts, uint nRange)
     {
       // Without a break the volume has one layer and any earlier break object is left as it was.
       if (!bLayerBreak)
@@ -173,7 +169,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool SetVolumeInfo(string pVolumeId, string pVolumeSetId, string AppId, string ImpId, string ImpUse, string pLogicalId, string pFileSetId)
     {
       if (pVolumeId == null)
@@ -295,7 +290,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CreatePicFile(string pOutputFile)
     {
       CPicFile cpicFile = new CPicFile();
@@ -317,7 +311,6 @@ namespace FileAllocator
       return flag;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateFileAddrMapFile(string pOutputFile)
     {
       CFileAddrMap cfileAddrMap = new CFileAddrMap();
@@ -343,7 +336,6 @@ namespace FileAllocator
       return nSize;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateCPTableFile()
     {
       // CP tables are written only for CMF type 1 with valid CP info; anything else returns
@@ -402,7 +394,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateBDCMFFile(string path)
     {
       if (this.CMFType != 2)
@@ -444,7 +435,6 @@ namespace FileAllocator
       return false;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateFAIFile(string path)
     {
       if (this.CMFType != 2)
@@ -456,7 +446,6 @@ namespace FileAllocator
       return cbdcmffaiFile.Create(path);
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateUCDFile(string ucdPath, string ucdPath_0, string ucdPath_1, string bdcmf_ucdPath)
     {
       bool flag = true;
@@ -467,7 +456,6 @@ namespace FileAllocator
       return flag;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateUCDFileSonyCMF(string ucdPath, string ucdPath_0, string ucdPath_1)
     {
       // When CP info is not valid and a needed output path is empty, this is skipped with success.
@@ -521,7 +509,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CreateUCDFileBDCMF(string bdcmf_ucdPath)
     {
       CUCDFile cucdFile = new CUCDFile(this.m_pED, this.m_pWD);
@@ -556,7 +543,6 @@ namespace FileAllocator
       this.m_pScUnit = pScUnit;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool Interleave()
     {
       bool flag = true;
@@ -574,7 +560,6 @@ namespace FileAllocator
       return flag;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool InterleaveGroup(CPhysicalAllocationInfo pGrp)
     {
       CMultiStoryManager cmultiStoryManager = new CMultiStoryManager(this.m_pED, this.m_pWD);
@@ -599,7 +584,6 @@ namespace FileAllocator
       return cmultiStoryManager.CalcExtent();
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool CheckLayerSize()
     {
       uint maxLayerSize = this.GetSpecMaxLayerSize();
@@ -628,7 +612,6 @@ namespace FileAllocator
       return (uint) (this.m_driveType != MuxDriveType.FS ? 32 : 16) * this.m_nMaxLayerEcc;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool WriteContentHashTable()
     {
       if (this.CpInfo.IsValid)
@@ -636,7 +619,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool AddressCheck()
     {
       CAddressChecker pChecker = new CAddressChecker();
@@ -693,7 +675,6 @@ namespace FileAllocator
       return nCount;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool IsLayerOver(uint nFromID, uint nToID)
     {
       if (this.m_pLayerBreak == null)
@@ -720,7 +701,6 @@ namespace FileAllocator
       return result;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool IsInterleavedOK(CPhysicalAllocationInfo pGrp)
     {
       for (int index = 0; index < pGrp.NumOfFiles; ++index)
@@ -746,7 +726,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool IsBsOK(CPhysicalAllocationInfo pGrp)
     {
       if (this.m_pLayerBreak != null)
@@ -766,7 +745,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     public bool IsMirrorBeforeOK(uint nFileID)
     {
       for (int i = 0; i < this.m_pPhysicalGroup.Count; ++i)
@@ -795,7 +773,7 @@ namespace FileAllocator
       return false;
     }
 
-    public CAllocationFile SetCPSFileInfo(uint fileID, ushort cpsUnitNo, byte skbNo, byte segNo, byte valNo, [MarshalAs(UnmanagedType.U1), In] bool isPlain)
+    public CAllocationFile SetCPSFileInfo(uint fileID, ushort cpsUnitNo, byte skbNo, byte segNo, byte valNo, bool isPlain)
     {
       return this.m_pVolume.SetCPSFileInfo(fileID, cpsUnitNo, skbNo, segNo, valNo, isPlain);
     }
@@ -846,11 +824,11 @@ namespace FileAllocator
 
     public bool LayerBreakDone
     {
-      [return: MarshalAs(UnmanagedType.U1)] get
+      get
       {
         return this.m_bLayerBreakDone;
       }
-      [param: MarshalAs(UnmanagedType.U1), In] set
+      set
       {
         this.m_bLayerBreakDone = value;
       }
@@ -894,11 +872,11 @@ namespace FileAllocator
 
     public bool IsMirrorSpec
     {
-      [return: MarshalAs(UnmanagedType.U1)] get
+      get
       {
         return this.m_bMirrorSpec;
       }
-      [param: MarshalAs(UnmanagedType.U1), In] set
+      set
       {
         this.m_bMirrorSpec = value;
       }
@@ -919,11 +897,11 @@ namespace FileAllocator
 
     public bool IsCommonDateValid
     {
-      [return: MarshalAs(UnmanagedType.U1)] get
+      get
       {
         return this.m_bCommonDateValid;
       }
-      [param: MarshalAs(UnmanagedType.U1), In] set
+      set
       {
         this.m_bCommonDateValid = value;
       }
@@ -977,7 +955,6 @@ namespace FileAllocator
       }
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool AllocateAD()
     {
       this.m_pVolume.CalcUIDMappingDataSectors();
@@ -1064,7 +1041,6 @@ namespace FileAllocator
       return this.CheckBsSize() && this.CheckLayerSize() && (this.Interleave() && this.CheckSeamlessCond());
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool AllocateAED()
     {
       // AED metadata sizing must succeed before the whole layout is redone.
@@ -1085,7 +1061,6 @@ namespace FileAllocator
       return this.AllocateAD();
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool IsRequiredAED()
     {
       ArrayList physicalFileList = this.GetPhysicalFileList();
@@ -1099,7 +1074,6 @@ namespace FileAllocator
       return false;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool AllocateMultiAngle(CPhysicalAllocationInfo pGrp, ref uint nLBN, ref byte byLayer)
     {
       CAllocationFile file = pGrp.GetFile(0);
@@ -1135,7 +1109,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool AllocateMultiStory(CPhysicalAllocationInfo pGrp, ref uint nLBN, ref byte byLayer)
     {
       CAllocationFile file = pGrp.GetFile(0);
@@ -1169,7 +1142,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool WriteFileAddrress(CFileAddrMap pFileAddr, CAllocationDirectory pParent)
     {
       for (int i = 0; i < pParent.NumOfFilesAndDirectories; ++i)
@@ -1240,7 +1212,6 @@ namespace FileAllocator
       pUdf.UID_mapping_data_extent.AddUID_mapping_data_extentRow(mappingDataStartLbn, mappingDataBytes, UIDMappingDataRow);
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool CalcLayerBreakLBN(uint nFileID, ref uint nLBN, ref byte byLayer)
     {
       // Only a break given by file ID (not a PTS-based layer-over break) is applied here, and only
@@ -1299,7 +1270,6 @@ namespace FileAllocator
       return this.InternalWarning(code, pInfo);
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool CopyFile(string src, string dst)
     {
       string directoryName = Path.GetDirectoryName(dst);
@@ -1319,7 +1289,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool CreateFolder(string folder)
     {
       if (Directory.Exists(folder))
@@ -1337,7 +1306,6 @@ namespace FileAllocator
       return true;
     }
 
-    [return: MarshalAs(UnmanagedType.U1)]
     private bool DeleteFolder(string folder)
     {
       if (!Directory.Exists(folder))

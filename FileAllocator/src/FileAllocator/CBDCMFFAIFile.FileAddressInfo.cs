@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Xml;
 
@@ -23,7 +22,6 @@ namespace FileAllocator
 		}
 
 		// 集約情報ファイルを作成する(作成、保存、検証、ハッシュ書込み)
-		[return: MarshalAs(UnmanagedType.U1)]
 		public bool Create(string path)
 		{
 			m_path = path;
@@ -59,7 +57,6 @@ namespace FileAllocator
 			return false;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		protected bool CreateFileAddressInfoElement()
 		{
 			m_fileAddrInfoNode = m_xml.InsertElement(m_rootFileNode, "FileAddressInfo");
@@ -72,7 +69,6 @@ namespace FileAllocator
 		}
 
 		// ファイルのイメージ内パス、バイト数と、エクステントごとの LSN (LBN + 288) とセクタ数
-		[return: MarshalAs(UnmanagedType.U1)]
 		protected bool CreateFileAddressElement(CAllocationFile file)
 		{
 			XmlNode node = m_xml.InsertElement(m_fileAddrInfoNode, "FileAddress");

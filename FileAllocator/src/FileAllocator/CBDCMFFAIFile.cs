@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 
 using System.Xml;
@@ -18,7 +17,6 @@ namespace FileAllocator
 			m_volMan = volMan;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		protected bool Update()
 		{
 			// 集約情報ファイルアドレス情報の作成
@@ -31,7 +29,6 @@ namespace FileAllocator
 			return ret;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		protected bool Save()
 		{
 			// 内容をファイルに保存
@@ -63,7 +60,6 @@ namespace FileAllocator
 		/// Walks the tree depth first in child order and stops at the first file whose entry cannot
 		/// be created.
 		/// </summary>
-		[return: MarshalAs(UnmanagedType.U1)]
 		protected bool InsertFileAddrress(CAllocationDirectory parent)
 		{
 			int i;
@@ -96,7 +92,6 @@ namespace FileAllocator
 			return true;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		protected bool Validation()
 		{
 			// ファイルオープン(SchemaValidation有効)
@@ -111,7 +106,6 @@ namespace FileAllocator
 			return ret;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		protected bool WriteHash(string path, byte[] hash)
 		{
 			// ファイルオープン(書込み用)

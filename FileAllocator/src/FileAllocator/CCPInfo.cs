@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace FileAllocator
 {
@@ -45,9 +44,7 @@ namespace FileAllocator
         /// </summary>
         public bool IsValid
         {
-            [return: MarshalAs(UnmanagedType.U1)]
             get { return m_isValid; }
-            [param: MarshalAs(UnmanagedType.U1)]
             set { m_isValid = value; }
         }
 
@@ -56,9 +53,7 @@ namespace FileAllocator
         /// </summary>
         public bool BusEncryptionEnabled
         {
-            [return: MarshalAs(UnmanagedType.U1)]
             get { return m_busEncEnabled; }
-            [param: MarshalAs(UnmanagedType.U1)]
             set { m_busEncEnabled = value; }
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Runtime.InteropServices;
 using MuxCommon;
 
 namespace FileAllocator
@@ -31,7 +30,6 @@ namespace FileAllocator
         /// CPテーブルファイルを作成する
         /// </summary>
         /// <returns></returns>
-        [return: MarshalAs(UnmanagedType.U1)]
         public bool CreateFile()
         {
             // The object is used again for layer 1, so the layer end found for layer 0 is dropped.
@@ -145,7 +143,6 @@ namespace FileAllocator
         /// <summary>
         /// UKInf ファイルクラスのインスタンスを作成する (false: Unit_Key_RO.inf が無い、または読めない)
         /// </summary>
-        [return: MarshalAs(UnmanagedType.U1)]
         private bool CreateUKInfFileObject()
         {
             this.m_UKInf = null;
@@ -181,7 +178,6 @@ namespace FileAllocator
         /// Usage_File_Flag, Root_Cert_Flag, Last_Sector_of_Clip, Last_Sector_of_Layer), and one
         /// reserved zero byte.
         /// </summary>
-        [return: MarshalAs(UnmanagedType.U1)]
         private bool WriteEncEntry(CCPEncryption encInf)
         {
             byte[] data = new byte[0x10];

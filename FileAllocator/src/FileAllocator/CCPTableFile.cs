@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using System.IO;
 using System.Resources;
-using System.Runtime.InteropServices;
 using MuxCommon;
 
 namespace FileAllocator
@@ -189,9 +188,7 @@ namespace FileAllocator
         /// </summary>
         public bool LayerBreakIsPTS
         {
-            [return: MarshalAs(UnmanagedType.U1)]
             get { return m_layerBreakIsPTS; }
-            [param: MarshalAs(UnmanagedType.U1)]
             set { m_layerBreakIsPTS = value; }
         }
         /// <summary>
@@ -499,7 +496,7 @@ namespace FileAllocator
         /// <param name="isLastEx">最終ファイルかどうか</param>
         /// <returns></returns>
         private CCPExtentItem CreateExtentItem(CAllocationFile file, CExtent ex, 
-                                               [MarshalAs(UnmanagedType.U1)]Boolean isLastEx)
+                                               Boolean isLastEx)
         {
             CCPExtentItem exInf = new CCPExtentItem();
 
@@ -671,7 +668,7 @@ namespace FileAllocator
         /// <param name="name">ファイル名</param>
         /// <param name="back">バックアップフォルダフラグ</param>
         /// <returns></returns>
-        private CAllocationFile FindFile(string name, [MarshalAs(UnmanagedType.U1)]bool back)
+        private CAllocationFile FindFile(string name, bool back)
         {
             // Returns the first normal file with this exact name whose parent is an AACS directory
             // with the requested backup flag. It returns null if no file matches.
@@ -804,7 +801,6 @@ namespace FileAllocator
         /// 一般ブロックを書き出す
         /// </summary>
         /// <returns></returns>
-        [return: MarshalAs(UnmanagedType.U1)]
         private bool WriteHeader()
         {
             #region
@@ -909,7 +905,6 @@ namespace FileAllocator
         /// Encryptionブロックを書き出す
         /// </summary>
         /// <returns></returns>
-        [return: MarshalAs(UnmanagedType.U1)]
         private bool WriteEncBlock()
         {
             bool retVal = true; // 書込み結果
@@ -1112,7 +1107,6 @@ namespace FileAllocator
         /// エントリ例外エントリを書き込む   
         /// </summary>
         /// <returns></returns>
-        [return: MarshalAs(UnmanagedType.U1)]
         private bool WriteNullEncEntry()
         {
             // Sixteen zero bytes, the same size as a normal entry, so the entry count still equals

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Security.Cryptography;
-using System.Runtime.InteropServices;
 
 namespace FileAllocator
 {
@@ -22,7 +21,6 @@ namespace FileAllocator
 			SetHashPath("");
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		public virtual bool CreateFile()
 		{
 			m_pAllocThread.ProgressNoticeFile(0,0,0,null);
@@ -72,9 +70,7 @@ namespace FileAllocator
 
 		public bool LayerBreakIsPTS
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get { return m_layerBreakIsPTS; }
-			[param: MarshalAs(UnmanagedType.U1)]
 			set { m_layerBreakIsPTS = value; }
 		}
 
@@ -86,9 +82,7 @@ namespace FileAllocator
 
 		public bool BusEncryptionEnabled
 		{
-			[return: MarshalAs(UnmanagedType.U1)]
 			get { return m_busEncryptionEnabled; }
-			[param: MarshalAs(UnmanagedType.U1)]
 			set { m_busEncryptionEnabled = value; }
 		}
 
@@ -170,7 +164,6 @@ namespace FileAllocator
 			return item;
 		}
 
-		[return: MarshalAs(UnmanagedType.U1)]
 		private bool WriteBlocks()
 		{
 			uint secCnt;

@@ -2,7 +2,6 @@ namespace FileAllocator
 {
     using System;
     using System.Collections;
-    using System.Runtime.InteropServices;
 
     public class CVolumeManager
     {
@@ -201,9 +200,7 @@ namespace FileAllocator
         /// </summary>
         public bool IsRecordingDateValid
         {
-            [return: MarshalAs(UnmanagedType.U1)]
             get { return m_bRecordingDateValid; }
-            [param: MarshalAs(UnmanagedType.U1)]
             set { m_bRecordingDateValid = value; }
         }
 
@@ -305,7 +302,7 @@ namespace FileAllocator
 		/// <param name="nLength"></param>
 		/// <param name="nSectors"></param>
 		/// <returns></returns>
-        [return: MarshalAs(UnmanagedType.U1)] public bool AddExtent(
+        public bool AddExtent(
             uint nFileId, byte byLayer, uint nLBN, uint nLength, uint nSectors)
         {
             CAllocationFile pFile = SearchFile(nFileId, m_pLogicalRoot);
@@ -322,7 +319,7 @@ namespace FileAllocator
 		/// <param name="nSectors"></param>
 		/// <param name="pParent"></param>
 		/// <returns></returns>
-        [return: MarshalAs(UnmanagedType.U1)] private bool CalcMetaDataSectors(
+        private bool CalcMetaDataSectors(
             ref uint nSectors, CAllocationDirectory pParent)
         {
             if (pParent == null)
@@ -421,7 +418,7 @@ namespace FileAllocator
 		/// <param name="nSectors"></param>
 		/// <param name="pParent"></param>
 		/// <returns></returns>
-		[return: MarshalAs(UnmanagedType.U1)] private bool CalcMetaDataSectorsAED(
+		private bool CalcMetaDataSectorsAED(
 			ref uint nSectors, CAllocationDirectory pParent)
         {
             if (pParent == null)
@@ -908,7 +905,7 @@ namespace FileAllocator
 		/// <param name="nLBN"></param>
 		/// <param name="driveTypeOn"></param>
 		/// <returns></returns>
-        public uint AdjustEccBlock(uint nLBN, [MarshalAs(UnmanagedType.U1)] bool driveTypeOn)
+        public uint AdjustEccBlock(uint nLBN, bool driveTypeOn)
         {
             uint nLSN;
             // Only when driveTypeOn is set does BD_RE_RECORDER_PC round to 16 sectors; every other
@@ -968,7 +965,7 @@ namespace FileAllocator
 		/// <returns></returns>
 		public CAllocationFile SetCPSFileInfo(uint fileID, ushort cpsUnitNo, 
 			byte skbNo, byte segNo, byte valNo, 
-			[MarshalAs(UnmanagedType.U1)] bool isPlain)
+			bool isPlain)
 		{
 			CAllocationFile pFile = this.SearchFile(fileID);
 			if(pFile ==null)
@@ -1028,7 +1025,7 @@ namespace FileAllocator
 		/// <returns></returns>
 		public uint GetAACSFolderID(
 			CAllocationDirectory parent,
-			[MarshalAs(UnmanagedType.U1)] bool bBack)
+			bool bBack)
 		{
 			uint result = 0;
 
